@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class CarsPrefabContainer : MonoBehaviour
+{
+	public static CarsPrefabContainer instance;
+
+	public GameObject[] allCars;
+
+	/// <summary>
+	/// The first instance survives scene loads; later copies destroy themselves.
+	/// </summary>
+	private void Awake()
+	{
+		if (instance == null)
+		{
+			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			instance = this;
+		} else if (instance != this)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct CharacterGroups {
+    [SerializeField]
+    public GameObject[] chars;
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using System.Collections;
+
+public class DisplayPointer : MonoBehaviour
+{
+ 
+	public GameObject pointingArrows;
+
+
+	Transform _object;
+
+	// Use this for initialization
+	void Start ()
+	{
+		pointingArrows.SetActive(false);
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		// The pointer follows the target only during the 5 s window that EnablePointer opens.
+		if (_object != null&& lookat) 
+		{
+					transform.LookAt (_object.transform.position);		
+				}
+	}
+
+
+	bool lookat=false;
+	public void EnablePointer(Transform obj)
+	{
+	
+		pointingArrows.SetActive(true);
+		_object = obj;
+		// Calling it again starts a second timer, and the earlier one can hide the arrows early.
+		StartCoroutine("directToward");
+	}
+
+	IEnumerator directToward()
+	{
+		lookat = true;
+		yield return new WaitForSeconds(5.0f);
+		lookat = false;
+		pointingArrows.SetActive(false);
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using Mimic.Net.Http;
+
+public class G2WPNSIOS : MonoBehaviour
+{}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class GarageButtonSprites : ScriptableObject {
+    public Sprite[] vehicleSprites;
+}

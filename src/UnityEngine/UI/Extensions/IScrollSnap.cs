@@ -1,0 +1,11 @@
+namespace UnityEngine.UI.Extensions {
+	/// <summary>
+	/// Internal, so only types in the same assembly can implement or call it.
+	/// </summary>
+	internal interface IScrollSnap {
+		void ChangePage(int page);
+		void SetLerp(bool value);
+		int CurrentPage();
+		void StartScreenChange();
+	}
+}
