@@ -15,8 +15,8 @@ public class GameConstants : MonoBehaviour
     //----------------------------------------------------
 
     
-    public Scenes currentScene = Scenes.Splash;
-    public Modes currentMode = Modes.SchoolTest;
+    public Scenes currentScene = Scenes.INTRO;
+    public Modes currentMode = Modes.Licence_test;
     public static int gamesPlayed = 0;
     public static int InterstitFreq = 3;
     public static bool isAndroidPhone = false;

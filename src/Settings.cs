@@ -423,7 +423,7 @@ public class Settings : MonoBehaviour
 	{
 		if(!RALVENIXGameConstants.IsInternetAvailable())
 		{
-			EventManager.NoInternetEvent(true,RALVENIXGameConstants.NoInternetText);
+			EventManager.NoInternetEvent.Invoke(true,RALVENIXGameConstants.NoInternetText);
 			return;
 		}
 		GAHelper.LogEvent("Open Privacy Policy", "Tapped");
@@ -434,7 +434,7 @@ public class Settings : MonoBehaviour
 	{
 		if(!RALVENIXGameConstants.IsInternetAvailable())
 		{
-			EventManager.NoInternetEvent(true,RALVENIXGameConstants.NoInternetText);
+			EventManager.NoInternetEvent.Invoke(true,RALVENIXGameConstants.NoInternetText);
 			return;
 		}
 
@@ -546,7 +546,7 @@ public class Settings : MonoBehaviour
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			EventManager.NoInternetEvent(true,RALVENIXGameConstants.NoInternetText);
+			EventManager.NoInternetEvent.Invoke(true,RALVENIXGameConstants.NoInternetText);
 			return;
 		}
 

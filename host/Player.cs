@@ -1,0 +1,205 @@
+// The Unity player's part: builds the first scene, runs frames and carries out the commands a player or Unity would give.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class Player
+    {
+        readonly TextWriter output;
+
+        public Player(TextWriter output)
+        {
+            this.output = output;
+            Debug.output = output;
+            SceneManager.sceneTable = Scenes.Get;
+            SceneManager.buildOrder = Scenes.Names.ToList();
+            Resources.prefabTable = Prefabs.Get;
+        }
+
+        public bool Quit
+        {
+            get { return PlayerLoop.quitRequested; }
+        }
+
+        public void Start()
+        {
+            SceneManager.Build("Intro", LoadSceneMode.Single);
+            Frames(1);
+        }
+
+        public void Frames(int n)
+        {
+            for (int i = 0; i < n && !Quit; i++)
+            {
+                PlayerLoop.Frame();
+            }
+        }
+
+        public void RunScript(TextReader input)
+        {
+            string line;
+            while (!Quit && (line = input.ReadLine()) != null)
+            {
+                Run(line);
+            }
+        }
+
+        public void Run(string line)
+        {
+            string[] parts = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#"))
+            {
+                return;
+            }
+            try
+            {
+                Execute(parts[0], parts.Skip(1).ToArray());
+            }
+            catch (Exception ex)
+            {
+                output.WriteLine("! " + line + ": " + (ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex));
+            }
+        }
+
+        void Execute(string command, string[] args)
+        {
+            switch (command)
+            {
+                case "frames":
+                    Frames(int.Parse(args[0]));
+                    break;
+                case "wait":
+                    Frames((int)Math.Ceiling(float.Parse(args[0], CultureInfo.InvariantCulture) / PlayerLoop.FrameTime));
+                    break;
+                case "call":
+                    Call(args[0], args.Skip(1).ToArray());
+                    break;
+                case "key":
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0]));
+                    Frames(1);
+                    break;
+                case "touch":
+                    Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
+                    Frames(1);
+                    break;
+                case "enter":
+                case "stay":
+                case "exit":
+                    Contact("OnTrigger" + char.ToUpper(command[0]) + command.Substring(1), Named(args[0]), Named(args[1]));
+                    break;
+                case "hit":
+                    Contact("OnCollisionEnter", Named(args[0]), Named(args[1]));
+                    break;
+                case "load":
+                    SceneManager.LoadScene(args[0]);
+                    Frames(1);
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "text":
+                    Text t = Named(args[0]).GetComponent<Text>();
+                    output.WriteLine(args[0] + ": " + (t != null ? t.text : "(no text)"));
+                    break;
+                case "prefs":
+                    output.WriteLine(args[0] + " = " + (PlayerPrefs.HasKey(args[0]) ? PlayerPrefs.GetString(args[0], null) ?? PlayerPrefs.GetFloat(args[0]).ToString(CultureInfo.InvariantCulture) : "(none)"));
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    output.WriteLine("? unknown command: " + command);
+                    break;
+            }
+        }
+
+        static IEnumerable<GameObject> Live()
+        {
+            return SceneManager.AllLiveObjects();
+        }
+
+        public static GameObject Named(string name)
+        {
+            GameObject go = Live().FirstOrDefault(g => g.activeInHierarchy && g.name == name) ?? Live().FirstOrDefault(g => g.name == name);
+            if (go == null)
+            {
+                throw new ArgumentException("no object named " + name);
+            }
+            return go;
+        }
+
+        // A button press: a public method of a component on the active object of that name, or of the first active instance of that type.
+        public object Call(string target, params string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            string objectName = target.Substring(0, dot), method = target.Substring(dot + 1);
+            IEnumerable<Component> candidates = Live().Any(g => g.activeInHierarchy && g.name == objectName)
+                ? Named(objectName).GetComponents<Component>()
+                : Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>()).Where(c => c.GetType().Name == objectName);
+            foreach (Component c in candidates)
+            {
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                if (m != null)
+                {
+                    object[] values = m.GetParameters().Select((p, i) => PlayerLoop.ConvertArg(args[i], p.ParameterType)).ToArray();
+                    return m.Invoke(m.IsStatic ? null : c, values);
+                }
+            }
+            throw new ArgumentException("nothing active answers " + target);
+        }
+
+        static Collider ColliderOf(GameObject go)
+        {
+            return go.GetComponent<Collider>() ?? go.AddComponent<BoxCollider>();
+        }
+
+        // Physics: object b meets trigger or collider a; both get the message, as in Unity.
+        void Contact(string message, GameObject a, GameObject b)
+        {
+            Collider ca = ColliderOf(a), cb = ColliderOf(b);
+            foreach ((GameObject target, Collider other) in new[] { (a, cb), (b, ca) })
+            {
+                foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+                {
+                    if (!mb || !mb.isActiveAndEnabled)
+                    {
+                        continue;
+                    }
+                    MethodInfo m = PlayerLoop.FindMethod(mb.GetType(), message);
+                    if (m != null)
+                    {
+                        object arg = message == "OnCollisionEnter" ? new Collision { collider = other } : (object)other;
+                        object result = m.Invoke(mb, m.GetParameters().Length == 0 ? new object[0] : new[] { arg });
+                        if (result is System.Collections.IEnumerator e)
+                        {
+                            mb.StartCoroutine(e);
+                        }
+                    }
+                }
+            }
+        }
+
+        void Show()
+        {
+            foreach (GameObject go in Live().Where(g => g.activeInHierarchy))
+            {
+                int depth = 0;
+                for (Transform t = go.transform.parent; t != null; t = t.parent)
+                {
+                    depth++;
+                }
+                Text text = go.GetComponent<Text>();
+                output.WriteLine(new string(' ', depth * 2) + go.name + (text != null && text.text.Length > 0 ? ": " + text.text : ""));
+            }
+        }
+    }
+}

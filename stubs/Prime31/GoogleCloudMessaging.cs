@@ -1,0 +1,37 @@
+// Stand-in for Prime31's Google Cloud Messaging plug-in (push): registration succeeds on the next frame; no notification arrives.
+#pragma warning disable CS0067
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Prime31
+{
+    public static class GoogleCloudMessaging
+    {
+        public static void checkForNotifications()
+        {
+            Debug.Log("GoogleCloudMessaging: checkForNotifications -> none");
+        }
+
+        public static void register(string gcmSenderId)
+        {
+            Debug.Log("GoogleCloudMessaging: register " + gcmSenderId);
+            P31StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseRegistrationSucceeded("registration-id"));
+        }
+    }
+
+    public static class GoogleCloudMessagingManager
+    {
+        public static event Action<string> registrationSucceededEvent;
+        public static event Action<string> registrationFailedEvent;
+        public static event Action<Dictionary<string, object>> notificationReceivedEvent;
+
+        internal static void RaiseRegistrationSucceeded(string registrationId)
+        {
+            if (registrationSucceededEvent != null)
+            {
+                registrationSucceededEvent(registrationId);
+            }
+        }
+    }
+}

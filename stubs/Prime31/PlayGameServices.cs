@@ -1,0 +1,51 @@
+// Stand-in for Prime31's Play Game Services plug-in: sign-in succeeds on the next frame; achievements print a line.
+#pragma warning disable CS0067
+using System;
+using UnityEngine;
+
+namespace Prime31
+{
+    public static class PlayGameServices
+    {
+        private static bool signedIn;
+
+        public static bool isSignedIn()
+        {
+            return signedIn;
+        }
+
+        public static void authenticate()
+        {
+            Debug.Log("PlayGameServices: authenticate");
+            P31StandInRunner.NextFrame(() =>
+            {
+                signedIn = true;
+                GPGManager.RaiseAuthenticationSucceeded("player");
+            });
+        }
+
+        public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
+        {
+            Debug.Log("PlayGameServices: unlockAchievement " + achievementId);
+        }
+
+        public static void showAchievements()
+        {
+            Debug.Log("PlayGameServices: showAchievements");
+        }
+    }
+
+    public static class GPGManager
+    {
+        public static event Action<string> authenticationSucceededEvent;
+        public static event Action<string> authenticationFailedEvent;
+
+        internal static void RaiseAuthenticationSucceeded(string playerName)
+        {
+            if (authenticationSucceededEvent != null)
+            {
+                authenticationSucceededEvent(playerName);
+            }
+        }
+    }
+}

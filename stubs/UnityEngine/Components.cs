@@ -1,0 +1,605 @@
+// Stand-in for the Unity engine (UnityEngine): plain physics, cameras, renderers, animation, particles and audio.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionX = 2,
+        FreezePositionY = 4,
+        FreezePositionZ = 8,
+        FreezeRotationX = 16,
+        FreezeRotationY = 32,
+        FreezeRotationZ = 64,
+        FreezePosition = 14,
+        FreezeRotation = 112,
+        FreezeAll = 126
+    }
+
+    public enum ForceMode
+    {
+        Force,
+        Acceleration,
+        Impulse,
+        VelocityChange
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public bool isKinematic;
+        public bool useGravity = true;
+        public bool freezeRotation;
+        public Vector3 centerOfMass;
+        public RigidbodyConstraints constraints;
+        public float maxAngularVelocity = 7f;
+
+        internal void Step(float dt)
+        {
+            if (!isKinematic && constraints != RigidbodyConstraints.FreezeAll)
+            {
+                transform.position += velocity * dt;
+            }
+        }
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+        }
+
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            AddForce(transform.rotation * force, mode);
+        }
+
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+        }
+
+        public void MovePosition(Vector3 position)
+        {
+            transform.position = position;
+        }
+
+        public void MoveRotation(Quaternion rotation)
+        {
+            transform.rotation = rotation;
+        }
+
+        public void Sleep()
+        {
+            velocity = Vector3.zero;
+        }
+
+        public void WakeUp()
+        {
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public PhysicMaterial material;
+
+        public Rigidbody attachedRigidbody
+        {
+            get { return GetComponentInParent<Rigidbody>(); }
+        }
+
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.one); }
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public float radius = 0.5f;
+        public float height = 2f;
+    }
+
+    public class MeshCollider : Collider
+    {
+        public bool convex;
+    }
+
+    public struct WheelHit
+    {
+        public Collider collider;
+        public Vector3 point;
+        public float forwardSlip;
+        public float sidewaysSlip;
+    }
+
+    public class WheelCollider : Collider
+    {
+        public float motorTorque;
+        public float brakeTorque;
+        public float steerAngle;
+        public float radius = 0.4f;
+        public float rpm;
+
+        public bool GetGroundHit(out WheelHit hit)
+        {
+            hit = default(WheelHit);
+            return false;
+        }
+
+        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
+        {
+            pos = transform.position;
+            quat = transform.rotation;
+        }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point;
+        public Vector3 normal;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public Vector3 relativeVelocity;
+        public ContactPoint[] contacts = new ContactPoint[] { new ContactPoint() };
+
+        public GameObject gameObject
+        {
+            get { return collider.gameObject; }
+        }
+
+        public Transform transform
+        {
+            get { return collider.transform; }
+        }
+
+        public Rigidbody rigidbody
+        {
+            get { return collider.attachedRigidbody; }
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point;
+        public Vector3 normal;
+        public float distance;
+
+        public Transform transform
+        {
+            get { return collider != null ? collider.transform : null; }
+        }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin;
+        public Vector3 direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+
+        public static int NameToLayer(string name)
+        {
+            return name == "Default" ? 0 : Math.Abs(name.GetHashCode()) % 24 + 8;
+        }
+
+        public static int GetMask(params string[] names)
+        {
+            return names.Aggregate(0, (m, n) => m | 1 << NameToLayer(n));
+        }
+    }
+
+    public enum QueryTriggerInteraction
+    {
+        UseGlobal,
+        Ignore,
+        Collide
+    }
+
+    // Nothing is rendered or simulated: rays and sweeps meet nothing.
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            hit = default(RaycastHit);
+            return false;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            return false;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            hit = default(RaycastHit);
+            return false;
+        }
+
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
+        {
+            return Object.FindObjectsOfType<Collider>().Where(c => Vector3.Distance(c.transform.position, position) <= radius).ToArray();
+        }
+
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
+        {
+        }
+    }
+
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float depth;
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public int cullingMask = -1;
+        public Color backgroundColor;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public bool useOcclusionCulling = true;
+        public Rect rect = new Rect(0, 0, 1, 1);
+
+        public float aspect
+        {
+            get { return Screen.width / (float)Screen.height; }
+        }
+
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go != null ? go.GetComponent<Camera>() : Object.FindObjectOfType<Camera>();
+            }
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 local = transform.InverseTransformPoint(p);
+            return new Vector3(Screen.width * 0.5f + local.x * 10f, Screen.height * 0.5f + local.y * 10f, local.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 s = WorldToScreenPoint(p);
+            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            return transform.TransformPoint(new Vector3((p.x - Screen.width * 0.5f) / 10f, (p.y - Screen.height * 0.5f) / 10f, p.z));
+        }
+
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            return new Ray(transform.position, transform.forward);
+        }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+        public static bool pause;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        public float spatialBlend;
+        public float time;
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; }
+        public void Play(ulong delay) { isPlaying = true; }
+        public void PlayDelayed(float delay) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = true; }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material = new Material();
+        public Material[] materials = new Material[] { new Material() };
+        public Material[] sharedMaterials = new Material[] { new Material() };
+        public int sortingOrder;
+        public bool isVisible = true;
+
+        public Material sharedMaterial
+        {
+            get { return material; }
+            set { material = value; }
+        }
+
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.one); }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh;
+    }
+
+    public class LineRenderer : Renderer
+    {
+        public int positionCount;
+
+        public void SetPosition(int index, Vector3 position)
+        {
+        }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh = new Mesh();
+        public Mesh sharedMesh;
+    }
+
+    public class Light : Behaviour
+    {
+        public float intensity = 1f;
+        public Color color = Color.white;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime;
+        public float length;
+        internal int hash;
+
+        public bool IsName(string name)
+        {
+            return Animator.StringToHash(name) == hash;
+        }
+
+        public int nameHash
+        {
+            get { return hash; }
+        }
+
+        public int shortNameHash
+        {
+            get { return hash; }
+        }
+
+        public int fullPathHash
+        {
+            get { return hash; }
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        int stateHash;
+        public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public bool applyRootMotion;
+
+        public static int StringToHash(string name) { return name.GetHashCode(); }
+        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+        public void SetBool(int id, bool value) { parameters[id] = value; }
+        public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && (bool)v; }
+        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
+        public void SetFloat(int id, float value) { parameters[id] = value; }
+        public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out object v) ? (float)v : 0f; }
+        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
+        public void SetInteger(int id, int value) { parameters[id] = value; }
+        public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out object v) ? (int)v : 0; }
+        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { parameters[id] = true; }
+        public void ResetTrigger(string name) { parameters.Remove(StringToHash(name)); }
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { stateHash = StringToHash(stateName); }
+        public void Play(int stateHash, int layer = -1, float normalizedTime = 0f) { this.stateHash = stateHash; }
+        public void CrossFade(string stateName, float duration) { Play(stateName); }
+        public void Rebind() { parameters.Clear(); }
+        public void StopPlayback() { }
+        public void StartPlayback() { }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { hash = stateHash, normalizedTime = 1f, length = 1f }; }
+    }
+
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public class AnimationState
+    {
+        public float speed = 1f;
+        public float time;
+        public float normalizedTime;
+        public float length = 1f;
+        public string name;
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        public bool isPlaying { get; private set; }
+
+        public AnimationState this[string name]
+        {
+            get { return new AnimationState { name = name }; }
+        }
+
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string name) { isPlaying = true; return true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(string name) { isPlaying = false; }
+        public void Rewind() { }
+        public bool IsPlaying(string name) { return isPlaying; }
+        public void CrossFade(string name) { isPlaying = true; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool isStopped { get { return !isPlaying; } }
+        public bool isEmitting { get { return isPlaying; } }
+        public int particleCount { get; private set; }
+        public bool playOnAwake = true;
+        public MainModule main = new MainModule();
+        public EmissionModule emission = new EmissionModule();
+
+        public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void Clear() { particleCount = 0; }
+        public void Emit(int count) { particleCount += count; }
+        public int GetParticles(Particle[] particles) { return 0; }
+        public void SetParticles(Particle[] particles, int size) { }
+
+        public struct Particle
+        {
+            public Vector3 position;
+            public Vector3 velocity;
+            public float remainingLifetime;
+            public float startLifetime;
+        }
+
+        public class MainModule
+        {
+            public float duration = 5f;
+            public bool loop = true;
+            public float startLifetime = 5f;
+            public float startSpeed = 5f;
+            public float simulationSpeed = 1f;
+            public Color startColor = Color.white;
+        }
+
+        public class EmissionModule
+        {
+            public bool enabled = true;
+            public float rateOverTime = 10f;
+        }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color;
+
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+
+    public static class GUI
+    {
+        public static Color color = Color.white;
+
+        public static void Box(Rect position, string text) { }
+        public static void Label(Rect position, string text) { }
+        public static bool Button(Rect position, string text) { return false; }
+    }
+
+    public static class Caching
+    {
+        static readonly HashSet<string> cached = new HashSet<string>();
+
+        public static bool ready
+        {
+            get { return true; }
+        }
+
+        public static bool CleanCache()
+        {
+            cached.Clear();
+            return true;
+        }
+
+        public static bool IsVersionCached(string url, int version)
+        {
+            return cached.Contains(url + "#" + version);
+        }
+
+        internal static void MarkCached(string url, int version)
+        {
+            cached.Add(url + "#" + version);
+        }
+    }
+}
