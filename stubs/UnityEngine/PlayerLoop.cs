@@ -393,11 +393,25 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!IsSerialized(f) || f.GetValue(target) != null)
+                    if (!IsSerialized(f))
                     {
                         continue;
                     }
                     Type ft = f.FieldType;
+                    if (f.GetValue(target) is Array existing && IsSerializableClass(ft.GetElementType()))
+                    {
+                        for (int i = 0; i < existing.Length; i++)
+                        {
+                            if (existing.GetValue(i) == null)
+                            {
+                                existing.SetValue(Activator.CreateInstance(ft.GetElementType()), i);
+                            }
+                        }
+                    }
+                    if (f.GetValue(target) != null)
+                    {
+                        continue;
+                    }
                     if (ft == typeof(string))
                     {
                         f.SetValue(target, "");
@@ -410,8 +424,7 @@ namespace UnityEngine
                     {
                         f.SetValue(target, Activator.CreateInstance(ft));
                     }
-                    else if (!typeof(Object).IsAssignableFrom(ft) && ft.IsClass && !ft.IsAbstract && !typeof(Delegate).IsAssignableFrom(ft)
-                        && (ft.IsSerializable || typeof(Events.UnitySerializedEvent).IsAssignableFrom(ft)) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    else if (IsSerializableClass(ft) || typeof(Events.UnitySerializedEvent).IsAssignableFrom(ft) && !ft.IsAbstract)
                     {
                         object value = Activator.CreateInstance(ft);
                         f.SetValue(target, value);
@@ -422,6 +435,12 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        static bool IsSerializableClass(Type t)
+        {
+            return !typeof(Object).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string)
+                && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null;
         }
 
         internal static bool IsSerialized(FieldInfo f)
