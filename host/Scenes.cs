@@ -1,9 +1,12 @@
 // The host's scene table: for each scene name the code loads, its root objects, their components and the few values a job needs.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -14,6 +17,7 @@ namespace Host
         static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
         {
             { "Intro", Intro },
+            { "ChapterLevelSelect", ChapterLevelSelect },
         };
 
         public static IEnumerable<string> Names
@@ -26,19 +30,44 @@ namespace Host
             return table.TryGetValue(name, out Action build) ? build : null;
         }
 
-        // A root object with the game's components of these names; a component not in the build yet is left out.
-        public static GameObject Root(string name, params string[] components)
+        // A component type by name: the game's own, or a stand-in's.
+        public static Type Find(string name)
+        {
+            return game.GetType(name) ?? typeof(GameObject).Assembly.GetTypes().FirstOrDefault(t => t.Name == name);
+        }
+
+        // An object with these components: engine types, or the game's by name (one not in the build yet is left out).
+        public static GameObject Obj(string name, Transform parent, params object[] components)
         {
             GameObject go = new GameObject(name);
-            foreach (string c in components)
+            if (parent != null)
             {
-                Type type = game.GetType(c);
+                go.transform.SetParent(parent, false);
+            }
+            foreach (object c in components)
+            {
+                Type type = c as Type ?? Find((string)c);
                 if (type != null)
                 {
                     go.AddComponent(type);
                 }
             }
             return go;
+        }
+
+        // An inspector value the scene would hold.
+        public static void Set(GameObject go, string component, string field, object value)
+        {
+            Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == component);
+            if (c != null)
+            {
+                c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, value);
+            }
+        }
+
+        static Sprite[] Sprites(string name, int count)
+        {
+            return Enumerable.Range(1, count).Select(i => new Sprite { name = name + i }).ToArray();
         }
 
         // Every scene of the game has its camera.
@@ -53,21 +82,88 @@ namespace Host
             Camera();
             foreach (string name in new[] { "Intro", "GameConstants", "DateMaster", "Profile", "PermissionPopups", "RALVENIXAdHelper", "G2WIAPHelper", "CarDynamicData",
                 "LoadDynamicData", "LoadAllLevelsData", "RALVENIXDynamic", "DynamicAlsoPlay", "RALVENIXYoYocaching", "RALVENIXBackButtonHelper", "LevelPackManager",
-                "DeviceSize", "ScreenResManager", "PopupScript" })
+                "DeviceSize", "ScreenResManager" })
             {
-                Root(name, name);
+                Obj(name, null, name);
             }
+            GameObject popup = Obj("NoInternetPopup", null, "PopupScript");
+            Obj("noInternetPopup", popup.transform).SetActive(false);
+        }
+
+        static void ChapterLevelSelect()
+        {
+            Camera();
+            Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
+            Set(Obj("ChapterSelect", canvas, "ChapterSelect"), "ChapterSelect", "medalSprites", Sprites("Medal", 3));
+            Obj("LevelSelect", canvas, "LevelSelect");
+            Obj("BGChapterSelect", canvas, "BGChapterSelect");
+            Obj("Pagination", canvas, "PaginationManager");
+            GameObject page = PlayerLoop.Asset(new GameObject("ChapterPage"));
+            Obj("ChapterName", page.transform, typeof(Text));
+            Obj("ChapterLockedTrigger", page.transform, typeof(Button), "ChapterLockedTrigger");
+            GameObject chapters = Obj("Chapters", canvas, typeof(RectTransform), "ContentAdder", "ContentScroll2");
+            Set(chapters, "ContentAdder", "content", page);
+            Set(chapters, "ContentAdder", "setText", true);
+            Transform levels = Obj("Levels", canvas).transform;
+            for (int i = 1; i <= 20; i++)
+            {
+                GameObject level = Obj("Level" + i, levels, typeof(Button), "LevelStatus");
+                Obj("LockIcon", level.transform);
+                Obj("LevelNum", level.transform, typeof(Text));
+                Obj("RewardBadge", level.transform, typeof(Image));
+                Obj("Tick", level.transform);
+            }
+            GameObject unlockPopup = Obj("ChapterUnlockPopup", canvas, "ChapterUnlockPopup");
+            Obj("PopUp", unlockPopup.transform).SetActive(false);
+            Set(Obj("FreeDriveLevel", canvas, "FreeDriveLevel"), "FreeDriveLevel", "freeDriveChapterSprites", Sprites("FreeDrive", 3));
         }
     }
 
-    // The host's prefab table: the prefabs the code instantiates or loads by name.
+    // The host's prefab table: the prefabs the code instantiates or loads by name; a car for every car of the bundled catalogue.
     public static class Prefabs
     {
-        static readonly Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
+        static Dictionary<string, GameObject> made;
+
+        static Dictionary<string, GameObject> Made
+        {
+            get
+            {
+                if (made == null)
+                {
+                    made = new Dictionary<string, GameObject>();
+                    JsonObject catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(Resources.Folder, "Android", "car_data_dpt_android_1_1.json"))).AsObject();
+                    foreach (KeyValuePair<string, JsonNode> car in catalogue)
+                    {
+                        if (car.Value is JsonObject o && o["CarName"] != null)
+                        {
+                            string name = (string)o["CarName"];
+                            made[name] = Car(name);
+                        }
+                    }
+                }
+                return made;
+            }
+        }
+
+        static GameObject Car(string name)
+        {
+            GameObject car = PlayerLoop.Asset(new GameObject(name));
+            car.tag = "Player";
+            Scenes.Obj("Body", car.transform, typeof(BoxCollider));
+            foreach (string c in new[] { "Rigidbody", "BoxCollider", "VehicleControl", "Cars", "CarColorMaterialReorder", "VehicleCharacterSettings" })
+            {
+                Type type = Scenes.Find(c);
+                if (type != null)
+                {
+                    car.AddComponent(type);
+                }
+            }
+            return car;
+        }
 
         public static GameObject Get(string name)
         {
-            return made.TryGetValue(name, out GameObject prefab) ? prefab : null;
+            return Made.TryGetValue(name, out GameObject prefab) ? prefab : null;
         }
     }
 }

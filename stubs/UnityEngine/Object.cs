@@ -231,7 +231,7 @@ namespace UnityEngine
                         return false;
                     }
                 }
-                return !isAsset;
+                return !transform.root.gameObject.isAsset;
             }
         }
 

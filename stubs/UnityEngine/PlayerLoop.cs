@@ -27,6 +27,15 @@ namespace UnityEngine
             public Action action;
         }
 
+        // A prefab: an object outside every scene that only Instantiate brings to life.
+        public static GameObject Asset(GameObject go)
+        {
+            go.sceneRef.RemoveRoot(go);
+            go.sceneRef = default(Scene);
+            go.isAsset = true;
+            return go;
+        }
+
         internal static void Schedule(float due, Action action)
         {
             scheduled.Add(new Timer { due = due, action = action });
