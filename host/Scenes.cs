@@ -82,12 +82,34 @@ namespace Host
             Camera();
             foreach (string name in new[] { "Intro", "GameConstants", "DateMaster", "Profile", "PermissionPopups", "RALVENIXAdHelper", "G2WIAPHelper", "CarDynamicData",
                 "LoadDynamicData", "LoadAllLevelsData", "RALVENIXDynamic", "DynamicAlsoPlay", "RALVENIXYoYocaching", "RALVENIXBackButtonHelper", "LevelPackManager",
-                "DeviceSize", "ScreenResManager" })
+                "DeviceSize", "ScreenResManager", "LevelDataManager", "RewardSystem", "AudioManager" })
             {
                 Obj(name, null, name);
             }
+            Set(GameObject.Find("G2WIAPHelper"), "G2WIAPHelper", "Store_IAPPacks", StorePacks());
             GameObject popup = Obj("NoInternetPopup", null, "PopupScript");
             Obj("noInternetPopup", popup.transform).SetActive(false);
+        }
+
+        // The store's packs in the order of IAP_StorePacks, as the inspector lists them.
+        static object StorePacks()
+        {
+            Type pack = game.GetType("IAPPack");
+            System.Collections.IList packs = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(pack));
+            int[] coins = { 0, 0, 0, 1000, 2500, 6000, 15000, 40000, 0 };
+            string[] names = Enum.GetNames(game.GetType("IAP_StorePacks"));
+            for (int i = 0; i < names.Length; i++)
+            {
+                object p = Activator.CreateInstance(pack);
+                PlayerLoop.InitSerializedFields(p);
+                pack.GetField("IAP").SetValue(p, names[i]);
+                pack.GetField("displayName").SetValue(p, names[i]);
+                pack.GetField("_productID").SetValue(p, "com.example.drivinggame." + names[i].ToLowerInvariant());
+                pack.GetField("_isConsumable").SetValue(p, coins[i] > 0);
+                pack.GetField("_coinValue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(p, coins[i]);
+                packs.Add(p);
+            }
+            return packs;
         }
 
         static void ChapterLevelSelect()

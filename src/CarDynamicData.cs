@@ -676,7 +676,7 @@ public class CarDynamicData : MonoBehaviour
 			int maxFuel = carDynamicData.SortedDynamicCars[i]._CarFuel;
 			PlayerPrefs.SetInt(RALVENIXGameConstants.KEY_CAR_FUEL + carDynamicData.SortedDynamicCars[i]._CarName, maxFuel);
 		}
-		G2WIAPHelper.unlimitedFuelUpdateEvent();
+		G2WIAPHelper.unlimitedFuelUpdateEvent.Invoke();
 		IsUnlimitedFuel = true;
 
 		Debug.Log("Current Fuel - SetUnlimitedFuel");

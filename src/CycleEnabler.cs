@@ -21,12 +21,6 @@ public class CycleEnabler : MonoBehaviour
 			DisableObjects();
 		}
 
-		// Kart race levels 1 to 4 never show promos, even after a win.
-		if(RALVENIXGameConstants.gameMode == GameMode.KART_RACE && RALVENIXGameConstants.currentLevelNumber <= 4)
-		{
-			DisableObjects();
-		}
-
 	}
 
 
@@ -77,10 +71,6 @@ public class CycleEnabler : MonoBehaviour
 	void EnableIt()
 	{
 		if(_listOfChildObjects.Count <= 0)
-		{
-			return;
-		}
-		if(RALVENIXGameConstants.gameMode == GameMode.KART_RACE && RALVENIXGameConstants.currentLevelNumber <= 4)
 		{
 			return;
 		}

@@ -1067,7 +1067,7 @@ public class GameManager : MonoBehaviour
 					
 					VehicleCharacterSettings.instance.StartCharacterExitAnim();
 				}
-				else if(CharacterManager.instance.currentSettingsFromParking.parkType==ParkingType.ENTRY)
+				else if(CharacterManager.instance.currentSettingsFromParking.parkType==ParkingType.ENTER)
 				{
 					RALVENIXGameConstants.Log("Parking Enter");
 					VehicleCharacterSettings.instance.StartCharacterParkingEntryAnim();
@@ -1163,7 +1163,7 @@ public class GameManager : MonoBehaviour
 
             if (tempCharAnimationSettings)
             {
-                if (tempCharAnimationSettings.parkType == ParkingType.ENTRY)
+                if (tempCharAnimationSettings.parkType == ParkingType.ENTER)
                 {
                     RALVENIXGameConstants.Log("Parking enter");
                     VehicleCharacterSettings.instance._characterManager.EntryPositionFromParking = tempCharAnimationSettings.EntryExitPos;

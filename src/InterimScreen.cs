@@ -843,7 +843,7 @@ public class InterimScreen : MonoBehaviour
 	void AwardFreeFuel ()
 	{
 		// Called from the rewarded-video event, so it runs only while this screen is enabled.
-		CarDynamicData.SetCarFuel (RALVENIXGameConstants.CurrentCar, RALVENIXGameConstants.FuelRefillAmount);
+		CarDynamicData.SetCarFuel (RALVENIXGameConstants.CurrentCar, RALVENIXGameConstants.FuelRefillAmount, 1);
 		carFuel.SetBars (CarDynamicData.GetCarFuel (RALVENIXGameConstants.CurrentCar));
 		CarDynamicData.IsFuelOver = false;
 		fuelRefillPanel.SetActive (false);
@@ -865,8 +865,7 @@ public class InterimScreen : MonoBehaviour
 			return;
 		}
 	
-		// The fuel is set to FuelRefillAmount, not increased by it.
-		CarDynamicData.SetCarFuel (RALVENIXGameConstants.CurrentCar, RALVENIXGameConstants.FuelRefillAmount);
+		CarDynamicData.SetCarFuel (RALVENIXGameConstants.CurrentCar, RALVENIXGameConstants.FuelRefillAmount, 1);
 		carFuel.SetBars (CarDynamicData.GetCarFuel (RALVENIXGameConstants.CurrentCar));
 		ScoreManager.UpdateCoinBalance (-RALVENIXGameConstants.FuelRefillCoins);
 		CarDynamicData.IsFuelOver = false;

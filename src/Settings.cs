@@ -556,7 +556,7 @@ public class Settings : MonoBehaviour
 		// owned.
 		Prime31.IAP.restoreCompletedTransactions(productId =>
 		                                         {
-			foreach(_DynamicCarProperties DCP in CarDynamicData.carDynamicData.DynamicCars)
+			foreach(ref _DynamicCarProperties DCP in CarDynamicData.carDynamicData.DynamicCars.AsSpan())
 			{
 				if(productId == DCP._IAP_id
 				  )
@@ -570,7 +570,7 @@ public class Settings : MonoBehaviour
 			}
 			if (productId == "com.ralnovan.dpt.combo")
 			{
-				foreach(_DynamicCarProperties DCP in CarDynamicData.carDynamicData.DynamicCars)
+				foreach(ref _DynamicCarProperties DCP in CarDynamicData.carDynamicData.DynamicCars.AsSpan())
 				{
 					CarDynamicData.UnlockCar(DCP._CarName);
 					PlayerPrefs.Save();

@@ -1,4 +1,4 @@
-// Stand-in for the smart AI car asset's car: drives round its waypoint container, speed following its motor input, and counts the waypoints it passes; no wheels are simulated.
+// Stand-in for the smart AI car asset's car: drives from waypoint to waypoint of its container, heading straight at the next one, speed following its motor input, and counts the waypoints it passes; no wheels are simulated.
 using UnityEngine;
 
 public class SAICSmartAICar : MonoBehaviour
@@ -8,8 +8,6 @@ public class SAICSmartAICar : MonoBehaviour
     public float maxSpeed = 10f;
     // Units per second gained or lost each second.
     public float acceleration = 5f;
-    // Degrees per second the car turns towards its next waypoint.
-    public float turnRate = 90f;
     // How near a waypoint counts as passing it.
     public float nextWaypointPassRadius = 2f;
 
@@ -37,7 +35,7 @@ public class SAICSmartAICar : MonoBehaviour
             }
             else
             {
-                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(toTarget), turnRate * Time.deltaTime);
+                transform.rotation = Quaternion.LookRotation(toTarget);
             }
         }
         transform.position += transform.forward * speed * Time.deltaTime;

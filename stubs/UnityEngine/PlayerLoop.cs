@@ -396,7 +396,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void InitSerializedFields(object target)
+        public static void InitSerializedFields(object target)
         {
             for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
             {

@@ -346,9 +346,16 @@ namespace UnityEngine.SceneManagement
                 buildingScene = default(Scene);
             }
             PlayerLoop.WakeDeferred();
-            if (sceneLoaded != null)
+            foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded != null ? sceneLoaded.GetInvocationList() : new Delegate[0])
             {
-                sceneLoaded(new Scene(d), mode);
+                try
+                {
+                    handler(new Scene(d), mode);
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                }
             }
             return new Scene(d);
         }
