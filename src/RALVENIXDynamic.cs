@@ -222,6 +222,7 @@ public class RALVENIXDynamic : MonoBehaviour
                     if (extras["free_drive_unlock_video_count"] != null)
                     {
                         RALVENIXGameConstants.FreeDriveUnlockVideoCounter = extras["free_drive_unlock_video_count"].AsInt;
+                        RALVENIXGameConstants.FreeDriveUnlockVideoCount = RALVENIXGameConstants.FreeDriveUnlockVideoCounter;
                     }
                     
                     //Reward Interval
