@@ -43,6 +43,10 @@ namespace Host
             if (parent != null)
             {
                 go.transform.SetParent(parent, false);
+                if (parent.GetComponentInParent<Canvas>() != null)
+                {
+                    go.AddComponent<RectTransform>();
+                }
             }
             foreach (object c in components)
             {
@@ -116,16 +120,30 @@ namespace Host
         {
             Camera();
             Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
-            Set(Obj("ChapterSelect", canvas, "ChapterSelect"), "ChapterSelect", "medalSprites", Sprites("Medal", 3));
+            GameObject chapterSelect = Obj("ChapterSelect", canvas, "ChapterSelect");
+            Set(chapterSelect, "ChapterSelect", "medalSprites", Sprites("Medal", 3));
             Obj("LevelSelect", canvas, "LevelSelect");
             Obj("BGChapterSelect", canvas, "BGChapterSelect");
-            Obj("Pagination", canvas, "PaginationManager");
+            // The chapter tabs: one toggle a page, kept in view by ContentScroll2; a page change selects the chapter.
+            GameObject pagination = Obj("Pagination", canvas, "PaginationManager");
+            Transform tabs = Obj("Tabs", pagination.transform, "ContentScroll2").transform;
+            for (int i = 0; i <= RALVENIXGameConstants.NUM_CHAPTERS; i++)
+            {
+                Obj("Tab" + (i + 1), tabs, typeof(Toggle));
+            }
+            Component pager = pagination.GetComponent(Find("PaginationManager"));
+            object onPageChanged = pager.GetType().GetField("onPageChanged").GetValue(pager);
+            onPageChanged.GetType().GetMethod("AddListener").Invoke(onPageChanged, new object[] { Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<int>), chapterSelect.GetComponent(Find("ChapterSelect")), "SelectChapter") });
+            // The chapter pages: ContentAdder puts one a chapter ahead of the free-drive page, so a page's place is its mode.
             GameObject page = PlayerLoop.Asset(new GameObject("ChapterPage"));
             Obj("ChapterName", page.transform, typeof(Text));
             Obj("ChapterLockedTrigger", page.transform, typeof(Button), "ChapterLockedTrigger");
-            GameObject chapters = Obj("Chapters", canvas, typeof(RectTransform), "ContentAdder", "ContentScroll2");
+            GameObject chapters = Obj("Chapters", canvas, "ContentAdder");
             Set(chapters, "ContentAdder", "content", page);
             Set(chapters, "ContentAdder", "setText", true);
+            GameObject freeDrivePage = Obj("FreeDrivePage", chapters.transform);
+            Set(Obj("FreeDriveLevel", freeDrivePage.transform, "FreeDriveLevel"), "FreeDriveLevel", "freeDriveChapterSprites", Sprites("FreeDrive", 3));
+            Set(Obj("FreeDriveLockedTrigger", freeDrivePage.transform, typeof(Button), "ChapterLockedTrigger"), "ChapterLockedTrigger", "isFreeDrive", true);
             Transform levels = Obj("Levels", canvas).transform;
             for (int i = 1; i <= 20; i++)
             {
@@ -137,7 +155,6 @@ namespace Host
             }
             GameObject unlockPopup = Obj("ChapterUnlockPopup", canvas, "ChapterUnlockPopup");
             Obj("PopUp", unlockPopup.transform).SetActive(false);
-            Set(Obj("FreeDriveLevel", canvas, "FreeDriveLevel"), "FreeDriveLevel", "freeDriveChapterSprites", Sprites("FreeDrive", 3));
         }
     }
 

@@ -85,7 +85,12 @@ namespace UnityEngine
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
             if (go)
             {
-                go.transform.root.gameObject.MoveToScene(SceneManager.dontDestroyScene);
+                go = go.transform.root.gameObject;
+                go.MoveToScene(SceneManager.dontDestroyScene);
+                if (PlayerLoop.placeholders.TryGetValue(go, out List<GameObject> list))
+                {
+                    list.ForEach(p => p.MoveToScene(SceneManager.dontDestroyScene));
+                }
             }
         }
 

@@ -12,6 +12,7 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 30f;
         internal static readonly List<Object> pendingDestroy = new List<Object>();
+        internal static readonly Dictionary<GameObject, List<GameObject>> placeholders = new Dictionary<GameObject, List<GameObject>>();
         static readonly List<Timer> scheduled = new List<Timer>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         public static bool quitRequested;
@@ -461,7 +462,7 @@ namespace UnityEngine
         public static void FillReferences(IEnumerable<GameObject> roots)
         {
             List<MonoBehaviour> all = roots.SelectMany(r => r.transform.SelfAndDescendants(true)).SelectMany(t => t.gameObject.components.OfType<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour mb in all)
+            foreach (MonoBehaviour mb in all.Where(m => m.GetType().Assembly != typeof(PlayerLoop).Assembly || !m.GetType().Namespace.StartsWith("UnityEngine") || m.GetType().Namespace.EndsWith("Extensions")))
             {
                 for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
@@ -487,18 +488,19 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (typeof(MonoBehaviour).IsAssignableFrom(ft))
+            if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(PlayerLoop).Assembly)
             {
-                MonoBehaviour own = scene.FirstOrDefault(ft.IsInstanceOfType) ?? (MonoBehaviour)Object.FindObjectOfType(ft);
-                if (own != null || ft.Assembly == typeof(PlayerLoop).Assembly)
-                {
-                    return own;
-                }
+                return scene.FirstOrDefault(ft.IsInstanceOfType) ?? (MonoBehaviour)Object.FindObjectOfType(ft);
             }
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
+                // A root of the owner's scene, so the owner's children stay as the scene has them; it follows the owner to DontDestroyOnLoad.
                 GameObject go = new GameObject(name);
-                go.transform.SetParent(owner.transform, false);
+                if (!placeholders.TryGetValue(owner.transform.root.gameObject, out List<GameObject> list))
+                {
+                    placeholders[owner.transform.root.gameObject] = list = new List<GameObject>();
+                }
+                list.Add(go);
                 if (ft == typeof(GameObject))
                 {
                     go.activeSelfFlag = false;
@@ -512,9 +514,9 @@ namespace UnityEngine
                 {
                     return go.AddComponent<RectTransform>();
                 }
-                if (typeof(MonoBehaviour).IsAssignableFrom(ft))
+                if (ft == typeof(UI.Button))
                 {
-                    go.activeSelfFlag = false;
+                    new GameObject("Text", typeof(UI.Text)).transform.SetParent(go.transform, false);
                 }
                 return go.AddComponent(ft);
             }
