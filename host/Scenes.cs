@@ -92,7 +92,9 @@ namespace Host
             }
             Set(GameObject.Find("G2WIAPHelper"), "G2WIAPHelper", "Store_IAPPacks", StorePacks());
             GameObject popup = Obj("NoInternetPopup", null, "PopupScript");
-            Obj("noInternetPopup", popup.transform).SetActive(false);
+            GameObject panel = Obj("noInternetPopup", popup.transform);
+            Set(popup, "PopupScript", "messageText", Obj("Message", panel.transform, typeof(Text)).GetComponent<Text>());
+            panel.SetActive(false);
         }
 
         // The store's packs in the order of IAP_StorePacks, as the inspector lists them.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,6 +33,17 @@ namespace Game.Tests
                 Player.Run(c);
             }
             return this;
+        }
+
+        public bool Active(string name)
+        {
+            GameObject go = SceneManager.AllLiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return go != null;
+        }
+
+        public bool Printed(string line)
+        {
+            return Output.ToString().Contains(line);
         }
 
         public void Dispose()

@@ -1,3 +1,4 @@
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -5,15 +6,56 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void IntroStartsAndRunsWithoutException()
+        public void FirstRunAsksForConsentAndALaterRunGoesHomeByItself()
         {
             using (GameRun game = new GameRun())
             {
                 game.Player.Start();
-                game.Run("wait 1", "show");
-                string output = game.Output.ToString();
-                Assert.DoesNotContain("Exception", output);
-                Assert.Contains("DeviceSize", output);
+                Assert.Equal(11, CarDynamicData.carDynamicData.DynamicCars.Length);
+                game.Run("wait 3.5");
+                Assert.True(game.Active("RALVENIXConsentPopUp"));
+                Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+                game.Run("call Intro.AcceptRALVENIXPrivayPolicy", "frames 2");
+                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
+                Assert.True(game.Printed("GoogleAnalytics: StartSession"));
+
+                SceneManager.Reset();
+                game.Player.Start();
+                game.Run("wait 3.5");
+                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
+                Assert.DoesNotContain("Exception", game.Output.ToString());
+            }
+        }
+
+        [Fact]
+        public void BackOnIntroOpensTheExitPanelWithItsBanner()
+        {
+            using (GameRun game = new GameRun())
+            {
+                game.Player.Start();
+                game.Run("key Escape");
+                Assert.True(game.Active("exitGamePanel"));
+                Assert.True(game.Printed("MoPub: CreateBanner"));
+                game.Run("call Intro.ExitGameNo");
+                Assert.False(game.Active("exitGamePanel"));
+                Assert.False(game.Player.Quit);
+                game.Run("key Escape", "call Intro.ExitGameYes");
+                Assert.True(game.Player.Quit);
+            }
+        }
+
+        [Fact]
+        public void OfflineTheNoInternetPopupShowsItsMessageAndHides()
+        {
+            using (GameRun game = new GameRun())
+            {
+                game.Player.Start();
+                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "call FreeDriveLevel.DriveNow");
+                Assert.True(game.Active("noInternetPopup"));
+                Assert.Equal(RALVENIXGameConstants.NoInternetText, PopupScript.instance.messageText.text);
+                game.Run("call NoInternetPopup.HidePopup");
+                Assert.False(game.Active("noInternetPopup"));
+                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
             }
         }
     }
