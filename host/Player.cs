@@ -146,11 +146,19 @@ namespace Host
                 : Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>()).Where(c => c.GetType().Name == objectName);
             foreach (Component c in candidates)
             {
-                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-                if (m != null)
+                // Of several overloads, one taking the arguments as typed values before one taking strings.
+                foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+                    .Where(x => x.Name == method && x.GetParameters().Length == args.Length).OrderBy(x => x.GetParameters().Count(p => p.ParameterType == typeof(string))))
                 {
-                    object[] values = m.GetParameters().Select((p, i) => PlayerLoop.ConvertArg(args[i], p.ParameterType)).ToArray();
+                    object[] values;
+                    try
+                    {
+                        values = m.GetParameters().Select((p, i) => PlayerLoop.ConvertArg(args[i], p.ParameterType)).ToArray();
+                    }
+                    catch (FormatException)
+                    {
+                        continue;
+                    }
                     return m.Invoke(m.IsStatic ? null : c, values);
                 }
             }

@@ -18,7 +18,13 @@ namespace Host
         {
             { "Intro", Intro },
             { "ChapterLevelSelect", ChapterLevelSelect },
+            { "Loading", () => Obj("Loading", null) },
+            { "Store", () => Obj("Store", Obj("Canvas", null, typeof(Canvas)).transform, "Store") },
         };
+
+        // City, level, special and free-drive scenes: one rule for every name of their pattern.
+        static readonly System.Text.RegularExpressions.Regex world = new System.Text.RegularExpressions.Regex(
+            @"^(City[12]_(Day|Night)|(SubwayScene|JailScene)_(Day|Night)|Chapter[1-8]_Level_([1-9]|1[0-9]|20)|FreeDrive_(Day|Night)_S[1-4]|ITS_FreeDrive)$");
 
         public static IEnumerable<string> Names
         {
@@ -27,7 +33,11 @@ namespace Host
 
         public static Action Get(string name)
         {
-            return table.TryGetValue(name, out Action build) ? build : null;
+            if (table.TryGetValue(name, out Action build))
+            {
+                return build;
+            }
+            return world.IsMatch(name) ? () => Obj(name, null) : (Action)null;
         }
 
         // A component type by name: the game's own, or a stand-in's.

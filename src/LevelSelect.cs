@@ -226,7 +226,7 @@ public class LevelSelect : MonoBehaviour
     public void LevelCarUnlockedPanelPopup()
     {
         SceneManager.LoadScene("Loading", LoadSceneMode.Additive);
-        StartCoroutine("StartLevelCoroutine", tempLevelNo);
+        StartCoroutine("StartLevelCoroutine", RALVENIXGameConstants.currentLevelNo);
     }
 
 

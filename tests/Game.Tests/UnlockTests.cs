@@ -1,0 +1,89 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Jobs 4, 5 and 6: unlock a chapter, unlock and start free drive, start a level.
+    public class UnlockTests
+    {
+        static GameRun Home(string server = null)
+        {
+            GameRun game = new GameRun(server);
+            game.Player.Start();
+            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            return game;
+        }
+
+        [Fact]
+        public void ALockedChapterUnlocksByXpByCoinsOrSendsToTheStore()
+        {
+            using (GameRun game = Home())
+            {
+                RALVENIXGameConstants.totalXPCount = ScoreManager.ChapterUnlockXP(GameMode.Chapter2);
+                game.Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "frames 1");
+                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
+                Assert.True(CarDynamicData.IsCarUnlocked(Resources.Load<ChapterConfig>("Chapter2").DefaultVehiclePrefab.name));
+                Assert.Equal(RALVENIXGameConstants.DefaultCoinBalance, ScoreManager.CoinBalance);
+
+                int price = ScoreManager.ChapterUnlockCoins(GameMode.Chapter3);
+                ScoreManager.UpdateCoinBalance(price);
+                int balance = ScoreManager.CoinBalance;
+                game.Run("load ChapterLevelSelect", "wait 1", "call ChapterSelect.SelectChapter 2", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1");
+                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter3));
+                Assert.Equal(balance - price, ScoreManager.CoinBalance);
+
+                game.Run("load ChapterLevelSelect", "wait 1", "call ChapterSelect.SelectChapter 7", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1");
+                Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
+                Assert.True(SceneManager.GetSceneByName("Store").isLoaded);
+                Assert.DoesNotContain("Exception", game.Output.ToString());
+            }
+        }
+    
+
+        [Fact]
+        public void FreeDriveUnlocksAfterItsVideosAndDriveNowLoadsItsScenes()
+        {
+            using (GameRun game = Home(Server.GameServer.Start()))
+            {
+                int videos = RALVENIXGameConstants.FreeDriveUnlockVideoCounter;
+                for (int i = 0; i < videos; i++)
+                {
+                    Assert.False(ScoreManager.IsChapterUnlocked(GameMode.FREE_DRIVE));
+                    game.Run("call FreeDriveLevel.WatchVideoForFDUnlock", "frames 5");
+                }
+                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.FREE_DRIVE));
+
+                game.Run("call FreeDriveLevel.DriveNow", "wait 0.5");
+                Assert.Equal("City1_Day", SceneManager.GetActiveScene().name);
+                foreach (string scene in new[] { "City2_Day", "SubwayScene_Day", "FreeDrive_Day_S1", "ITS_FreeDrive" })
+                {
+                    Assert.True(SceneManager.GetSceneByName(scene).isLoaded, scene);
+                }
+                Assert.Equal(GameMode.FREE_DRIVE, RALVENIXGameConstants.gameMode);
+            }
+        }
+
+        [Fact]
+        public void ALevelButtonLoadsItsChapterScenesAndOfflineStopsPastTheGracePlays()
+        {
+            using (GameRun game = Home())
+            {
+                ScoreManager.UnlockChapter(GameMode.Chapter2);
+                game.Run("call ChapterSelect.SelectChapter 1", "call Level1.Press", "call LevelSelect.StartLevel " + (RALVENIXGameConstants.Grace_plays + 1), "frames 1");
+                Assert.True(PopupScript.instance.noInternetPopup.activeSelf);
+                Assert.True(LevelSelect.instance.noInternetPopup.activeSelf);
+                Assert.False(SceneManager.GetSceneByName("Loading").isLoaded);
+
+                game.Run("call ChapterSelect.SelectChapter 0", "call Level1.Press", "frames 1");
+                Assert.True(SceneManager.GetSceneByName("Loading").isLoaded);
+                game.Run("wait 0.5");
+                ChapterConfig config = Resources.Load<ChapterConfig>("Chapter1");
+                Assert.Equal(config.GetCityScene(1), SceneManager.GetActiveScene().name);
+                Assert.True(SceneManager.GetSceneByName("Chapter1_Level_1").isLoaded);
+                Assert.True(SceneManager.GetSceneByName(config.GetSpecialScene(1)).isLoaded);
+                Assert.Equal(1, RALVENIXGameConstants.currentLevelNumber);
+            }
+        }
+    }
+}
