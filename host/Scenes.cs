@@ -10,17 +10,36 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         static readonly Assembly game = Assembly.Load("Game");
 
-        static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
+        static readonly Dictionary<string, Action> table = Table();
+
+        static Dictionary<string, Action> Table()
         {
-            { "Intro", Intro },
-            { "ChapterLevelSelect", ChapterLevelSelect },
-            { "Loading", () => Obj("Loading", null) },
-            { "Store", () => Obj("Store", Obj("Canvas", null, typeof(Canvas)).transform, "Store") },
-        };
+            Dictionary<string, Action> scenes = new Dictionary<string, Action>
+            {
+                { "Intro", Intro },
+                { "ChapterLevelSelect", ChapterLevelSelect },
+                { "Loading", () => Obj("Loading", null) },
+            };
+            AddLevelScenes(scenes);
+            AddResultScenes(scenes);
+            AddGarageScenes(scenes);
+            AddMenuScenes(scenes);
+            if (!scenes.ContainsKey("Store"))
+            {
+                scenes["Store"] = () => Obj("Store", Obj("Canvas", null, typeof(Canvas)).transform, "Store");
+            }
+            return scenes;
+        }
+
+        // The scenes of each part of the game, in the files beside this one.
+        static partial void AddLevelScenes(Dictionary<string, Action> scenes);
+        static partial void AddResultScenes(Dictionary<string, Action> scenes);
+        static partial void AddGarageScenes(Dictionary<string, Action> scenes);
+        static partial void AddMenuScenes(Dictionary<string, Action> scenes);
 
         // City, level, special and free-drive scenes: one rule for every name of their pattern.
         static readonly System.Text.RegularExpressions.Regex world = new System.Text.RegularExpressions.Regex(
@@ -37,8 +56,17 @@ namespace Host
             {
                 return build;
             }
-            return world.IsMatch(name) ? () => Obj(name, null) : (Action)null;
+            return world.IsMatch(name) ? () => World(name) : (Action)null;
         }
+
+        // A city, level, special or free-drive scene (see LevelScenes.cs).
+        static void World(string name)
+        {
+            Obj(name, null);
+            BuildWorld(name);
+        }
+
+        static partial void BuildWorld(string name);
 
         // A component type by name: the game's own, or a stand-in's.
         public static Type Find(string name)
@@ -167,54 +195,6 @@ namespace Host
             }
             GameObject unlockPopup = Obj("ChapterUnlockPopup", canvas, "ChapterUnlockPopup");
             Obj("PopUp", unlockPopup.transform).SetActive(false);
-        }
-    }
-
-    // The host's prefab table: the prefabs the code instantiates or loads by name; a car for every car of the bundled catalogue.
-    public static class Prefabs
-    {
-        static Dictionary<string, GameObject> made;
-
-        static Dictionary<string, GameObject> Made
-        {
-            get
-            {
-                if (made == null)
-                {
-                    made = new Dictionary<string, GameObject>();
-                    JsonObject catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(Resources.Folder, "Android", "car_data_dpt_android_1_1.json"))).AsObject();
-                    foreach (KeyValuePair<string, JsonNode> car in catalogue)
-                    {
-                        if (car.Value is JsonObject o && o["CarName"] != null)
-                        {
-                            string name = (string)o["CarName"];
-                            made[name] = Car(name);
-                        }
-                    }
-                }
-                return made;
-            }
-        }
-
-        static GameObject Car(string name)
-        {
-            GameObject car = PlayerLoop.Asset(new GameObject(name));
-            car.tag = "Player";
-            Scenes.Obj("Body", car.transform, typeof(BoxCollider));
-            foreach (string c in new[] { "Rigidbody", "BoxCollider", "VehicleControl", "Cars", "CarColorMaterialReorder", "VehicleCharacterSettings" })
-            {
-                Type type = Scenes.Find(c);
-                if (type != null)
-                {
-                    car.AddComponent(type);
-                }
-            }
-            return car;
-        }
-
-        public static GameObject Get(string name)
-        {
-            return Made.TryGetValue(name, out GameObject prefab) ? prefab : null;
         }
     }
 }
