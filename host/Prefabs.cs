@@ -7,7 +7,6 @@ using UnityEngine;
 
 namespace Host
 {
-
     public static class Prefabs
     {
         static Dictionary<string, GameObject> made;
