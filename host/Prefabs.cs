@@ -18,6 +18,8 @@ namespace Host
                 if (made == null)
                 {
                     made = new Dictionary<string, GameObject>();
+                    // The see-through effect the chase camera carries.
+                    made["XRayVision"] = PlayerLoop.Asset(new GameObject("XRayVision"));
                     JsonObject catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(Resources.Folder, "Android", "car_data_dpt_android_1_1.json"))).AsObject();
                     foreach (KeyValuePair<string, JsonNode> car in catalogue)
                     {
@@ -27,17 +29,22 @@ namespace Host
                             made[name] = Car(name);
                         }
                     }
+                    made["MonsterBus_01"] = Car("MonsterBus_01"); // the server's bundle car (stubs/Server/files)
                 }
                 return made;
             }
         }
 
+        // A car: its body collider (tag "Car", which the spots and signs look for) with the body renderer, the interior, the controller,
+        // the crash handler, the passenger settings and the colour materials the paint slots index (four palette colours and the garage slider's fifth).
         static GameObject Car(string name)
         {
             GameObject car = PlayerLoop.Asset(new GameObject(name));
             car.tag = "Player";
-            Scenes.Obj("Body", car.transform, typeof(BoxCollider));
-            foreach (string c in new[] { "Rigidbody", "BoxCollider", "VehicleControl", "Cars", "CarColorMaterialReorder", "VehicleCharacterSettings" })
+            GameObject body = Scenes.Obj("Body", car.transform, typeof(BoxCollider), typeof(MeshRenderer));
+            body.tag = "Car";
+            GameObject interior = Scenes.Obj("Interior", car.transform, typeof(MeshRenderer));
+            foreach (string c in new[] { "Rigidbody", "BoxCollider", "VehicleControl", "Cars", "CarColorMaterialReorder", "CustomPlayerController", "VehicleCharacterSettings" })
             {
                 Type type = Scenes.Find(c);
                 if (type != null)
@@ -45,6 +52,12 @@ namespace Host
                     car.AddComponent(type);
                 }
             }
+            Scenes.Set(car, "Cars", "carName", name);
+            Scenes.Set(car, "Cars", "body", body.GetComponent<MeshRenderer>());
+            Scenes.Set(car, "Cars", "interior", interior);
+            Scenes.Set(car, "Cars", "myMaterials", new[] { new Material(), new Material(), new Material(), new Material(), new Material() });
+            Scenes.Set(car, "VehicleCharacterSettings", "initialPos", new Vector3(1.5f, 0f, 0.5f));
+            Scenes.Set(car, "VehicleCharacterSettings", "distanceToDoor", 0.5f);
             return car;
         }
 

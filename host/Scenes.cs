@@ -129,6 +129,7 @@ namespace Host
                 Obj(name, null, name);
             }
             Set(GameObject.Find("G2WIAPHelper"), "G2WIAPHelper", "Store_IAPPacks", StorePacks());
+            Set(GameObject.Find("G2WIAPHelper"), "G2WIAPHelper", "Category_IAPPacks", CategoryPacks());
             GameObject popup = Obj("NoInternetPopup", null, "PopupScript");
             GameObject panel = Obj("noInternetPopup", popup.transform);
             Set(popup, "PopupScript", "messageText", Obj("Message", panel.transform, typeof(Text)).GetComponent<Text>());
@@ -141,14 +142,14 @@ namespace Host
             Type pack = game.GetType("IAPPack");
             System.Collections.IList packs = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(pack));
             int[] coins = { 0, 0, 0, 1000, 2500, 6000, 15000, 40000, 0 };
-            string[] names = Enum.GetNames(game.GetType("IAP_StorePacks"));
+            string[] names = { "all_in_one", "unlimited_fuel", "no_ads", "coin_pack_1", "coin_pack_2", "coin_pack_3", "coin_pack_4", "coin_pack_5", "unlimited_health" };
             for (int i = 0; i < names.Length; i++)
             {
                 object p = Activator.CreateInstance(pack);
                 PlayerLoop.InitSerializedFields(p);
                 pack.GetField("IAP").SetValue(p, names[i]);
                 pack.GetField("displayName").SetValue(p, names[i]);
-                pack.GetField("_productID").SetValue(p, "com.example.drivinggame." + names[i].ToLowerInvariant());
+                pack.GetField("_productID").SetValue(p, "com.example.drivinggame." + names[i]);
                 pack.GetField("_isConsumable").SetValue(p, coins[i] > 0);
                 pack.GetField("_coinValue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(p, coins[i]);
                 packs.Add(p);

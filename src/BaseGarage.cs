@@ -910,9 +910,9 @@ public class BaseGarage : MonoBehaviour {
 			RALVENIXGameConstants.GarageFromLevelEnd = false;
 			if (RALVENIXGameConstants.gameMode != GameMode.FREE_DRIVE) {
 				if (!isCategoryInChapter || RALVENIXGameConstants.currentLevelNumber >= RALVENIXGameConstants.MaxLevelsInChapter ()) {
-					ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned;
+					ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned - 1;
 					RALVENIXGameConstants.clickedLevelSelectBtn = true;
-					RALVENIXGameConstants.gameMode = (GameMode)(ChapterSelect.currentChapterToShow - 1);
+					RALVENIXGameConstants.gameMode = (GameMode)ChapterSelect.currentChapterToShow;
 					SceneManager.LoadScene ("ChapterLevelSelect");
 					return;
 				}
@@ -932,8 +932,8 @@ public class BaseGarage : MonoBehaviour {
 			RALVENIXGameConstants.GarageFromLevelSelect = false;
 			if (RALVENIXGameConstants.gameMode != GameMode.FREE_DRIVE) {
 				if (!isCategoryInChapter) {
-					ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned;
-					RALVENIXGameConstants.gameMode = (GameMode)(ChapterSelect.currentChapterToShow - 1);
+					ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned - 1;
+					RALVENIXGameConstants.gameMode = (GameMode)ChapterSelect.currentChapterToShow;
 					RALVENIXGameConstants.clickedLevelSelectBtn = true;
 					SceneManager.LoadScene ("ChapterLevelSelect");
 					return;
@@ -951,8 +951,8 @@ public class BaseGarage : MonoBehaviour {
 				LevelDataManager.instance.RestartFreeDrive ();
 			} else {
 				if (!isCategoryInChapter) {
-					ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned;
-					RALVENIXGameConstants.gameMode = (GameMode)(ChapterSelect.currentChapterToShow - 1);
+					ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned - 1;
+					RALVENIXGameConstants.gameMode = (GameMode)ChapterSelect.currentChapterToShow;
 					RALVENIXGameConstants.clickedLevelSelectBtn = true;
 					SceneManager.LoadScene ("ChapterLevelSelect");
 					return;
@@ -960,8 +960,8 @@ public class BaseGarage : MonoBehaviour {
 				LevelDataManager.instance.LoadNextLevel (RALVENIXGameConstants.currentLevelNumber);
 			}
 		} else {
-			ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned;
-			RALVENIXGameConstants.gameMode = (GameMode)(ChapterSelect.currentChapterToShow - 1);
+			ChapterSelect.currentChapterToShow = LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._ChapterAssigned - 1;
+			RALVENIXGameConstants.gameMode = (GameMode)ChapterSelect.currentChapterToShow;
 			RALVENIXGameConstants.clickedLevelSelectBtn = true;
 			SceneManager.LoadScene ("ChapterLevelSelect");
 		}
@@ -1017,7 +1017,7 @@ public class BaseGarage : MonoBehaviour {
 			RALVENIXGameConstants.clickedLevelSelectBtn = true;
 			SceneManager.LoadScene ("ChapterLevelSelect");
 		} else if (RALVENIXGameConstants.GarageFromStore) {
-			RALVENIXGameConstants.GarageFromChapterSelect = false;
+			RALVENIXGameConstants.GarageFromStore = false;
 			RALVENIXGameConstants.clickedLevelSelectBtn = true;
 			SceneManager.LoadScene ("ChapterLevelSelect");
 		} else if (RALVENIXGameConstants.GarageFromPause) {

@@ -68,7 +68,7 @@ public class BaseGarageUIManager : MonoBehaviour
         // used only when none is saved.
         IAPButtonText.text = PlayerPrefs.GetString(car._CarName + "_IAP", car._IAPValue);
         CoinButtonText.text = car._CoinValue.ToString();
-        UnlockByXPLabel.GetComponentInChildren<Text>().text = "UNLOCK WITH\n" + "XP " + car._XPValue.ToString();
+        UnlockByXPLabel.GetComponentInChildren<Text>(true).text = "UNLOCK WITH\n" + "XP " + car._XPValue.ToString();
         healthBars.SetBars(car._Health, false);
         UpdateFuel(car);
 
@@ -97,7 +97,7 @@ public class BaseGarageUIManager : MonoBehaviour
         UnlockByXPLabel.SetActive(car._UnlockByXP && !IsUnlock);
         Debug.Log("Selec carrrrrr " + IsUnlock + " " + car._CarName);
         SelectCurrentCar.gameObject.SetActive(IsUnlock);
-        SelectCurrentCar.GetComponentInChildren<Text>().text = RALVENIXGameConstants.CurrentCar == car._CarName ? "DRIVING" : "DRIVE";
+        SelectCurrentCar.GetComponentInChildren<Text>(true).text = RALVENIXGameConstants.CurrentCar == car._CarName ? "DRIVING" : "DRIVE";
 
         // The pack button is hidden only when a pack with this category's display name exists and
         // its purchase flag is set; the list is indexed by the category's enum value, so pack

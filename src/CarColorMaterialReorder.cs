@@ -51,7 +51,7 @@ public class CarColorMaterialReorder : MonoBehaviour
 
 	void GetDefaultColorOrder ()
 	{
-		_cardata = Resources.Load<CarData>("CarData/Car_Data");
+		_cardata = Resources.Load<CarData>("Car_Data/Car_Data");
 		// Finds the car by name in the bundled Car_Data asset; this car's name must appear there.
 		_DynamicCarProperties cardata = _cardata.cardata.Find(x => x._CarName == myCar.carName);
 
@@ -64,10 +64,11 @@ public class CarColorMaterialReorder : MonoBehaviour
 	void GetUpdatedColorOrder ()
 	{
 		newColorOrder.Clear ();
-		newColorOrder.Add (CarDynamicData.carDynamicData.SortedDynamicCars[RALVENIXGameConstants.Last_Current_Index]._PalleteColor_1);
-		newColorOrder.Add (CarDynamicData.carDynamicData.SortedDynamicCars[RALVENIXGameConstants.Last_Current_Index]._PalleteColor_2);
-		newColorOrder.Add (CarDynamicData.carDynamicData.SortedDynamicCars[RALVENIXGameConstants.Last_Current_Index]._PalleteColor_3);
-		newColorOrder.Add (CarDynamicData.carDynamicData.SortedDynamicCars[RALVENIXGameConstants.Last_Current_Index]._PalleteColor_4);
+		_DynamicCarProperties car = CarDynamicData.carDynamicData.SortedDynamicCars.Find (x => x._CarName == myCar.carName);
+		newColorOrder.Add (car._PalleteColor_1);
+		newColorOrder.Add (car._PalleteColor_2);
+		newColorOrder.Add (car._PalleteColor_3);
+		newColorOrder.Add (car._PalleteColor_4);
 	}
 
 	void UpdateCarMaterialOrder ()

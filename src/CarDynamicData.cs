@@ -594,7 +594,7 @@ public class CarDynamicData : MonoBehaviour
 				RALVENIXGameConstants.SetChapterUnlockPopupStatus(RALVENIXGameConstants.GetGameMode(tempDynPropCar._ChapterAssigned - 1), 2);
 			}
 
-			ChapterSelect.currentChapterToShow = tempDynPropCar._ChapterAssigned;
+			ChapterSelect.currentChapterToShow = tempDynPropCar._ChapterAssigned - 1;
 
 			RALVENIXGameConstants.chapterUnlockedName = RALVENIXGameConstants.GetChapterName(tempDynPropCar._ChapterAssigned - 1);
 			RALVENIXGameConstants.chapterUnlockedNum = tempDynPropCar._ChapterAssigned;

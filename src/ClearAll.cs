@@ -37,7 +37,7 @@ public class ClearAll : MonoBehaviour
                     // Starts at index 1, so the car at index 0 keeps its unlock state.
                     for (int k = 1; k < CarDynamicData.carDynamicData.SortedDynamicCars.Count; k++)
                     {
-                        P31Prefs.setBool(RALVENIXGameConstants.KEY_ISCARUNLOCKED + CarDynamicData.carDynamicData.SortedDynamicCars[k]._CarName, false);
+                        P31Prefs.setBool(RALVENIXGameConstants.KEY_ISCARUNLOCKED + CarDynamicData.carDynamicData.DynamicCars[k]._CarName, false);
                         PlayerPrefs.Save();
 
                         CarDynamicData.carDynamicData.DynamicCars[k]._IsCarUnlocked = false;

@@ -362,6 +362,12 @@ public class InterimScreen : MonoBehaviour
 		SceneManager.LoadScene ("Store", LoadSceneMode.Additive);
 	}
 
+	public void NextLevel ()
+	{
+		RALVENIXGameConstants.GarageFromLevelEnd = true;
+		SceneManager.LoadScene ("Garage");
+	}
+
 	public void ShowEndScreen ()
 	{
 		SceneManager.LoadScene ("GameOver");

@@ -620,9 +620,9 @@ public class RALVENIXAdHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// The reward is routed by the first flag that is set, and each branch clears its own flag. The
-    /// double-coin flags have no branch here, so they fall through to the final else, which also
-    /// revives the player. That branch uses GameManager.gameManager without a null check.
+    /// The reward is routed by the first flag that is set, and each branch clears its own flag; the
+    /// double coins are paid when the video closes. The final else revives the player and uses
+    /// GameManager.gameManager without a null check.
     /// </summary>
     void IronsourceVideoAdRewardEvent(IronSourcePlacement placement)
     {
@@ -693,6 +693,9 @@ public class RALVENIXAdHelper : MonoBehaviour
         {
             RALVENIXGameConstants.isWatchVideoForFreeCoins = false;
             watchVideoFreeCoinsEvent.Invoke();
+        }
+        else if (RALVENIXGameConstants.isWatchVideoForInterimDoubleCoin || RALVENIXGameConstants.isWatchVideoForRewardDoubleCoin)
+        {
         }
         else
         {

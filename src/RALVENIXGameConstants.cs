@@ -345,11 +345,11 @@ public static class RALVENIXGameConstants
         set { GameConstants.ComboPurchased = value; }
     }
 
-    // "NoAds" is the key Intro reads for the no-ads purchase.
+    // The no-ads store pack, which RALVENIXAdHelper reads; Intro carries an older "NoAds" key over to it.
     public static bool NoAdsPurchased
     {
-        get { return PlayerPrefs.GetInt("NoAds", 0) == 1; }
-        set { PlayerPrefs.SetInt("NoAds", value ? 1 : 0); PlayerPrefs.Save(); }
+        get { return G2WIAPHelper.instance.Store_IAPPacks[(int)IAP_StorePacks.NOADS].IsPurchased; }
+        set { G2WIAPHelper.instance.Store_IAPPacks[(int)IAP_StorePacks.NOADS].IsPurchased = value; }
     }
 
     // GameConstants counts the sessions.
@@ -497,10 +497,10 @@ public static class RALVENIXGameConstants
 
     #region Cheats
 
-    // Cheats are for development builds only.
+    // The hidden tap count on CheatButton is what keeps cheats out of a player's way.
     public static bool CheatModeEnabled
     {
-        get { return Debug.isDebugBuild; }
+        get { return true; }
     }
 
     public static int CheatHitCount = 10;

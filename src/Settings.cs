@@ -800,8 +800,8 @@ public class Settings : MonoBehaviour
 
 	public void MuteMusic()
 	{
-		// A missing MUSIC_STATE reads as 0, so the first tap turns music on and saves 1.
-		if(PlayerPrefs.GetInt("MUSIC_STATE")==0)
+		// A missing MUSIC_STATE reads as on, as ControlMusic reads it.
+		if(PlayerPrefs.GetInt("MUSIC_STATE",1)==0)
 		{
 			GAHelper.LogEvent ("Music - Off", "Tapped");
 			PlayerPrefs.SetInt("MUSIC_STATE", 1);

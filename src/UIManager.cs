@@ -169,15 +169,6 @@ public class UIManager : MonoBehaviour
 		GameManager.gameManager.currentGameState = AllGameStates.GAMELOSE;
 	}
 
-	/// <summary>
-	/// The revive panel's video button. No reward flag is set, so RALVENIXAdHelper's reward goes to
-	/// its revive branch, which calls UpdateDamage.
-	/// </summary>
-	public void WatchVideoToRevive()
-	{
-		RALVENIXAdHelper.ShowRewardedVideo();
-	}
-
 	public void ShowGoodText()
 	{
 		goodText.SetActive(true);

@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Google Cloud Messaging plug-in (push): registration succeeds on the next frame; no notification arrives.
+// Stand-in for Prime31's Google Cloud Messaging plug-in (push): registration succeeds on the next frame; a notification arrives only when a test sends one.
 #pragma warning disable CS0067
 using System;
 using System.Collections.Generic;
@@ -18,6 +18,12 @@ namespace Prime31
             Debug.Log("GoogleCloudMessaging: register " + gcmSenderId);
             P31StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseRegistrationSucceeded("registration-id"));
         }
+
+        // For tests only: a push notification arrives on the next frame, as the device would deliver it.
+        public static void ReceiveForTest(Dictionary<string, object> notification)
+        {
+            P31StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseNotificationReceived(notification));
+        }
     }
 
     public static class GoogleCloudMessagingManager
@@ -31,6 +37,14 @@ namespace Prime31
             if (registrationSucceededEvent != null)
             {
                 registrationSucceededEvent(registrationId);
+            }
+        }
+
+        internal static void RaiseNotificationReceived(Dictionary<string, object> notification)
+        {
+            if (notificationReceivedEvent != null)
+            {
+                notificationReceivedEvent(notification);
             }
         }
     }

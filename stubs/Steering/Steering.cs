@@ -19,6 +19,13 @@ public class Steering : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
         return wheelAngle / maximumSteeringAngle;
     }
 
+    // A finger holding the wheel turned to this many degrees (what a drag round it ends in).
+    public void Hold(float degrees)
+    {
+        held = true;
+        wheelAngle = Mathf.Clamp(degrees, -maximumSteeringAngle, maximumSteeringAngle);
+    }
+
     public void OnPointerDown(PointerEventData eventData)
     {
         held = true;

@@ -450,7 +450,46 @@ namespace UnityEngine
         public bool applyRootMotion;
 
         public static int StringToHash(string name) { return name.GetHashCode(); }
-        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+        public void SetBool(string name, bool value)
+        {
+            bool was = GetBool(name);
+            parameters[StringToHash(name)] = value;
+            if (value && !was && runtimeAnimatorController != null)
+            {
+                AnimatorState to = runtimeAnimatorController.states.Find(st => st.whenTrue == name);
+                if (to != null)
+                {
+                    Enter(to);
+                }
+            }
+        }
+
+        // The controller's state machine, plainly: a state whose bool turns true is entered, its behaviours get OnStateEnter,
+        // and after its length it is left (OnStateExit) for its next state.
+        AnimatorState current;
+
+        void Enter(AnimatorState to)
+        {
+            AnimatorState from = current;
+            current = to;
+            stateHash = StringToHash(to.name);
+            if (from != null)
+            {
+                from.behaviours.ForEach(b => b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0));
+            }
+            to.behaviours.ForEach(b => b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0));
+            AnimatorState next = runtimeAnimatorController.states.Find(st => st.name == to.next);
+            if (next != null)
+            {
+                PlayerLoop.Schedule(Time.time + to.length, () =>
+                {
+                    if (this && gameObject.activeInHierarchy && current == to)
+                    {
+                        Enter(next);
+                    }
+                });
+            }
+        }
         public void SetBool(int id, bool value) { parameters[id] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
@@ -469,6 +508,16 @@ namespace UnityEngine
         public void StopPlayback() { }
         public void StartPlayback() { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { hash = stateHash, normalizedTime = 1f, length = 1f }; }
+    }
+
+    // A state of an animator controller asset: entered when the bool whenTrue turns true or from the state before it.
+    public class AnimatorState
+    {
+        public string name;
+        public string whenTrue;
+        public float length = 1f;
+        public string next;
+        public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
     }
 
     public class StateMachineBehaviour : ScriptableObject

@@ -462,7 +462,7 @@ namespace UnityEngine
         public static void FillReferences(IEnumerable<GameObject> roots)
         {
             List<MonoBehaviour> all = roots.SelectMany(r => r.transform.SelfAndDescendants(true)).SelectMany(t => t.gameObject.components.OfType<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour mb in all.Where(m => m.GetType().Assembly != typeof(PlayerLoop).Assembly || !m.GetType().Namespace.StartsWith("UnityEngine") || m.GetType().Namespace.EndsWith("Extensions")))
+            foreach (MonoBehaviour mb in all.Where(m => m.GetType().Assembly != typeof(PlayerLoop).Assembly || !(m.GetType().Namespace ?? "").StartsWith("UnityEngine") || m.GetType().Namespace.EndsWith("Extensions")))
             {
                 for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -23,7 +25,37 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA", dataFolder);
             Environment.SetEnvironmentVariable("GAME_SERVER", server);
             SceneManager.Reset();
+            RestoreStatics();
             Player = new Player(Output);
+        }
+
+        // The game's static state as a new process starts it: kept from the first run, given back to every later one.
+        static Dictionary<FieldInfo, object> statics;
+
+        static void RestoreStatics()
+        {
+            IEnumerable<FieldInfo> fields = typeof(ScoreManager).Assembly.GetTypes().Concat(typeof(Prime31.IAP).Assembly.GetTypes().Where(t => t.Namespace == null || !t.Namespace.StartsWith("UnityEngine")))
+                .Where(t => !t.IsGenericTypeDefinition)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsGenericParameter);
+            if (statics == null)
+            {
+                statics = fields.ToDictionary(f => f, f => Copy(f.GetValue(null)));
+                return;
+            }
+            foreach (KeyValuePair<FieldInfo, object> field in statics)
+            {
+                if (field.Value is UnityEngine.Events.UnitySerializedEvent e)
+                {
+                    e.RemoveAllListeners();
+                }
+                field.Key.SetValue(null, Copy(field.Value));
+            }
+        }
+
+        static object Copy(object value)
+        {
+            return value is Array a ? a.Clone() : value is System.Collections.IList list && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), list) : value;
         }
 
         public GameRun Run(params string[] commands)

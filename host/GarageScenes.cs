@@ -1,0 +1,79 @@
+// The garage scene: the car stage with its orbit camera, the garage and its UI manager, the car's bars, and the category toggles in their scroller.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static partial void AddGarageScenes(Dictionary<string, Action> scenes)
+        {
+            scenes["Garage"] = Garage;
+        }
+
+        static void Garage()
+        {
+            // The stage: the platform the shown car stands on, turned by the orbit camera, and the spot the car appears at.
+            Transform platform = Obj("GaragePlatform", null).transform;
+            Transform spawnPoint = Obj("CarSpawnPoint", platform).transform;
+            Camera();
+            GameObject camera = GameObject.Find("Main Camera");
+            MouseOrbitImproved orbit = camera.AddComponent<MouseOrbitImproved>();
+            orbit.garageBaseObject = platform;
+            orbit.target = platform;
+            orbit.platform = platform;
+
+            BaseGarage garage = Obj("BaseGarage", null, "BaseGarage").GetComponent<BaseGarage>();
+            garage.carSpawnPoint = spawnPoint;
+
+            Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
+            BaseGarageUIManager ui = Obj("BaseGarageUIManager", canvas, "BaseGarageUIManager").GetComponent<BaseGarageUIManager>();
+            ui.healthBars = Bars("HealthBars", canvas);
+            ui.fuelBars = garage.carFuel = Bars("FuelBars", canvas);
+            ui.UnlockByXPLabel = Obj("UnlockByXPLabel", canvas);
+            Obj("Text", ui.UnlockByXPLabel.transform, typeof(Text));
+            // The unlock and drive buttons and the inspector's listener: the details panel follows the shown car.
+            ui.CoinsButton = GarageButton("CoinsButton", canvas, garage.CoinPurchaseButton);
+            ui.IAPButton = GarageButton("IAPButton", canvas, garage.IAPPurchaseButton);
+            ui.SelectCurrentCar = GarageButton("SelectCurrentCar", canvas, garage.SelectCar);
+            garage._vehicleChanged.AddListener(ui.UpdateVehicleDetails);
+
+            // The category toggles, one a vehicle category in enum order, kept in view by ContentScroll2 inside the magnifying scroller.
+            GameObject scroll = Obj("CategoryScroll", canvas, typeof(ScrollRect), typeof(UI_InfiniteScroll), "UIMagnifyScroller");
+            GameObject content = Obj("Content", scroll.transform, typeof(ToggleGroup), "ContentScroll2");
+            scroll.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
+            garage.CarCategoryScroll = scroll;
+            foreach (VehicleCategory category in Enum.GetValues(typeof(VehicleCategory)))
+            {
+                GameObject toggle = Obj("Category" + ((int)category + 1), content.transform, typeof(Toggle), "CategoryButton");
+                toggle.GetComponent<Toggle>().group = content.GetComponent<ToggleGroup>();
+                Set(toggle, "CategoryButton", "CarCategory", category);
+                Obj("CategoryName", toggle.transform, typeof(Text));
+                GameObject checkMark = Obj("MImage", toggle.transform);
+                Obj("Text", checkMark.transform, typeof(Text));
+            }
+        }
+
+        // A button with its label, pressed through the garage's handler.
+        static Button GarageButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
+        {
+            GameObject go = Obj(name, parent, typeof(Button));
+            Obj("Text", go.transform, typeof(Text));
+            go.GetComponent<Button>().onClick.AddListener(onClick);
+            return go.GetComponent<Button>();
+        }
+
+        // A bar panel of five segments.
+        static BarPanel Bars(string name, Transform parent)
+        {
+            GameObject panel = Obj(name, parent, "BarPanel");
+            BarPanel bars = panel.GetComponent<BarPanel>();
+            bars.bars = Enumerable.Range(1, 5).Select(i => Obj("Bar" + i, panel.transform, typeof(Image)).GetComponent<Image>()).ToArray();
+            return bars;
+        }
+    }
+}

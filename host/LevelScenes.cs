@@ -1,0 +1,164 @@
+// The level's scenes: the HUD and Pause scenes, and the level scenes ChapterN_Level_M (level 5 of each chapter is a two-car timed level).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        // The level number of each chapter played with two cars against the clock (TimeTrail).
+        public const int TimeTrailLevel = 5;
+
+        static partial void AddLevelScenes(Dictionary<string, Action> scenes)
+        {
+            scenes["HUD"] = () => Hud();
+            scenes["Pause"] = Pause;
+        }
+
+        static void Pause()
+        {
+            Transform canvas = Obj("PauseCanvas", null, typeof(Canvas)).transform;
+            GameObject pause = Obj("Pause", canvas, "Pause");
+            Set(pause, "Pause", "pausePanel", Obj("PausePanel", pause.transform));
+            GameObject quit = Obj("ReallyWantToQuitPanel", pause.transform);
+            GameObject restart = Obj("ReallyWantToRestartPanel", pause.transform);
+            Set(pause, "Pause", "reallyWantToQuitPanel", quit);
+            Set(pause, "Pause", "reallyWantToRestartPanel", restart);
+            quit.SetActive(false);
+            restart.SetActive(false);
+        }
+
+        // The HUD: the driving panel (speed, timer, hearts, steering wheels, brake), the instructor's notification, the revive offer.
+        static UIManager Hud()
+        {
+            Transform canvas = Obj("HUDCanvas", null, typeof(Canvas)).transform;
+            UIManager ui = Obj("UIManager", canvas, "UIManager").GetComponent<UIManager>();
+            Transform panel = Obj("OnScreenUI", canvas).transform;
+            ui.onScreenUIPanel = panel.gameObject;
+            ui.speedText = Obj("Speed", panel, typeof(Text)).GetComponent<Text>();
+            ui.timer = Obj("Timer", panel, typeof(Text)).GetComponent<Text>();
+            ui.multiCarText = Obj("MultiCar", panel, typeof(Text)).GetComponent<Text>();
+            ui.carTypetext = Obj("CarType", panel, typeof(Text)).GetComponent<Text>();
+            Transform hearts = Obj("Hearts", panel).transform;
+            ui.hearts = Enumerable.Range(1, 4).Select(i => Obj("Heart" + i, hearts, typeof(Image))).ToArray();
+            ui.leftSteering = Obj("LeftSteering", panel, "Steering");
+            ui.rightSteering = Obj("RightSteering", panel, "Steering");
+            ui.leftButtons = Obj("LeftButtons", panel);
+            ui.rightButtons = Obj("RightButtons", panel);
+            ui.brakeButton = Obj("BrakeButton", panel, typeof(Button)).GetComponent<Button>();
+            ui.RearCamButton = Obj("RearCamButton", panel, typeof(Button), typeof(Animator), "CamAutoStop").GetComponent<Button>();
+            ui.revivePanel = Obj("RevivePanel", canvas);
+            ui.revivePanel.SetActive(false);
+            ui.notificationPanel = Obj("NotificationPanel", canvas);
+            ui.notificationText = Obj("NotificationText", ui.notificationPanel.transform, typeof(Text)).GetComponent<Text>();
+            ui.instructorFace = Obj("InstructorFace", ui.notificationPanel.transform, typeof(Image)).GetComponent<Image>();
+            ui.notificationPanel.SetActive(false);
+            ui.goodText = Obj("GoodText", canvas);
+            ui.goodText.SetActive(false);
+            return ui;
+        }
+
+        static readonly System.Text.RegularExpressions.Regex levelScene = new System.Text.RegularExpressions.Regex(@"^Chapter[1-8]_Level_(\d+)$");
+
+        // A city: a wall. A level: its camera, the Game Manager, the passengers, the car's spawn point, the arrow, the parking spots and the HUD.
+        // The special scenes hold nothing the level's code needs.
+        static partial void BuildWorld(string name)
+        {
+            if (name.StartsWith("City"))
+            {
+                // Something in the streets to crash into.
+                Obj("Wall", null, typeof(BoxCollider));
+                return;
+            }
+            System.Text.RegularExpressions.Match m = levelScene.Match(name);
+            if (!m.Success)
+            {
+                return;
+            }
+            int level = int.Parse(m.Groups[1].Value);
+            bool timeTrail = level == TimeTrailLevel;
+
+            GameObject gameManager = Obj("Game Manager", null, typeof(AudioSource), "GameManager");
+            GameManager gm = gameManager.GetComponent<GameManager>();
+            gm.thisLevelNumber = level;
+            gm.nextLevelNumber = level + 1;
+            gm.arrow = Obj("Arrow", null).transform;
+
+            GameObject spawn = Obj("SpawnPoint", Obj("AllCarsContainer", null, "AllCarsContainer").transform);
+            Set(spawn.transform.parent.gameObject, "AllCarsContainer", "allCars", new[] { spawn });
+
+            // Passengers get in at the first spot and out at the last one, which ends a won level.
+            gm.allParkings = new[] { Spot("Parking1", new Vector3(0f, 0f, 40f), timeTrail ? ParkingType.NONE : ParkingType.ENTER),
+                Spot("Parking2", new Vector3(30f, 0f, 60f), timeTrail ? ParkingType.NONE : ParkingType.EXIT) };
+
+            CharacterManager characters = Obj("CharacterManager", null, "CharacterManager").GetComponent<CharacterManager>();
+            characters.isCharacterVisibleatStart = false;
+            characters.charLimit = 1;
+            characters.InGameCharacter = Passengers();
+
+            if (timeTrail)
+            {
+                gm.multiParkingLevel = true;
+                gm.isTimetrial = true;
+                gm.maxTimeInSeconds = 60;
+                TimeTrail tt = Obj("TimeTrail", null, "TimeTrail").GetComponent<TimeTrail>();
+                tt.cars = new[] { RALVENIXGameConstants.defaultBus, "Bus_02" }.Select((car, i) =>
+                {
+                    GameObject go = (GameObject)UnityEngine.Object.Instantiate(Prefabs.Get(car), new Vector3(4f * i, 0f, 0f), Quaternion.identity);
+                    go.name = car;
+                    return go;
+                }).ToArray();
+                gm.tt = tt;
+            }
+
+            GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener), Find("CarCameras"));
+            camera.tag = "MainCamera";
+            // Each spot points at the HUD's rear-view button, which blinks once the car is in.
+            GameObject rearCam = Hud().RearCamButton.gameObject;
+            foreach (MainParker spot in gm.allParkings)
+            {
+                spot.cameraBtn = rearCam;
+            }
+        }
+
+        // A parking spot: four corner triggers that the car's body must all be inside, and where its passengers get in or out.
+        static MainParker Spot(string name, Vector3 position, ParkingType type)
+        {
+            GameObject spot = Obj(name, null, "MainParker", "PSCharacterAnimationSettings");
+            spot.transform.position = position;
+            MainParker parker = spot.GetComponent<MainParker>();
+            parker.notificationText = "Well parked!";
+            for (int i = 1; i <= 4; i++)
+            {
+                Obj(name + "_Check" + i, spot.transform, typeof(BoxCollider), "ParkCheck").GetComponent<BoxCollider>().isTrigger = true;
+            }
+            PSCharacterAnimationSettings settings = spot.GetComponent<PSCharacterAnimationSettings>();
+            settings.parkType = type;
+            settings.Entry_Exit_side = VehicleSide.RIGHT;
+            settings.EntryExitPos = Obj(name + "_Wait", spot.transform).transform;
+            return parker;
+        }
+
+        // The passenger prefab: one passenger whose animator walks in on GetIn and out on GetOut, its state behaviours reporting back.
+        static GameObject Passengers()
+        {
+            GameObject root = PlayerLoop.Asset(new GameObject("InGameCharacter"));
+            GameObject group = Obj("Passengers", root.transform, "InGameCharacterSettings");
+            GameObject passenger = Obj("Passenger1", group.transform, typeof(Animator), "CharacterToggleMesh");
+            Obj("Mesh", passenger.transform, typeof(SkinnedMeshRenderer));
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { name = "InGameCharacter" };
+            controller.states.Add(new AnimatorState { name = "GettingIn", whenTrue = "GetIn", length = 1f, next = "Seated", behaviours = { ScriptableObject.CreateInstance<CharacterGettingIn>() } });
+            controller.states.Add(new AnimatorState { name = "Seated", behaviours = { ScriptableObject.CreateInstance<CharacterInGameSmb>() } });
+            controller.states.Add(new AnimatorState { name = "GettingOut", whenTrue = "GetOut", length = 1f, next = "Standing", behaviours = { ScriptableObject.CreateInstance<CharacterGettingOut>() } });
+            controller.states.Add(new AnimatorState { name = "Standing", behaviours = { ScriptableObject.CreateInstance<CharacterInGameSmb>() } });
+            passenger.GetComponent<Animator>().runtimeAnimatorController = controller;
+            InGameCharacterSettings settings = group.GetComponent<InGameCharacterSettings>();
+            settings.isCharGroup = true;
+            settings.Characters.Add(passenger.GetComponent<Animator>());
+            return root;
+        }
+    }
+}

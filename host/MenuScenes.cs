@@ -1,0 +1,125 @@
+// The host's menu scenes: the store and the settings (both additive), the profile panel on the home screen and the feedback panel on the end screen.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static partial void AddMenuScenes(Dictionary<string, Action> scenes)
+        {
+            scenes["Store"] = Store;
+            scenes["Settings"] = Settings;
+            Action home = scenes["ChapterLevelSelect"];
+            scenes["ChapterLevelSelect"] = () => { home(); ProfilePanel(); };
+            if (scenes.TryGetValue("GameOver", out Action gameOver))
+            {
+                scenes["GameOver"] = () => { gameOver(); FeedbackPanel(); };
+            }
+        }
+
+        // The store's tiles, one for each of Store's pack fields, each an IAPStorePackButton of its pack; and the category packs.
+        static void Store()
+        {
+            Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
+            GameObject store = Obj("Store", canvas, "Store");
+            Transform tiles = Obj("Packs", store.transform).transform;
+            string[] fields = { "allinone", "unlimitedFuel", "noAds", "coinPack1", "coinPack2", "coinPack3", "coinPack4", "coinPack5", "unlimitedHealth" };
+            Array packs = Enum.GetValues(Find("IAP_StorePacks"));
+            for (int i = 0; i < fields.Length; i++)
+            {
+                GameObject tile = Obj(fields[i], tiles, typeof(Image), typeof(Button), "IAPStorePackButton");
+                Set(tile, "IAPStorePackButton", "_packToPurchase", packs.GetValue(i));
+                Set(store, "Store", fields[i], tile.GetComponent<RectTransform>());
+            }
+            Transform categories = Obj("Categories", store.transform).transform;
+            foreach (object category in Enum.GetValues(Find("VehicleCategory")))
+            {
+                GameObject tile = Obj(category.ToString(), categories, typeof(Image), typeof(Button), "IAPCategoryPackButton");
+                Set(tile, "IAPCategoryPackButton", "vehicleCategory", category);
+            }
+        }
+
+        // The category packs in the order of VehicleCategory, as the inspector lists them.
+        static object CategoryPacks()
+        {
+            Type pack = game.GetType("IAPCategoryPack");
+            System.Collections.IList packs = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(pack));
+            foreach (object category in Enum.GetValues(Find("VehicleCategory")))
+            {
+                object p = Activator.CreateInstance(pack, category);
+                PlayerLoop.InitSerializedFields(p);
+                pack.GetField("IAP").SetValue(p, category.ToString());
+                pack.GetField("_productID").SetValue(p, "com.example.drivinggame." + category.ToString().ToLowerInvariant());
+                packs.Add(p);
+            }
+            return packs;
+        }
+
+        static void Settings()
+        {
+            Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
+            GameObject settings = Obj("Settings", canvas, "Settings");
+            foreach (string button in new[] { "audioButton", "musicButton" })
+            {
+                Set(settings, "Settings", button, Obj(button, settings.transform, typeof(Image), typeof(Button)).GetComponent<Button>());
+            }
+            // The music slider runs over the music setting (0 to 6), the tilt slider over the sensitivity steps.
+            Slider music = Obj("musicSlider", settings.transform, typeof(Slider)).GetComponent<Slider>();
+            music.maxValue = 6f;
+            Set(settings, "Settings", "musicSlider", music);
+            Slider tilt = Obj("tiltSensitivitySlider", settings.transform, typeof(Slider)).GetComponent<Slider>();
+            tilt.maxValue = RALVENIXGameConstants.sensitivity.Length - 1;
+            tilt.wholeNumbers = true;
+            Set(settings, "Settings", "tiltSensitivitySlider", tilt);
+            Obj("ControlMusic", settings.transform, typeof(AudioSource), "ControlMusic");
+
+            GameObject instructor = Obj("SelectInstructor", settings.transform, "SelectInstructor");
+            GameObject[] ticks = new GameObject[4];
+            for (int i = 0; i < ticks.Length; i++)
+            {
+                ticks[i] = Obj("Tick" + (i + 1), instructor.transform);
+            }
+            Set(instructor, "SelectInstructor", "Chosen_CharacterTick", ticks);
+            GameObject tutorials = Obj("Tutorials", settings.transform, "Tutorials");
+            GameObject[] pages = new GameObject[4];
+            for (int i = 0; i < pages.Length; i++)
+            {
+                pages[i] = Obj("TutorialPage" + (i + 1), tutorials.transform);
+                pages[i].SetActive(i == 0);
+            }
+            Set(tutorials, "Tutorials", "tutorialPages", pages);
+            Obj("ABSToggle", settings.transform, typeof(Toggle), "ABSToggle");
+            Obj("ABSDragSlider", settings.transform, typeof(Slider), "ABSDragSlider");
+            // The developer buttons: cheat mode, coins, win and the reset.
+            Obj("CheatButton", settings.transform, typeof(Button), "CheatButton");
+            Obj("ClearAll", settings.transform, "ClearAll");
+        }
+
+        // The profile panel of the home screen.
+        static void ProfilePanel()
+        {
+            Obj("ProfileUI", SceneCanvas(), "ProfileUI");
+        }
+
+        // GameOver's feedback panel is the feedback form.
+        static void FeedbackPanel()
+        {
+            Transform canvas = SceneCanvas();
+            GameObject panel = Obj("FeedbackPanel", canvas, "FeedbackScript");
+            Button submit = Obj("SubmitButton", panel.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
+            submit.onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), panel.GetComponent(Find("FeedbackScript")), "feedback"));
+            Set(panel, "FeedbackScript", "submitButton", submit);
+            panel.SetActive(false);
+            Set(canvas.Find("GameOver").gameObject, "GameOver", "FeedbackPanel", panel);
+        }
+
+        // The Canvas of the scene being built (a single load: the active scene).
+        static Transform SceneCanvas()
+        {
+            return Array.Find(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), g => g.name == "Canvas").transform;
+        }
+    }
+}

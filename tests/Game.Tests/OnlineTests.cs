@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Jobs 21, 22, 23 and 24: home extras, remote config and online tables, downloadable cars, push and achievements.
+    public class OnlineTests : IDisposable
+    {
+        static readonly string config = Path.Combine(Server.GameServer.Root, "s01.gameserver.example", "games", "init");
+        readonly string original = File.ReadAllText(config);
+
+        // The server's values stay in the game's statics: each test puts back the defaults it may have changed.
+        public void Dispose()
+        {
+            File.WriteAllText(config, original);
+            RALVENIXGameConstants.LatestAppVersion = 0f;
+            RALVENIXGameConstants.AssetBundleDownloadCarCount = 3;
+            RALVENIXGameConstants.DynamicVersionChapters = new float[RALVENIXGameConstants.NUM_CHAPTERS];
+            RALVENIXGameConstants.isAssetBundleCars = false;
+            RALVENIXGameConstants.isCarsDynamicDataLoaded = false;
+            RALVENIXGameConstants.isPNSURLOpened = false;
+        }
+
+        // A value changed in the stand-in's config file.
+        void SetConfig(string key, JsonNode value)
+        {
+            JsonNode root = JsonNode.Parse(original);
+            root["result"]["extras"][key] = value;
+            File.WriteAllText(config, root.ToJsonString());
+        }
+
+        static GameRun Home(bool online = true)
+        {
+            GameRun game = new GameRun(online ? Server.GameServer.Start() : null);
+            game.Player.Start();
+            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            return game;
+        }
+
+        // The online car table, as the Intro's CarDynamicData loads it when it is set online.
+        static GameRun Garage(GameRun game)
+        {
+            return game.Run("call CarDynamicData.LoadGarageData true", "wait 2", "load Garage", "wait 3");
+        }
+
+        [Fact]
+        public void HomeShowsTheUpdatePopupOpensPromoLinksPaysVideoCoinsAndShowsAchievements()
+        {
+            SetConfig("latest_version", 1.1);
+            using (GameRun game = Home())
+            {
+                Assert.True(game.Active("updateGamePopup"));
+                game.Run("call ChapterSelect.UpdateLater true", "call ChapterSelect.promoClick1", "call ChapterSelect.OpenAchievements", "frames 2");
+                Assert.False(game.Active("updateGamePopup"));
+                Assert.True(game.Printed("OpenURL: https://play.example/store/apps/details?id=com.example.othergame"));
+                Assert.True(game.Printed("PlayGameServices: showAchievements"));
+
+                int balance = ScoreManager.CoinBalance;
+                game.Run("call ChapterSelect.WatchVideoFreeCoins", "frames 5");
+                Assert.Contains(ScoreManager.CoinBalance - balance, RALVENIXGameConstants.RewardVideo_Coins);
+                Assert.True(game.Active("freeCoinsReceivedPopup"));
+            }
+        }
+
+        [Fact]
+        public void AChapterPriceFromTheServerIsShownAndPaid()
+        {
+            SetConfig("unlock_chapter_coins", new JsonArray(0, 1234, 4000, 6000, 8000, 10000, 12000, 15000));
+            using (GameRun game = Home())
+            {
+                ScoreManager.UpdateCoinBalance(1234);
+                int balance = ScoreManager.CoinBalance;
+                game.Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "frames 1");
+                Assert.Contains("1234", Host.Player.Named("Message").GetComponent<UnityEngine.UI.Text>().text);
+                game.Run("call TryNowButton.Press", "frames 1");
+                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
+                Assert.Equal(balance - 1234, ScoreManager.CoinBalance);
+            }
+        }
+
+        [Fact]
+        public void NewerLevelAndCarTablesReplaceTheStoredOnesAndPromoImagesAreCached()
+        {
+            using (GameRun game = Home())
+            {
+                game.Run("call CarDynamicData.LoadGarageData true", "wait 2");
+                Assert.Equal(40, PlayerPrefsX.GetIntArray("Chapter1Gold")[0]);
+                Assert.Equal(1.1f, RALVENIXGameConstants.DynamicVersionChapters[0]);
+                Assert.Equal(1.2f, RALVENIXGameConstants.dynamicVersionDynamicCars);
+                Assert.Contains("MonsterBus_01", PlayerPrefsX.GetStringArray("CarName"));
+                Assert.Equal(new List<string> { "MonsterBus_01" }, LevelPackManager.Instance.packNames);
+                Assert.True(LevelPackManager.Instance.isCarManifestLoaded);
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Android.bytes")));
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "alsoPlayImg_1.alsoplay")));
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "yoyoImg_0.yoyo")));
+                Assert.Equal("http://cdn.promo.example/also_play/promo.png", PlayerPrefs.GetString("also_play_image_url_1"));
+            }
+        }
+
+        [Fact]
+        public void ABundleCarDownloadsIsCachedSpawnsInTheGarageAndCancelDropsIt()
+        {
+            using (GameRun game = Garage(Home()))
+            {
+                string cached = Path.Combine(Application.persistentDataPath, "MonsterBus_01");
+                Assert.True(File.Exists(cached));
+                Assert.Equal(LevelPackManager.Instance.IS_DOWNLOADED, PlayerPrefs.GetInt("MonsterBus_01_status"));
+
+                game.Run("call BaseGarage._Next", "wait 1", "call BaseGarage._Next", "wait 1");
+                Assert.Equal("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
+                Assert.Equal(LevelPackManager.Instance.IS_LOADED_IN_MEMORY, PlayerPrefs.GetInt("MonsterBus_01_status"));
+
+                game.Run("call BaseGarage.CancelDownload", "call BaseGarage.CancelDownloadYes", "frames 2");
+                Assert.False(File.Exists(cached));
+                Assert.Equal(LevelPackManager.Instance.NOT_DOWNLOADED, PlayerPrefs.GetInt("MonsterBus_01_status"));
+            }
+        }
+
+        [Fact]
+        public void WithoutSpaceForTheServersDownloadCountTheBundleCarIsNotFetched()
+        {
+            SetConfig("AssetBundleDownloadCarCount", 100000000);
+            using (GameRun game = Garage(Home()))
+            {
+                game.Run("call BaseGarage._Next", "wait 1", "call BaseGarage._Next", "wait 1");
+                Assert.True(game.Active("LowMemoryPopup"));
+                Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "MonsterBus_01")));
+                Assert.NotEqual("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
+            }
+        }
+
+        [Fact]
+        public void PushRegistersWithTheServerANotificationOpensItsUrlOnceAndAChapterEndUnlocksItsAchievement()
+        {
+            using (GameRun game = new GameRun(Server.GameServer.Start()))
+            {
+                File.Delete(Server.GameServer.PostLog);
+                game.Player.Start();
+                // The Intro's push object, as the scene holds it.
+                new GameObject("G2WPNSAndroid").AddComponent<G2WPNSAndroid>();
+                game.Run("frames 3");
+                Assert.Contains("POST /pns.example/android_devices/add registration_id=registration-id", File.ReadAllText(Server.GameServer.PostLog).Replace("?", ""));
+
+                Dictionary<string, object> push = new Dictionary<string, object> { { "badge", 1 }, { "message", "New levels!" }, { "open_url", "https://play.example/promo" } };
+                GoogleCloudMessaging.ReceiveForTest(push);
+                GoogleCloudMessaging.ReceiveForTest(push);
+                game.Run("frames 3");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Output.ToString(), "OpenURL: https://play.example/promo"));
+
+                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+                RALVENIXGameConstants.gameMode = GameMode.Chapter1;
+                RALVENIXGameConstants.nextLevelNumber = 0;
+                game.Run("load InterimScreen", "frames 3");
+                Assert.Equal(1, PlayerPrefs.GetInt(RALVENIXGameConstants.ACH_OwnedTheCity));
+                Assert.True(game.Printed("PlayGameServices: unlockAchievement " + RALVENIXGameConstants.ACH_OwnedTheCity));
+            }
+        }
+
+        [Fact]
+        public void OfflineTheSameScreensKeepTheBundledDataAndAlertInsteadOfOpeningLinks()
+        {
+            using (GameRun game = Home(false))
+            {
+                game.Run("call CarDynamicData.LoadGarageData true", "wait 2", "call ChapterSelect.promoClick1", "frames 2");
+                Assert.False(game.Active("updateGamePopup"));
+                Assert.Equal(45, PlayerPrefsX.GetIntArray("Chapter1Gold")[0]);
+                Assert.DoesNotContain("MonsterBus_01", PlayerPrefsX.GetStringArray("CarName"));
+                Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Android.bytes")));
+                Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "alsoPlayImg_1.alsoplay")));
+                Assert.True(game.Printed("EtceteraAndroid: alert \"NO INTERNET CONNECTION.\""));
+                Assert.False(game.Printed("OpenURL:"));
+            }
+        }
+    }
+}

@@ -1,0 +1,170 @@
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Jobs 17, 18, 19 and 28: settings, profile, feedback, cheats and reset.
+    public class SettingsTests
+    {
+        static GameRun Home(string server = null)
+        {
+            GameRun game = new GameRun(server);
+            game.Player.Start();
+            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            return game;
+        }
+
+        // The host quits and starts again on the same data folder; back at home.
+        static Player Restart(GameRun game)
+        {
+            SceneManager.Reset();
+            Player player = new Player(game.Output);
+            player.Start();
+            foreach (string c in new[] { "wait 3.5", "frames 2", "wait 1" })
+            {
+                player.Run(c);
+            }
+            return player;
+        }
+
+        [Fact]
+        public void EachSettingIsKeptAfterARestartAndReadBack()
+        {
+            using (GameRun game = Home())
+            {
+                int updates = 0;
+                System.Action count = () => updates++;
+                SettingsButton.buttonUpdateEvent += count;
+                game.Run("call ChapterSelect.OpenSettings", "frames 2");
+                Settings.settings.musicSlider.value = 3;
+                Settings.settings.tiltSensitivitySlider.value = 4;
+                Object.FindObjectOfType<ABSToggle>().GetComponent<Toggle>().isOn = false;
+                game.Run("call Settings.UpdateMusic", "call Settings.ChangeSensitivity", "call Settings.FlipControls False", "call Settings.SelectButtonsRight",
+                    "call Settings.MaultransmissionBtn", "call SelectInstructor.SelectCharacter 3");
+                Assert.Equal(0.5f, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
+                game.Run("call Settings.MuteMusic", "call Settings.GoBack", "frames 1");
+                SettingsButton.buttonUpdateEvent -= count;
+                Assert.True(updates >= 3);
+                Assert.False(SceneManager.GetSceneByName("Settings").isLoaded);
+
+                Player player = Restart(game);
+                player.Run("call ChapterSelect.OpenSettings");
+                player.Run("frames 2");
+                Settings settings = Settings.settings;
+                Assert.False(settings.flipControlsToggle.isOn);
+                Assert.False(settings.Touch.interactable);
+                Assert.True(settings.Manual_on.activeSelf);
+                Assert.Equal(4, settings.tiltSensitivitySlider.value);
+                Assert.Equal(3, settings.musicSlider.value);
+                Assert.Equal(settings.audioMuteButton, settings.musicButton.image.sprite);
+                Assert.Equal(0, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
+                Assert.False(Object.FindObjectOfType<ABSToggle>().GetComponent<Toggle>().isOn);
+                Assert.True(Object.FindObjectOfType<SelectInstructor>().Chosen_CharacterTick[3].activeSelf);
+                Assert.DoesNotContain("Exception", game.Output.ToString());
+            }
+        }
+
+        // Tutorial pages step and stop at the ends; offline the links show the no-internet popup; restore finds nothing.
+        [Fact]
+        public void TutorialPagesLinksAndRestore()
+        {
+            using (GameRun game = Home())
+            {
+                game.Run("call ChapterSelect.OpenSettings", "frames 2", "call Tutorials.ShowNextTutorial", "call Tutorials.ShowNextTutorial", "call Tutorials.ShowNextTutorial", "call Tutorials.ShowNextTutorial");
+                Tutorials tutorials = Object.FindObjectOfType<Tutorials>();
+                Assert.True(tutorials.tutorialPages[3].activeSelf);
+                Assert.False(tutorials.tutorialPages[0].activeSelf);
+                Assert.False(tutorials.nextButton.interactable);
+
+                game.Run("call Settings.OpenPrivacyPolicy", "frames 1");
+                Assert.True(PopupScript.instance.noInternetPopup.activeSelf);
+                Assert.False(game.Printed("OpenURL"));
+
+                game.Run("call Settings.RestorePurchases", "frames 1");
+                Assert.True(game.Printed("Restoring.. 0"));
+                Assert.DoesNotContain(G2WIAPHelper.instance.Store_IAPPacks, p => p.IsPurchased);
+            }
+        }
+
+        [Fact]
+        public void TheProfileNameIsKeptAndTheStatsShow()
+        {
+            using (GameRun game = Home())
+            {
+                ProfileUI profile = Object.FindObjectOfType<ProfileUI>();
+                profile.usernameInput.text = "Ann";
+                game.Run("call ProfileUI.EditNameEndEdit");
+                Profile.WinCount = 2;
+                Profile.LoseCount = 1;
+
+                Restart(game);
+                profile = Object.FindObjectOfType<ProfileUI>();
+                Assert.Equal("Ann", profile.usernameInput.text);
+                Assert.Equal("66%", profile.WinPercentage.text);
+                Assert.Equal("1", profile.CarsOwned.text);
+            }
+        }
+
+        [Fact]
+        public void TheFeedbackFormReachesTheServerAndAnEmptyOneIsRefused()
+        {
+            using (GameRun game = Home(Server.GameServer.Start()))
+            {
+                game.Run("load GameOver", "frames 1", "call GameOver.OpenFeedback", "frames 1", "call SubmitButton.Press", "frames 1");
+                Assert.True(game.Active("FeedbackPanel"));
+
+                FeedbackScript form = Object.FindObjectOfType<FeedbackScript>();
+                form.feedbackText.text = "Nice game";
+                form.age.value = 2;
+                game.Run("frames 1", "call SubmitButton.Press", "frames 2");
+                Assert.False(game.Active("FeedbackPanel"));
+                Assert.True(game.Printed("SUCCESS"));
+                string log = string.Empty;
+                for (int i = 0; i < 50 && !log.Contains("feedback"); i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    log = File.Exists(Server.GameServer.PostLog) ? File.ReadAllText(Server.GameServer.PostLog) : string.Empty;
+                }
+                string post = log.Split('\n').Single(l => l.Contains("feedback"));
+                Assert.Contains("feedback=Nice", post);
+                Assert.Contains("age_group=13-16", post);
+                Assert.Contains("game_id=" + RALVENIXGameConstants.game_Id, post);
+            }
+        }
+
+        [Fact]
+        public void CheatModeUnlocksAllAfterTheTapsAndTheResetRelocks()
+        {
+            using (GameRun game = Home())
+            {
+                RALVENIXGameConstants.CheatModeON = false;
+                game.Run("call ChapterSelect.OpenSettings", "frames 2");
+                for (int i = 0; i < RALVENIXGameConstants.CheatHitCount; i++)
+                {
+                    game.Run("call CheatButton.CheatMode");
+                }
+                Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
+                game.Run("call CheatButton.CheatMode");
+                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
+                Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter8, 20));
+                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.FREE_DRIVE));
+                string car = CarDynamicData.carDynamicData.DynamicCars.Last()._CarName;
+                Assert.True(CarDynamicData.IsCarUnlocked(car));
+                int balance = ScoreManager.CoinBalance;
+                game.Run("call CheatButton.GiveCoins");
+                Assert.Equal(balance + 100000, ScoreManager.CoinBalance);
+
+                game.Run("call ClearButton.Press");
+                Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
+                Assert.False(ScoreManager.IsLevelUnlocked(GameMode.Chapter2, 5));
+                Assert.False(CarDynamicData.IsCarUnlocked(car));
+                RALVENIXGameConstants.CheatModeON = false;
+            }
+        }
+    }
+}
