@@ -124,7 +124,7 @@ namespace Host
             Camera();
             foreach (string name in new[] { "Intro", "GameConstants", "DateMaster", "Profile", "PermissionPopups", "RALVENIXAdHelper", "G2WIAPHelper", "CarDynamicData",
                 "LoadDynamicData", "LoadAllLevelsData", "RALVENIXDynamic", "DynamicAlsoPlay", "RALVENIXYoYocaching", "RALVENIXBackButtonHelper", "LevelPackManager",
-                "DeviceSize", "ScreenResManager", "LevelDataManager", "RewardSystem", "AudioManager" })
+                "DeviceSize", "ScreenResManager", "LevelDataManager", "RewardSystem", "AudioManager", "G2WPNSAndroid" })
             {
                 Obj(name, null, name);
             }

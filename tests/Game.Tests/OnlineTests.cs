@@ -141,8 +141,6 @@ namespace Game.Tests
             {
                 File.Delete(Server.GameServer.PostLog);
                 game.Player.Start();
-                // The Intro's push object, as the scene holds it.
-                new GameObject("G2WPNSAndroid").AddComponent<G2WPNSAndroid>();
                 game.Run("frames 3");
                 Assert.Contains("POST /pns.example/android_devices/add registration_id=registration-id", File.ReadAllText(Server.GameServer.PostLog).Replace("?", ""));
 

@@ -1,0 +1,152 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Jobs 7, 8, 10, 11 and 31: play a level, crash and revive, the timed two-car level, pause, passengers.
+    public class LevelTests
+    {
+        const string Car = "Bus_01(Clone)";
+
+        // Home, then level n of chapter 1 started and the first tap given.
+        static GameRun Level(int n, string server = null)
+        {
+            GameRun game = new GameRun(server);
+            game.Player.Start();
+            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            ScoreManager.UnlockLevel(GameMode.Chapter1, n);
+            game.Run("call LevelSelect.StartLevel " + n, "wait 1", "touch");
+            return game;
+        }
+
+        static void Park(GameRun game, string spot, string body = "Body")
+        {
+            for (int i = 1; i <= 4; i++)
+            {
+                game.Run("enter " + spot + "_Check" + i + " " + body);
+            }
+            game.Run("wait 0.5");
+        }
+
+        [Fact]
+        public void TheCarDrivesParksInEachSpotAndTheLastSpotWins()
+        {
+            using (GameRun game = Level(1))
+            {
+                GameManager gm = GameManager.gameManager;
+                Assert.Equal(RALVENIXGameConstants.CurrentCar + "(Clone)", gm.myCar.name);
+                game.Run("call UIManager.Accelerator 1", "wait 2", "call LeftSteering.Hold 90", "wait 1");
+                Assert.True(gm.myCar.speed > 30f);
+                Assert.Equal(((int)gm.myCar.speed).ToString(), UIManager.ui.speedText.text);
+                Assert.NotEqual(0f, gm.myCar.transform.eulerAngles.y);
+                float speed = gm.myCar.speed;
+                game.Run("call LeftSteering.Hold 0", "call UIManager.Brake 1", "wait 1");
+                Assert.True(gm.myCar.speed < speed - 15f);
+                game.Run("call UIManager.Brake 0", "wait 2");
+                Assert.Equal("0", UIManager.ui.speedText.text);
+
+                int balance = ScoreManager.CoinBalance;
+                Park(game, "Parking1");
+                Assert.Equal(new Vector3(30f, 5f, 60f), gm.arrow.position);
+                Assert.True(game.Active("Parking2"));
+                Assert.Equal("Well parked!", UIManager.ui.notificationText.text);
+                Assert.True(VehicleCharacterSettings.instance._characterManager.Characters[0].GetBool("GetIn"));
+
+                game.Run("wait 2");
+                Park(game, "Parking2");
+                Assert.True(VehicleCharacterSettings.instance._characterManager.Characters[0].GetBool("GetOut"));
+                int coins = PlayerPrefsX.GetIntArray("Chapter1_star_1")[0] + PlayerPrefsX.GetIntArray("Chapter1_star_2")[0]
+                    + PlayerPrefsX.GetIntArray("Chapter1_star_3")[0] + PlayerPrefsX.GetIntArray("Chapter1_bonus")[0];
+                Assert.Equal(balance + coins, ScoreManager.CoinBalance);
+                Assert.Equal(3, ScoreManager.GetStarsFor(1));
+                Assert.Equal(3 * RALVENIXGameConstants.XPMultiplier, RALVENIXGameConstants.XPEarned);
+                Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter1, 2));
+                game.Run("wait 3");
+                Assert.Equal("InterimScreen", SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
+        public void CrashesTakeHeartsAVideoRevivesAndNoThanksEndsTheLevel()
+        {
+            using (GameRun game = Level(1, Server.GameServer.Start()))
+            {
+                GameManager gm = GameManager.gameManager;
+                game.Run("hit Wall " + Car, "wait 1.5");
+                Assert.False(UIManager.ui.hearts[2].activeSelf);
+                Assert.True(UIManager.ui.hearts[1].activeSelf);
+                game.Run("hit Wall " + Car, "wait 1.5", "hit Wall " + Car, "frames 3");
+                Assert.True(game.Active("RevivePanel"));
+                Assert.Equal(AllGameStates.REVIVE, gm.currentGameState);
+
+                game.Run("call RALVENIXAdHelper.ShowRewardedVideo", "frames 10");
+                Assert.False(game.Active("RevivePanel"));
+                Assert.True(UIManager.ui.hearts[2].activeSelf);
+                Assert.Equal(AllGameStates.INGAME, gm.currentGameState);
+                game.Run("wait 4");
+                Assert.Equal("City1_Day", SceneManager.GetActiveScene().name);
+
+                game.Run("hit Wall " + Car, "wait 1.5", "hit Wall " + Car, "wait 1.5", "hit Wall " + Car, "frames 3", "call UIManager.NoThanksOnRevive", "frames 3");
+                Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
+        public void TheTimedLevelHandsOverTheNextCarAndTimeOutLoses()
+        {
+            using (GameRun game = Level(Host.Scenes.TimeTrailLevel))
+            {
+                GameManager gm = GameManager.gameManager;
+                Assert.Equal("Bus_01", gm.myCar.name);
+                game.Run("wait 2");
+                Assert.InRange(int.Parse(UIManager.ui.timer.text), gm.maxTimeInSeconds - 2, gm.maxTimeInSeconds - 1);
+
+                Park(game, "Parking1");
+                Assert.Equal("Bus_02", gm.myCar.name);
+                Assert.Equal("2/2", UIManager.ui.multiCarText.text);
+
+                // Each car gets the full time; offline no revive is offered, so time out ends the level.
+                game.Run("wait " + (gm.maxTimeInSeconds + 5));
+                Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
+        public void PauseResumesRestartsThroughLevelDataManagerAndGoesHome()
+        {
+            using (GameRun game = Level(1))
+            {
+                game.Run("call UIManager._Pause", "frames 1");
+                Assert.True(SceneManager.GetSceneByName("Pause").isLoaded);
+                Assert.Equal(0f, Time.timeScale);
+                game.Run("call Pause.Resume", "frames 1");
+                Assert.False(SceneManager.GetSceneByName("Pause").isLoaded);
+                Assert.Equal(1f, Time.timeScale);
+                Assert.True(game.Active("OnScreenUI"));
+
+                GameManager first = GameManager.gameManager;
+                game.Run("key Escape", "frames 1", "call Pause.Restart", "call Pause.RestartYes", "wait 1");
+                Assert.True(RALVENIXGameConstants.isReplay);
+                Assert.True(SceneManager.GetSceneByName("Chapter1_Level_1").isLoaded);
+                Assert.NotSame(first, GameManager.gameManager);
+                Assert.Equal(1f, Time.timeScale);
+
+                game.Run("touch", "call UIManager._Pause", "frames 1", "call Pause.Home", "call Pause.Yes", "frames 2");
+                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
+        public void ACarStillMovingDoesNotParkAndTheSpotStaysOpen()
+        {
+            using (GameRun game = Level(1))
+            {
+                game.Run("call UIManager.Accelerator 1", "wait 1");
+                Park(game, "Parking1");
+                Assert.True(GameManager.gameManager.allParkings[0].enabled);
+                Assert.False(game.Active("Parking2"));
+            }
+        }
+    }
+}
