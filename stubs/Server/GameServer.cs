@@ -50,13 +50,13 @@ namespace Server
                 try
                 {
                     Answer(ctx);
+                    ctx.Response.Close();
                 }
                 catch (Exception ex)
                 {
-                    ctx.Response.StatusCode = 500;
                     Console.Error.WriteLine("server: " + ex.Message);
+                    ctx.Response.Abort();
                 }
-                ctx.Response.Close();
             }
         }
 

@@ -468,7 +468,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!IsSerialized(f) || f.GetValue(mb) is Object o && o)
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(mb) is Object o && o)
                         {
                             continue;
                         }

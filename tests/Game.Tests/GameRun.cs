@@ -34,7 +34,7 @@ namespace Game.Tests
 
         static void RestoreStatics()
         {
-            IEnumerable<FieldInfo> fields = typeof(ScoreManager).Assembly.GetTypes().Concat(typeof(Prime31.IAP).Assembly.GetTypes().Where(t => t.Namespace == null || !t.Namespace.StartsWith("UnityEngine")))
+            IEnumerable<FieldInfo> fields = typeof(ScoreManager).Assembly.GetTypes().Concat(typeof(Prime31.IAP).Assembly.GetTypes().Where(t => t.Namespace == null || !t.Namespace.StartsWith("UnityEngine") && t.Namespace != "Server"))
                 .Where(t => !t.IsGenericTypeDefinition)
                 .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsGenericParameter);
