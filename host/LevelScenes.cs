@@ -1,4 +1,5 @@
-// The level's scenes: the HUD and Pause scenes, and the level scenes ChapterN_Level_M (level 5 of each chapter is a two-car timed level).
+// The level's scenes: the HUD and Pause scenes, the level scenes ChapterN_Level_M (level 5 of each chapter is a two-car timed level),
+// and free drive's spawn scenes FreeDrive_<mode>_S<n> with the StarSpawn and Tunnel scenes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,27 @@ namespace Host
         {
             scenes["HUD"] = () => Hud();
             scenes["Pause"] = Pause;
+            scenes["StarSpawn"] = StarSpawn;
+            scenes["Tunnel"] = () => Obj("TunnelTrigger", null, typeof(BoxCollider), "TunnelCameraPosChanger").GetComponent<BoxCollider>().isTrigger = true;
+        }
+
+        // Free drive's star coins: the spawner's trigger travels with the car and takes the "Star" points it meets;
+        // a star falls until it stands on the ground, then shows its coin.
+        static void StarSpawn()
+        {
+            GameObject spawner = Obj("StarSpawner", Obj("StarRig", null).transform, typeof(BoxCollider), "StarSpawner");
+            spawner.GetComponent<BoxCollider>().isTrigger = true;
+            GameObject star = PlayerLoop.Asset(new GameObject("Star", Find("StarObj")));
+            GameObject coin = Obj("StarCoin", star.transform, typeof(BoxCollider), "StarPickup");
+            coin.GetComponent<BoxCollider>().isTrigger = true;
+            Set(star, "StarObj", "myStar", coin);
+            Set(spawner, "StarSpawner", "starToSpawn", star);
+            for (int i = 1; i <= 3; i++)
+            {
+                GameObject point = Obj("StarPoint" + i, null);
+                point.tag = "Star";
+                point.transform.position = new Vector3(10f * i, 0.5f, 20f);
+            }
         }
 
         static void Pause()
@@ -58,6 +80,15 @@ namespace Host
             ui.notificationPanel.SetActive(false);
             ui.goodText = Obj("GoodText", canvas);
             ui.goodText.SetActive(false);
+            // Free drive's coin popup and ad break.
+            Set(Obj("FreeDriveCoin", canvas, typeof(Animator), "FreeDriveCoin"), "FreeDriveCoin", "myText", Obj("CoinText", canvas, typeof(Text)).GetComponent<Text>());
+            GameObject adBreak = Obj("FreeDriveAdBreak", canvas, "FreeDriveAdBreak");
+            foreach (string field in new[] { "adBreakPanel", "gameStartPanel" })
+            {
+                GameObject go = Obj(field, adBreak.transform);
+                go.SetActive(false);
+                Set(adBreak, "FreeDriveAdBreak", field, go);
+            }
             return ui;
         }
 
@@ -71,6 +102,11 @@ namespace Host
             {
                 // Something in the streets to crash into.
                 Obj("Wall", null, typeof(BoxCollider));
+                return;
+            }
+            if (name.StartsWith("FreeDrive_"))
+            {
+                FreeDrive();
                 return;
             }
             System.Text.RegularExpressions.Match m = levelScene.Match(name);
@@ -122,6 +158,18 @@ namespace Host
             {
                 spot.cameraBtn = rearCam;
             }
+        }
+
+        // A free-drive start: the ground, the Game Manager and the car's spawn point; the Game Manager adds the HUD, stars and tunnel.
+        static void FreeDrive()
+        {
+            Obj("Ground", null, typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+            GameObject.Find("Ground").transform.position = new Vector3(0f, -0.5f, 0f);
+            Obj("Game Manager", null, typeof(AudioSource), "GameManager");
+            GameObject spawn = Obj("SpawnPoint", Obj("AllCarsContainer", null, "AllCarsContainer").transform);
+            Set(spawn.transform.parent.gameObject, "AllCarsContainer", "allCars", new[] { spawn });
+            GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener), Find("CarCameras"));
+            camera.tag = "MainCamera";
         }
 
         // A parking spot: four corner triggers that the car's body must all be inside, and where its passengers get in or out.

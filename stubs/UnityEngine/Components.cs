@@ -105,6 +105,11 @@ namespace UnityEngine
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
+
+        public new Bounds bounds
+        {
+            get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); }
+        }
     }
 
     public class SphereCollider : Collider
@@ -231,7 +236,7 @@ namespace UnityEngine
         Collide
     }
 
-    // Nothing is rendered or simulated: rays and sweeps meet nothing.
+    // Nothing is simulated: a ray meets the nearest solid box collider on its way (boxes are axis-aligned); sweeps meet nothing.
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
@@ -239,18 +244,41 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
             hit = default(RaycastHit);
-            return false;
+            direction = direction.normalized;
+            foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+            {
+                Bounds b = box.bounds;
+                float near = 0f, far = maxDistance;
+                for (int i = 0; i < 3 && near <= far; i++)
+                {
+                    if (Mathf.Abs(direction[i]) < 1e-6f)
+                    {
+                        if (origin[i] < b.min[i] || origin[i] > b.max[i])
+                        {
+                            near = far + 1f;
+                        }
+                        continue;
+                    }
+                    float t1 = (b.min[i] - origin[i]) / direction[i], t2 = (b.max[i] - origin[i]) / direction[i];
+                    near = Mathf.Max(near, Mathf.Min(t1, t2));
+                    far = Mathf.Min(far, Mathf.Max(t1, t2));
+                }
+                if (box.enabled && !box.isTrigger && near <= far && (hit.collider == null || near < hit.distance))
+                {
+                    hit = new RaycastHit { collider = box, distance = near, point = origin + direction * near, normal = -direction };
+                }
+            }
+            return hit.collider != null;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
-            return false;
+            return Raycast(origin, direction, out RaycastHit hit, maxDistance, layerMask);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
-            hit = default(RaycastHit);
-            return false;
+            return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
         }
 
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)

@@ -1,0 +1,67 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Job 20: free drive.
+    public class FreeDriveTests
+    {
+        static GameRun FreeDrive()
+        {
+            GameRun game = new GameRun(Server.GameServer.Start());
+            game.Player.Start();
+            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            ScoreManager.UnlockChapter(GameMode.FREE_DRIVE);
+            game.Run("call FreeDriveLevel.DriveNow", "wait 1");
+            return game;
+        }
+
+        [Fact]
+        public void StarsAppearNearTheCarPayWhenPickedAndVanishOtherwise()
+        {
+            using (GameRun game = FreeDrive())
+            {
+                game.Run("enter StarSpawner StarPoint1");
+                Assert.NotNull(GameManager.gameManager.myCar);
+                Assert.Equal(GameObject.Find("SpawnPoint").transform.position.x, GameManager.gameManager.myCar.transform.position.x, 1);
+
+                game.Run("wait " + RALVENIXGameConstants.FreeDrive_Coin_Spawn, "frames 5");
+                GameObject star = Object.FindObjectsOfType<StarObj>().Single().gameObject;
+                Assert.True(star.transform.Find("StarCoin").gameObject.activeSelf);
+                int balance = ScoreManager.CoinBalance;
+                game.Run("enter StarCoin Body", "frames 1");
+                Assert.True(ScoreManager.CoinBalance > balance);
+                Assert.Equal("+" + (ScoreManager.CoinBalance - balance) + " COINS", GameObject.Find("CoinText").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.False(star);
+
+                game.Run("wait " + RALVENIXGameConstants.FreeDrive_Coin_Spawn, "frames 5");
+                star = Object.FindObjectsOfType<StarObj>().Single().gameObject;
+                game.Run("wait " + RALVENIXGameConstants.FreeDrive_Destruct_Time);
+                Assert.False(star);
+            }
+        }
+    
+
+        [Fact]
+        public void TheAdBreakComesAfterItsIntervalAndRestartReloadsFreeDrive()
+        {
+            using (GameRun game = FreeDrive())
+            {
+                game.Run("wait " + (RALVENIXGameConstants.FreeDriveAdBreakInterval - 2));
+                Assert.False(game.Active("adBreakPanel"));
+                game.Run("wait 3");
+                Assert.True(game.Active("adBreakPanel"));
+                Assert.Equal(0f, Time.timeScale);
+
+                int spawn = PlayerPrefs.GetInt("spawnPoints");
+                game.Run("call UIManager._Pause", "frames 1", "call Pause.Restart", "call Pause.RestartYes", "wait 1");
+                Assert.Equal("City1_Day", SceneManager.GetActiveScene().name);
+                Assert.True(SceneManager.GetSceneByName("FreeDrive_Day_S" + (spawn % 4 + 1)).isLoaded);
+                Assert.Equal(spawn + 1, PlayerPrefs.GetInt("spawnPoints"));
+                Assert.NotNull(GameManager.gameManager.myCar);
+            }
+        }
+    }
+}
