@@ -100,8 +100,9 @@ namespace Host
         {
             if (name.StartsWith("City"))
             {
-                // Something in the streets to crash into.
+                // Something in the streets to crash into, and the streets' traffic (TrafficScenes.cs).
                 Obj("Wall", null, typeof(BoxCollider));
+                BuildTraffic(name);
                 return;
             }
             if (name.StartsWith("FreeDrive_"))
@@ -159,6 +160,8 @@ namespace Host
                 spot.cameraBtn = rearCam;
             }
         }
+
+        static partial void BuildTraffic(string name);
 
         // A free-drive start: the ground, the Game Manager and the car's spawn point; the Game Manager adds the HUD, stars and tunnel.
         static void FreeDrive()
