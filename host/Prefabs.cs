@@ -35,7 +35,7 @@ namespace Host
             }
         }
 
-        // A car: its body collider (tag "Car", which the spots and signs look for) with the body renderer, the interior, the controller,
+        // A car: its body collider (tag "Car", which the spots and signs look for) with the body renderer, the interior and the camera's view points, the controller,
         // the crash handler, the passenger settings and the colour materials the paint slots index (four palette colours and the garage slider's fifth).
         static GameObject Car(string name)
         {
@@ -55,6 +55,10 @@ namespace Host
             Scenes.Set(car, "Cars", "carName", name);
             Scenes.Set(car, "Cars", "body", body.GetComponent<MeshRenderer>());
             Scenes.Set(car, "Cars", "interior", interior);
+            foreach (string view in new[] { "rooftopView", "interiorPoint", "interiorPoint2" })
+            {
+                Scenes.Set(car, "Cars", view, Scenes.Obj(view, car.transform).transform);
+            }
             Scenes.Set(car, "Cars", "myMaterials", new[] { new Material(), new Material(), new Material(), new Material(), new Material() });
             Scenes.Set(car, "VehicleCharacterSettings", "initialPos", new Vector3(1.5f, 0f, 0.5f));
             Scenes.Set(car, "VehicleCharacterSettings", "distanceToDoor", 0.5f);

@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Job 29: the level camera.
+    public class CameraTests
+    {
+        [Fact]
+        public void TheViewCyclesIsKeptAndTheReverseViewComesBack()
+        {
+            using (GameRun game = new GameRun())
+            {
+                game.Player.Start();
+                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
+                int[] views = new int[5];
+                for (int i = 0; i < views.Length; i++)
+                {
+                    views[i] = GameConstants.camPosition;
+                    game.Run("call CarCameras.BackCam", "frames 1");
+                }
+                Assert.Equal(new[] { 0, 1, 2, 3, 0 }, views);
+                game.Run("call CarCameras.BackCam", "call CarCameras.NormalCam", "frames 1");
+                Assert.Equal(0, GameConstants.camPosition);
+                game.Run("call CarCameras.NormalCam", "frames 1");
+                Assert.Equal(2, GameConstants.camPosition);
+
+                SceneManager.Reset();
+                Assert.Equal(2, GameConstants.camPosition);
+                Assert.DoesNotContain("Exception", game.Output.ToString());
+            }
+        }
+    }
+}
