@@ -151,6 +151,9 @@ namespace Host
                 gm.tt = tt;
             }
 
+            // The road-rule triggers on the way (RoadRuleScenes.cs).
+            BuildRoadRules(level);
+
             GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener), Find("CarCameras"));
             camera.tag = "MainCamera";
             // Each spot points at the HUD's rear-view button, which blinks once the car is in.
@@ -162,6 +165,8 @@ namespace Host
         }
 
         static partial void BuildTraffic(string name);
+
+        static partial void BuildRoadRules(int level);
 
         // A free-drive start: the ground, the Game Manager and the car's spawn point; the Game Manager adds the HUD, stars and tunnel.
         static void FreeDrive()
