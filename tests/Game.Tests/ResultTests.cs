@@ -65,13 +65,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ReplayRestartsTheLevel()
+        public void ReplayRestartsTheLevelAndNextGoesThroughTheGarageToTheNextLevel()
         {
             using (GameRun game = Won())
             {
                 game.Run("call InterimScreen.Replay", "wait 0.5");
                 Assert.Equal(Resources.Load<ChapterConfig>("Chapter1").GetCityScene(1), SceneManager.GetActiveScene().name);
                 Assert.True(SceneManager.GetSceneByName("Chapter1_Level_1").isLoaded);
+            }
+            using (GameRun game = Won())
+            {
+                ScoreManager.UnlockLevel(GameMode.Chapter1, 2);
+                game.Run("call InterimScreen.NextLevel", "wait 1");
+                Assert.Equal("Garage", SceneManager.GetActiveScene().name);
+                game.Run("call BaseGarage.SelectCar", "wait 0.5");
+                Assert.True(SceneManager.GetSceneByName("Chapter1_Level_2").isLoaded);
             }
         }
 
