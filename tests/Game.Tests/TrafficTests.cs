@@ -1,0 +1,112 @@
+using SWS;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Job 30: AI cars stop and go at their triggers, pedestrians cross, the train gate closes and opens (City1_Day, loaded with level 1).
+    public class TrafficTests
+    {
+        // Home, then level 1 of chapter 1 started and the first tap given.
+        static GameRun Level()
+        {
+            GameRun game = new GameRun();
+            game.Player.Start();
+            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            game.Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
+            return game;
+        }
+
+        static GameObject Named(string name)
+        {
+            return Host.Player.Named(name);
+        }
+
+        [Fact]
+        public void TheAICarStopsAtItsTriggerAndDrivesOnAfterThePlayerLeaves()
+        {
+            using (GameRun game = Level())
+            {
+                Transform car = Named("AICar").transform;
+                Vector3 start = car.position;
+                game.Run("wait 1");
+                Assert.Equal(start, car.position);
+
+                game.Run("enter AICarStart Body", "wait 1");
+                Assert.False(game.Active("AICarStart"));
+                Assert.True(car.position.z > start.z + 4f);
+
+                game.Run("enter AICar Body", "frames 1");
+                Vector3 stopped = car.position;
+                Quaternion tire = Named("AICarTire").transform.rotation;
+                game.Run("wait 2");
+                Assert.Equal(stopped, car.position);
+                Assert.Equal(0f, car.GetComponent<minimalMove>().speed);
+                Assert.Equal(tire, Named("AICarTire").transform.rotation);
+
+                // It waits a second after the player's car leaves, then drives on at 5 units a second.
+                game.Run("exit AICar Body", "wait 0.5");
+                Assert.Equal(stopped, car.position);
+                game.Run("wait 1.5");
+                Assert.Equal(5f, car.GetComponent<minimalMove>().speed);
+                Assert.True(car.position.z > stopped.z + 2f);
+            }
+        }
+
+        [Fact]
+        public void APedestrianCrossesWhenTriggeredAndStopsAtTheFarKerb()
+        {
+            using (GameRun game = Level())
+            {
+                Transform pedestrian = Named("Pedestrian").transform;
+                game.Run("wait 1");
+                Assert.Equal(new Vector3(8f, 0f, 20f), pedestrian.position);
+
+                game.Run("enter PedestrianTrigger Body", "wait 2");
+                Assert.True(pedestrian.GetComponent<Animator>().GetBool("walking"));
+                Assert.InRange(pedestrian.position.x, 10f, 12f);
+                Assert.Equal(20f, pedestrian.position.z, 3);
+
+                // Within a unit of the far waypoint it would turn back; the kerb's "Stop" trigger meets it first.
+                game.Run("wait 2.5", "enter Pedestrian CrossingStop", "frames 1");
+                Assert.False(pedestrian.GetComponent<Animator>().GetBool("walking"));
+                Assert.False(pedestrian.GetComponent<MoveForward>().enabled);
+                float x = pedestrian.position.x;
+                Assert.InRange(x, 14f, 15f);
+                game.Run("wait 1");
+                Assert.Equal(x, pedestrian.position.x);
+            }
+        }
+
+        [Fact]
+        public void TheTrainGateClosesStopsTrafficAndOpensAfterSevenSeconds()
+        {
+            using (GameRun game = Level())
+            {
+                Assert.False(game.Active("TrainGate1"));
+                Assert.False(Named("Train").GetComponent<Animator>().enabled);
+
+                game.Run("enter TrainTrigger Body", "frames 1");
+                Assert.True(game.Active("TrainGate1"));
+                Assert.True(game.Active("TrainGate2"));
+                Assert.True(Named("Train").GetComponent<Animator>().enabled);
+
+                TSSimpleCar traffic = Named("TrafficCar").GetComponent<TSSimpleCar>();
+                game.Run("enter TrainGate1 StopSensor", "wait 2");
+                Assert.True(traffic.StopCar);
+                Assert.Equal(0f, traffic.speed);
+                Vector3 waiting = traffic.transform.position;
+                game.Run("wait 2");
+                Assert.Equal(waiting, traffic.transform.position);
+                Assert.True(game.Active("TrainGate1"));
+
+                game.Run("wait 3.5");
+                Assert.False(game.Active("TrainGate1"));
+                Assert.False(game.Active("TrainGate2"));
+                Assert.False(traffic.StopCar);
+                game.Run("wait 1");
+                Assert.True(traffic.transform.position.x > waiting.x);
+            }
+        }
+    }
+}
