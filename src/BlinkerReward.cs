@@ -41,8 +41,7 @@ public class BlinkerReward : MonoBehaviour
                     UIManager.ui.ShowBlinkersNotification();
                     blinkerTutorialComplete = true;
                 }
-                // The car's collider sits two levels below the VehicleControl object.
-                myCar = col.transform.parent.parent.GetComponent<VehicleControl>();
+                myCar = col.GetComponentInParent<VehicleControl>();
                 isActive = true;
             }
         }
