@@ -170,11 +170,20 @@ namespace Host
             return go.GetComponent<Collider>() ?? go.AddComponent<BoxCollider>();
         }
 
-        // Physics: object b meets trigger or collider a; both get the message, as in Unity.
+        // Physics: object b meets trigger or collider a; both get the message, and so does the body a collider is attached to, as in Unity.
         void Contact(string message, GameObject a, GameObject b)
         {
             Collider ca = ColliderOf(a), cb = ColliderOf(b);
-            foreach ((GameObject target, Collider other) in new[] { (a, cb), (b, ca) })
+            List<(GameObject, Collider)> targets = new List<(GameObject, Collider)> { (a, cb), (b, ca) };
+            foreach ((Collider own, Collider other) in new[] { (ca, cb), (cb, ca) })
+            {
+                Rigidbody body = own.attachedRigidbody;
+                if (body != null && body.gameObject != own.gameObject)
+                {
+                    targets.Add((body.gameObject, other));
+                }
+            }
+            foreach ((GameObject target, Collider other) in targets)
             {
                 foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
                 {

@@ -35,13 +35,13 @@ namespace Host
             }
         }
 
-        // A car: its body collider (tag "Car", which the spots and signs look for) with the body renderer, the interior and the camera's view points, the controller,
+        // A car: its body collider two levels down (tag "Car", which the spots and signs look for) with the body renderer, the interior and the camera's view points, the controller,
         // the crash handler, the passenger settings and the colour materials the paint slots index (four palette colours and the garage slider's fifth).
         static GameObject Car(string name)
         {
             GameObject car = PlayerLoop.Asset(new GameObject(name));
             car.tag = "Player";
-            GameObject body = Scenes.Obj("Body", car.transform, typeof(BoxCollider), typeof(MeshRenderer));
+            GameObject body = Scenes.Obj("Body", Scenes.Obj("Colliders", car.transform).transform, typeof(BoxCollider), typeof(MeshRenderer));
             body.tag = "Car";
             GameObject interior = Scenes.Obj("Interior", car.transform, typeof(MeshRenderer));
             foreach (string c in new[] { "Rigidbody", "BoxCollider", "VehicleControl", "Cars", "CarColorMaterialReorder", "CustomPlayerController", "VehicleCharacterSettings" })

@@ -41,7 +41,8 @@ public class BlinkerReward : MonoBehaviour
                     UIManager.ui.ShowBlinkersNotification();
                     blinkerTutorialComplete = true;
                 }
-                myCar = col.GetComponentInParent<VehicleControl>();
+                // The car's collider sits two levels below the VehicleControl object.
+                myCar = col.transform.parent.parent.GetComponent<VehicleControl>();
                 isActive = true;
             }
         }

@@ -64,7 +64,9 @@ public class StopSign : MonoBehaviour
 
         if (col.gameObject.tag == "Car" && !isStopper)
         {
-            playerCar = col.GetComponentInParent<VehicleControl>();
+            // Expects the car's collider two levels below the VehicleControl; a different
+            // hierarchy leaves playerCar null and the stay check never runs.
+            playerCar = col.transform.parent.parent.GetComponent<VehicleControl>();
         }
     }
 

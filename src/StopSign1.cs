@@ -64,7 +64,7 @@ public class StopSign1 : MonoBehaviour
 
         if (col.gameObject.tag == "Car" && !isStopper)
         {
-            playerCar = col.GetComponentInParent<VehicleControl>();
+            playerCar = col.transform.parent.parent.GetComponent<VehicleControl>();
         }
 
         if(isStopper && col.gameObject.tag == "Car")
