@@ -157,11 +157,15 @@ namespace Host
             GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener), Find("CarCameras"));
             camera.tag = "MainCamera";
             // Each spot points at the HUD's rear-view button, which blinks once the car is in.
-            GameObject rearCam = Hud().RearCamButton.gameObject;
+            UIManager hud = Hud();
+            GameObject rearCam = hud.RearCamButton.gameObject;
             foreach (MainParker spot in gm.allParkings)
             {
                 spot.cameraBtn = rearCam;
             }
+            // The compass before the camera hides itself at the start; the HUD's compass button shows it again.
+            GameObject compass = Obj("Compass", camera.transform, "Compass");
+            Obj("CompassButton", hud.onScreenUIPanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => compass.SetActive(true));
         }
 
         static partial void BuildTraffic(string name);
@@ -187,6 +191,7 @@ namespace Host
             spot.transform.position = position;
             MainParker parker = spot.GetComponent<MainParker>();
             parker.notificationText = "Well parked!";
+            Obj("CheckPoint", spot.transform);
             for (int i = 1; i <= 4; i++)
             {
                 Obj(name + "_Check" + i, spot.transform, typeof(BoxCollider), "ParkCheck").GetComponent<BoxCollider>().isTrigger = true;

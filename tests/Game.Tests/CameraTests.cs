@@ -31,5 +31,32 @@ namespace Game.Tests
                 Assert.DoesNotContain("Exception", game.Output.ToString());
             }
         }
+    
+
+        [Fact]
+        public void TheCompassPointsAtTheCurrentSpot()
+        {
+            using (GameRun game = new GameRun())
+            {
+                game.Player.Start();
+                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
+                Assert.False(game.Active("Compass"));
+                game.Run("call CompassButton.Press", "wait 2");
+                Transform compass = GameObject.Find("Compass").transform;
+                foreach (string spot in new[] { "Parking1", "Parking2" })
+                {
+                    Vector3 to = GameObject.Find(spot).transform.position - compass.position;
+                    to.y = 0f;
+                    Vector3 facing = compass.forward;
+                    facing.y = 0f;
+                    Assert.True(Vector3.Angle(facing, to) < 5f, spot + ": " + Vector3.Angle(facing, to));
+                    for (int i = 1; i <= 4; i++)
+                    {
+                        game.Run("enter " + spot + "_Check" + i + " Body");
+                    }
+                    game.Run("wait 2");
+                }
+            }
+        }
     }
 }
