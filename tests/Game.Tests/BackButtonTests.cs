@@ -20,6 +20,13 @@ namespace Game.Tests
                 game.Run("key Escape");
                 Assert.False(ChapterUnlockPopup.Instance.PopUp.activeSelf);
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
+                game.Run("call ChapterSelect.OpenSettings", "frames 1", "call Settings.ShowTutorials", "key Escape");
+                Assert.True(SceneManager.GetSceneByName("Settings").isLoaded);
+                game.Run("key Escape", "frames 1");
+                Assert.False(SceneManager.GetSceneByName("Settings").isLoaded);
+                game.Run("call FreeDriveLevel.BuyCoins", "frames 1", "key Escape", "frames 1");
+                Assert.False(SceneManager.GetSceneByName("Store").isLoaded);
+                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
                 game.Run("key Escape", "frames 1");
                 Assert.Equal("Intro", SceneManager.GetActiveScene().name);
 
