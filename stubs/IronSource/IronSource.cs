@@ -38,7 +38,7 @@ public class IronSource
     public void showRewardedVideo(string placementName = "DefaultRewardedVideo")
     {
         Debug.Log("IronSource: showRewardedVideo " + placementName);
-        IronSourceStandInRunner.Run(PlayRewardedVideo(placementName));
+        StandInRunner.Run(PlayRewardedVideo(placementName));
     }
 
     public void loadInterstitial()
@@ -64,22 +64,5 @@ public class IronSource
         IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement(placementName));
         yield return null;
         IronSourceEvents.RaiseRewardedVideoAdClosed();
-    }
-}
-
-internal class IronSourceStandInRunner : MonoBehaviour
-{
-    private static IronSourceStandInRunner instance;
-
-    internal static void Run(IEnumerator routine)
-    {
-        if (instance == null)
-        {
-            GameObject holder = new GameObject("IronSourceStandIn");
-            holder.hideFlags = HideFlags.HideInHierarchy;
-            DontDestroyOnLoad(holder);
-            instance = holder.AddComponent<IronSourceStandInRunner>();
-        }
-        instance.StartCoroutine(routine);
     }
 }

@@ -13,7 +13,7 @@ public static class MoPubAndroid
     {
         Debug.Log("MoPub: InitializeSdk " + adUnitId);
         IsSdkInitialized = true;
-        MoPubStandInRunner.Run(NextFrame(() => MoPubManager.RaiseSdkInitialized(adUnitId)));
+        StandInRunner.NextFrame(() => MoPubManager.RaiseSdkInitialized(adUnitId));
     }
 
     public static void LoadBannerPluginsForAdUnits(string[] adUnitIds)
@@ -44,13 +44,13 @@ public static class MoPubAndroid
     public static void RequestInterstitialAd(string adUnitId, string keywords, string userDataKeywords)
     {
         Debug.Log("MoPub: RequestInterstitialAd " + adUnitId);
-        MoPubStandInRunner.Run(NextFrame(() => MoPubManager.RaiseInterstitialLoaded(adUnitId)));
+        StandInRunner.NextFrame(() => MoPubManager.RaiseInterstitialLoaded(adUnitId));
     }
 
     public static void ShowInterstitialAd(string adUnitId)
     {
         Debug.Log("MoPub: ShowInterstitialAd " + adUnitId);
-        MoPubStandInRunner.Run(ShowInterstitial(adUnitId));
+        StandInRunner.Run(ShowInterstitial(adUnitId));
     }
 
     public static void LoadConsentDialog()
@@ -61,18 +61,12 @@ public static class MoPubAndroid
     public static void ShowConsentDialog()
     {
         Debug.Log("MoPub: ShowConsentDialog -> consented");
-        MoPubStandInRunner.Run(NextFrame(() =>
+        StandInRunner.NextFrame(() =>
         {
             MoPubBase.Consent.Status oldStatus = CurrentConsentStatus;
             CurrentConsentStatus = MoPubBase.Consent.Status.Consented;
             MoPubManager.RaiseConsentStatusChanged(oldStatus, CurrentConsentStatus, true);
-        }));
-    }
-
-    private static IEnumerator NextFrame(System.Action callback)
-    {
-        yield return null;
-        callback();
+        });
     }
 
     private static IEnumerator ShowInterstitial(string adUnitId)
@@ -81,22 +75,5 @@ public static class MoPubAndroid
         MoPubManager.RaiseInterstitialShown(adUnitId);
         yield return null;
         MoPubManager.RaiseInterstitialDismissed(adUnitId);
-    }
-}
-
-internal class MoPubStandInRunner : MonoBehaviour
-{
-    private static MoPubStandInRunner instance;
-
-    internal static void Run(IEnumerator routine)
-    {
-        if (instance == null)
-        {
-            GameObject holder = new GameObject("MoPubStandIn");
-            holder.hideFlags = HideFlags.HideInHierarchy;
-            DontDestroyOnLoad(holder);
-            instance = holder.AddComponent<MoPubStandInRunner>();
-        }
-        instance.StartCoroutine(routine);
     }
 }

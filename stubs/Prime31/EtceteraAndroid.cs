@@ -9,7 +9,7 @@ namespace Prime31
         public static void showAlert(string title, string message, string positiveButton)
         {
             Debug.Log("EtceteraAndroid: alert \"" + title + "\": " + message + " [" + positiveButton + "]");
-            P31StandInRunner.NextFrame(() => EtceteraAndroidManager.RaiseAlertButtonClicked(positiveButton));
+            StandInRunner.NextFrame(() => EtceteraAndroidManager.RaiseAlertButtonClicked(positiveButton));
         }
 
         public static void showToast(string text, bool useShortDuration)

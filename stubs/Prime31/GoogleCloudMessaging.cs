@@ -16,13 +16,13 @@ namespace Prime31
         public static void register(string gcmSenderId)
         {
             Debug.Log("GoogleCloudMessaging: register " + gcmSenderId);
-            P31StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseRegistrationSucceeded("registration-id"));
+            StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseRegistrationSucceeded("registration-id"));
         }
 
         // For tests only: a push notification arrives on the next frame, as the device would deliver it.
         public static void ReceiveForTest(Dictionary<string, object> notification)
         {
-            P31StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseNotificationReceived(notification));
+            StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseNotificationReceived(notification));
         }
     }
 

@@ -17,7 +17,7 @@ namespace Prime31
         public static void authenticate()
         {
             Debug.Log("PlayGameServices: authenticate");
-            P31StandInRunner.NextFrame(() =>
+            StandInRunner.NextFrame(() =>
             {
                 signedIn = true;
                 GPGManager.RaiseAuthenticationSucceeded("player");
