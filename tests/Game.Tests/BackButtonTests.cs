@@ -11,8 +11,7 @@ namespace Game.Tests
         {
             using (GameRun game = new GameRun())
             {
-                game.Player.Start();
-                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+                game.Home();
                 game.Run("call FreeDriveLevel.DriveNow", "key Escape");
                 Assert.False(PopupScript.instance.noInternetPopup.activeSelf);
                 game.Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "frames 1");

@@ -12,8 +12,7 @@ namespace Game.Tests
         {
             using (GameRun game = new GameRun())
             {
-                game.Player.Start();
-                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
+                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
                 int[] views = new int[5];
                 for (int i = 0; i < views.Length; i++)
                 {
@@ -38,8 +37,7 @@ namespace Game.Tests
         {
             using (GameRun game = new GameRun())
             {
-                game.Player.Start();
-                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
+                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
                 Assert.False(game.Active("Compass"));
                 game.Run("call CompassButton.Press", "wait 2");
                 Transform compass = GameObject.Find("Compass").transform;

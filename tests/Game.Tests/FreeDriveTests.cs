@@ -11,8 +11,7 @@ namespace Game.Tests
         static GameRun FreeDrive()
         {
             GameRun game = new GameRun(Server.GameServer.Start());
-            game.Player.Start();
-            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            game.Home();
             ScoreManager.UnlockChapter(GameMode.FREE_DRIVE);
             game.Run("call FreeDriveLevel.DriveNow", "wait 1");
             return game;

@@ -67,6 +67,13 @@ namespace Game.Tests
             return this;
         }
 
+        // The first start, the consent accepted, and the home screen up.
+        public GameRun Home()
+        {
+            Player.Start();
+            return Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+        }
+
         public bool Active(string name)
         {
             GameObject go = SceneManager.AllLiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);

@@ -27,9 +27,7 @@ namespace Game.Tests
             GameRun game = new GameRun(online ? Server.GameServer.Start() : null);
             P31Prefs.SetInt("RALVENIX_CoinBalance", coins);
             saved?.Invoke();
-            game.Player.Start();
-            return game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1",
-                "call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1");
+            return game.Home().Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1");
         }
 
         static string Text(string name)

@@ -15,8 +15,7 @@ namespace Game.Tests
             {
                 PlayerPrefs.SetInt("Chapter1" + RALVENIXGameConstants.KEY_LEVELSTARS + 1, 3);
                 ScoreManager.UnlockLevel(GameMode.Chapter1, 2);
-                game.Player.Start();
-                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+                game.Home();
 
                 Transform pages = Host.Player.Named("Chapters").transform;
                 Assert.Equal(RALVENIXGameConstants.NUM_CHAPTERS + 1, pages.childCount);

@@ -13,8 +13,7 @@ namespace Game.Tests
         static GameRun Level(int n, string server = null)
         {
             GameRun game = new GameRun(server);
-            game.Player.Start();
-            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            game.Home();
             ScoreManager.UnlockLevel(GameMode.Chapter1, n);
             game.Run("call LevelSelect.StartLevel " + n, "wait 1", "touch");
             return game;

@@ -37,8 +37,7 @@ namespace Game.Tests
         static GameRun Home(bool online = true)
         {
             GameRun game = new GameRun(online ? Server.GameServer.Start() : null);
-            game.Player.Start();
-            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            game.Home();
             return game;
         }
 

@@ -18,8 +18,7 @@ namespace Game.Tests
             RALVENIXGameConstants.isInterstitialLoaded = false;
             RALVENIXGameConstants.isInterstitialRequested = false;
             GameRun game = new GameRun(Server.GameServer.Start());
-            game.Player.Start();
-            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            game.Home();
             return game;
         }
 

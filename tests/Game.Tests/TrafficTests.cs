@@ -11,8 +11,7 @@ namespace Game.Tests
         static GameRun Level()
         {
             GameRun game = new GameRun();
-            game.Player.Start();
-            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            game.Home();
             game.Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
             return game;
         }

@@ -10,8 +10,7 @@ namespace Game.Tests
         static GameRun Home(string server = null)
         {
             GameRun game = new GameRun(server);
-            game.Player.Start();
-            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+            game.Home();
             return game;
         }
 
