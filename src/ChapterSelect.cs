@@ -204,7 +204,9 @@ public class ChapterSelect : MonoBehaviour
 		// The loading scene is added first so it covers the screen during the short wait in the
 		// coroutine.
 		SceneManager.LoadScene("Loading", LoadSceneMode.Additive);  
-        StartCoroutine("StartSceneCo", (FreeDriveModes)mode);   
+        // The int argument is passed by name to a coroutine taking FreeDriveModes. Unity converts
+        // it, so 0 maps to the first enum member.
+        StartCoroutine("StartSceneCo", mode);   
     }
 
     private IEnumerator StartSceneCo(FreeDriveModes mode)

@@ -10,8 +10,9 @@ public class ControlSelect : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        // The "drive" pref defaults to 1 (left hand), as Settings and Pause read it.
-        if (PlayerPrefs.GetInt("drive", 1) == 1)
+        // The "drive" pref defaults to 2, so with no saved choice the right-hand button starts
+        // disabled as the current selection.
+        if (PlayerPrefs.GetInt("drive", 2) == 1)
         {
             LHC.interactable = false;
         }
