@@ -44,7 +44,13 @@ namespace Host
         {
             Transform canvas = Obj("PauseCanvas", null, typeof(Canvas)).transform;
             GameObject pause = Obj("Pause", canvas, "Pause");
-            Set(pause, "Pause", "pausePanel", Obj("PausePanel", pause.transform));
+            GameObject panel = Obj("PausePanel", pause.transform);
+            Set(pause, "Pause", "pausePanel", panel);
+            // The music and tilt sliders as the Settings scene has them.
+            Pause p = pause.GetComponent<Pause>();
+            p.musicSlider = MusicSlider(panel.transform, p.UpdateMusic);
+            p.sensitivitySlider = SensitivitySlider("sensitivitySlider", panel.transform);
+            p.sensitivitySliderFreeDrive = SensitivitySlider("sensitivitySliderFreeDrive", panel.transform);
             GameObject quit = Obj("ReallyWantToQuitPanel", pause.transform);
             GameObject restart = Obj("ReallyWantToRestartPanel", pause.transform);
             Set(pause, "Pause", "reallyWantToQuitPanel", quit);
@@ -80,6 +86,13 @@ namespace Host
             ui.notificationPanel.SetActive(false);
             ui.goodText = Obj("GoodText", canvas);
             ui.goodText.SetActive(false);
+            // The road rules' reward or fine with its reason, and the blinkers' reminder.
+            ui.rewardPenaltyPanel = Obj("RewardPenaltyPanel", canvas);
+            ui.rewardPenaltyCoinsText = Obj("RewardPenaltyCoins", ui.rewardPenaltyPanel.transform, typeof(Text)).GetComponent<Text>();
+            ui.rewardPenaltyReasonText = Obj("RewardPenaltyReason", ui.rewardPenaltyPanel.transform, typeof(Text)).GetComponent<Text>();
+            ui.rewardPenaltyPanel.SetActive(false);
+            ui.blinkersNotification = Obj("BlinkersNotification", canvas);
+            ui.blinkersNotification.SetActive(false);
             // Free drive's coin popup and ad break.
             Set(Obj("FreeDriveCoin", canvas, typeof(Animator), "FreeDriveCoin"), "FreeDriveCoin", "myText", Obj("CoinText", canvas, typeof(Text)).GetComponent<Text>());
             GameObject adBreak = Obj("FreeDriveAdBreak", canvas, "FreeDriveAdBreak");
@@ -121,7 +134,8 @@ namespace Host
             GameObject gameManager = Obj("Game Manager", null, typeof(AudioSource), "GameManager");
             GameManager gm = gameManager.GetComponent<GameManager>();
             gm.thisLevelNumber = level;
-            gm.nextLevelNumber = level + 1;
+            // A chapter's last level has no next one.
+            gm.nextLevelNumber = level < RALVENIXGameConstants.NUM_LEVELS_PER_CHAPTERS ? level + 1 : 0;
             gm.arrow = Obj("Arrow", null).transform;
 
             GameObject spawn = Obj("SpawnPoint", Obj("AllCarsContainer", null, "AllCarsContainer").transform);
@@ -156,8 +170,12 @@ namespace Host
 
             GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener), Find("CarCameras"));
             camera.tag = "MainCamera";
-            // Each spot points at the HUD's rear-view button, which blinks once the car is in.
+            // Each spot points at the HUD's rear-view button, which blinks once the car is in; it turns the reverse view on and off,
+            // and the view button steps through the camera views.
             UIManager hud = Hud();
+            CarCameras cameras = camera.GetComponent<CarCameras>();
+            hud.RearCamButton.onClick.AddListener(cameras.NormalCam);
+            Obj("ViewButton", hud.onScreenUIPanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(cameras.BackCam);
             GameObject rearCam = hud.RearCamButton.gameObject;
             foreach (MainParker spot in gm.allParkings)
             {

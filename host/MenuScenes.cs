@@ -66,14 +66,8 @@ namespace Host
             {
                 Set(settings, "Settings", button, Obj(button, settings.transform, typeof(Image), typeof(Button)).GetComponent<Button>());
             }
-            // The music slider runs over the music setting (0 to 6), the tilt slider over the sensitivity steps.
-            Slider music = Obj("musicSlider", settings.transform, typeof(Slider)).GetComponent<Slider>();
-            music.maxValue = 6f;
-            Set(settings, "Settings", "musicSlider", music);
-            Slider tilt = Obj("tiltSensitivitySlider", settings.transform, typeof(Slider)).GetComponent<Slider>();
-            tilt.maxValue = RALVENIXGameConstants.sensitivity.Length - 1;
-            tilt.wholeNumbers = true;
-            Set(settings, "Settings", "tiltSensitivitySlider", tilt);
+            Set(settings, "Settings", "musicSlider", MusicSlider(settings.transform, settings.GetComponent<Settings>().UpdateMusic));
+            Set(settings, "Settings", "tiltSensitivitySlider", SensitivitySlider("tiltSensitivitySlider", settings.transform));
             Obj("ControlMusic", settings.transform, typeof(AudioSource), "ControlMusic");
 
             GameObject instructor = Obj("SelectInstructor", settings.transform, "SelectInstructor");
@@ -81,6 +75,7 @@ namespace Host
             for (int i = 0; i < ticks.Length; i++)
             {
                 ticks[i] = Obj("Tick" + (i + 1), instructor.transform);
+                ticks[i].SetActive(false);
             }
             Set(instructor, "SelectInstructor", "Chosen_CharacterTick", ticks);
             GameObject tutorials = Obj("Tutorials", settings.transform, "Tutorials");
@@ -98,10 +93,38 @@ namespace Host
             Obj("ClearAll", settings.transform, "ClearAll");
         }
 
-        // The profile panel of the home screen.
+        // The music slider runs over the music setting (0 to 6) and hands each change to its screen's UpdateMusic.
+        static Slider MusicSlider(Transform parent, UnityEngine.Events.UnityAction updateMusic)
+        {
+            Slider music = Obj("musicSlider", parent, typeof(Slider)).GetComponent<Slider>();
+            music.maxValue = 6f;
+            music.wholeNumbers = true;
+            music.onValueChanged.AddListener(value => updateMusic());
+            return music;
+        }
+
+        // A tilt slider runs over the sensitivity steps.
+        static Slider SensitivitySlider(string name, Transform parent)
+        {
+            Slider tilt = Obj(name, parent, typeof(Slider)).GetComponent<Slider>();
+            tilt.maxValue = RALVENIXGameConstants.sensitivity.Length - 1;
+            tilt.wholeNumbers = true;
+            return tilt;
+        }
+
+        // The profile panel of the home screen: the name field, which keeps the name when its editing ends, and the stats.
         static void ProfilePanel()
         {
-            Obj("ProfileUI", SceneCanvas(), "ProfileUI");
+            GameObject panel = Obj("ProfileUI", SceneCanvas(), "ProfileUI");
+            ProfileUI profile = panel.GetComponent<ProfileUI>();
+            profile.usernameInput = Obj("usernameInput", panel.transform, typeof(InputField)).GetComponent<InputField>();
+            profile.usernameInput.onEndEdit.AddListener(name => profile.EditNameEndEdit());
+            foreach (string field in new[] { "usernamePlaceholder", "GameProgressPercentage", "DistanceDriven", "WinPercentage", "TimeSpend", "CarsOwned", "ChallangesCompleted",
+                "SignalsBroken", "Crash", "RevivesUsed" })
+            {
+                Set(panel, "ProfileUI", field, Obj(field, panel.transform, typeof(Text)).GetComponent<Text>());
+            }
+            profile.GameProgress = Obj("GameProgress", panel.transform, typeof(Image)).GetComponent<Image>();
         }
 
         // GameOver's feedback panel is the feedback form.

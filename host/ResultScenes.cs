@@ -36,16 +36,22 @@ namespace Host
             Set(interim, "InterimScreen", "comboPromoPopups", popups);
             Obj("XPManager", canvas, "InterimScreenXPManager", "StartXPAnim");
             Obj("CoinFlow", canvas, "CoinFlow");
-            Obj("FuelBar", canvas, "BarPanel");
+            Bars("FuelBar", canvas);
             Obj("CalculateXP", canvas, "CalculateXP");
             GameObject confetti = PlayerLoop.Asset(new GameObject("Confetti", typeof(ParticleSystem)));
             Set(Obj("ParticleSpawner", canvas, "ParticleSpawner"), "ParticleSpawner", "_particleSystems", new[] { confetti });
             GameObject promos = Obj("Promos", canvas, "CycleEnabler");
             Component cycle = promos.GetComponent(Find("CycleEnabler"));
             List<Button> buttons = (List<Button>)cycle.GetType().GetField("_listOfChildObjects").GetValue(cycle);
-            foreach (string button in new[] { "double_coins_video", "ad_free_video" })
+            // Each promo button plays its video.
+            InterimScreen screen = interim.GetComponent<InterimScreen>();
+            UnityEngine.Events.UnityAction[] videos = { screen.WatchVideoToDoubleCoin, screen.WatchVideoAdFree };
+            string[] names = { "double_coins_video", "ad_free_video" };
+            for (int i = 0; i < names.Length; i++)
             {
-                buttons.Add(Obj(button, promos.transform, typeof(Button)).GetComponent<Button>());
+                Button button = Obj(names[i], promos.transform, typeof(Button)).GetComponent<Button>();
+                button.onClick.AddListener(videos[i]);
+                buttons.Add(button);
             }
         }
 
@@ -54,7 +60,7 @@ namespace Host
             Camera();
             Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
             Obj("GameOver", canvas, "GameOver");
-            Obj("FuelBar", canvas, "BarPanel");
+            Bars("FuelBar", canvas);
             Obj("CalculateXP", canvas, "CalculateXP");
         }
 

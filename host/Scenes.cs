@@ -28,10 +28,6 @@ namespace Host
             AddResultScenes(scenes);
             AddGarageScenes(scenes);
             AddMenuScenes(scenes);
-            if (!scenes.ContainsKey("Store"))
-            {
-                scenes["Store"] = () => Obj("Store", Obj("Canvas", null, typeof(Canvas)).transform, "Store");
-            }
             return scenes;
         }
 
@@ -130,8 +126,11 @@ namespace Host
             }
             Set(GameObject.Find("G2WIAPHelper"), "G2WIAPHelper", "Store_IAPPacks", StorePacks());
             Set(GameObject.Find("G2WIAPHelper"), "G2WIAPHelper", "Category_IAPPacks", CategoryPacks());
+            // The shipped Intro loads the online car table.
+            Set(GameObject.Find("CarDynamicData"), "CarDynamicData", "isOnline", true);
             GameObject popup = Obj("NoInternetPopup", null, "PopupScript");
             GameObject panel = Obj("noInternetPopup", popup.transform);
+            Set(popup, "PopupScript", "noInternetPopup", panel);
             Set(popup, "PopupScript", "messageText", Obj("Message", panel.transform, typeof(Text)).GetComponent<Text>());
             panel.SetActive(false);
         }
@@ -143,6 +142,11 @@ namespace Host
             System.Collections.IList packs = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(pack));
             int[] coins = { 0, 0, 0, 1000, 2500, 6000, 15000, 40000, 0 };
             string[] names = { "all_in_one", "unlimited_fuel", "no_ads", "coin_pack_1", "coin_pack_2", "coin_pack_3", "coin_pack_4", "coin_pack_5", "unlimited_health" };
+            // What a paid pack gives, through its OnPurchase listener: the cars, fuel and health packs their unlock, a coin pack its coins.
+            G2WIAPHelper helper = GameObject.Find("G2WIAPHelper").GetComponent<G2WIAPHelper>();
+            CarDynamicData cars = GameObject.Find("CarDynamicData").GetComponent<CarDynamicData>();
+            UnityEngine.Events.UnityAction<int>[] onPurchase = { n => cars.UnlockAllCars(), n => cars.SetUnlimitedFuel(), null, helper.GiveCoins, helper.GiveCoins, helper.GiveCoins,
+                helper.GiveCoins, helper.GiveCoins, n => cars.SetInvincibility() };
             for (int i = 0; i < names.Length; i++)
             {
                 object p = Activator.CreateInstance(pack);
@@ -152,6 +156,10 @@ namespace Host
                 pack.GetField("_productID").SetValue(p, "com.example.drivinggame." + names[i]);
                 pack.GetField("_isConsumable").SetValue(p, coins[i] > 0);
                 pack.GetField("_coinValue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(p, coins[i]);
+                if (onPurchase[i] != null)
+                {
+                    ((IAPPack)p).OnPurchase.AddListener(onPurchase[i]);
+                }
                 packs.Add(p);
             }
             return packs;
@@ -163,7 +171,18 @@ namespace Host
             Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
             GameObject chapterSelect = Obj("ChapterSelect", canvas, "ChapterSelect");
             Set(chapterSelect, "ChapterSelect", "medalSprites", Sprites("Medal", 3));
-            Obj("LevelSelect", canvas, "LevelSelect");
+            // The free coins' popup with the amount it shows.
+            GameObject freeCoins = Obj("freeCoinsReceivedPopup", canvas);
+            Set(chapterSelect, "ChapterSelect", "freeCoinsReceivedPopup", freeCoins);
+            Set(chapterSelect, "ChapterSelect", "freeCoinsAmount", Obj("freeCoinsAmount", freeCoins.transform, typeof(Text)).GetComponent<Text>());
+            freeCoins.SetActive(false);
+            // The level select's own no-internet popup for a level past the grace plays, closed by its OK button.
+            GameObject levelSelect = Obj("LevelSelect", canvas, "LevelSelect");
+            GameObject gracePlayPopup = Obj("GracePlayPopUp", canvas);
+            Obj("GracePlayMessage", gracePlayPopup.transform, typeof(Text)).GetComponent<Text>().text = RALVENIXGameConstants.NoInternetText;
+            Obj("GracePlayOkButton", gracePlayPopup.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => gracePlayPopup.SetActive(false));
+            Set(levelSelect, "LevelSelect", "noInternetPopup", gracePlayPopup);
+            gracePlayPopup.SetActive(false);
             Obj("BGChapterSelect", canvas, "BGChapterSelect");
             // The chapter tabs: one toggle a page, kept in view by ContentScroll2; a page change selects the chapter.
             GameObject pagination = Obj("Pagination", canvas, "PaginationManager");
@@ -194,8 +213,17 @@ namespace Host
                 Obj("RewardBadge", level.transform, typeof(Image));
                 Obj("Tick", level.transform);
             }
+            // The chapter popup: its message, the congrats popup's OK, which closes it, and the free-drive picture.
             GameObject unlockPopup = Obj("ChapterUnlockPopup", canvas, "ChapterUnlockPopup");
-            Obj("PopUp", unlockPopup.transform).SetActive(false);
+            GameObject popUp = Obj("PopUp", unlockPopup.transform);
+            Set(unlockPopup, "ChapterUnlockPopup", "Message", Obj("Message", popUp.transform, typeof(Text)).GetComponent<Text>());
+            Button ok = Obj("okButton", popUp.transform, typeof(Button)).GetComponent<Button>();
+            ok.onClick.AddListener(() => popUp.SetActive(false));
+            Set(unlockPopup, "ChapterUnlockPopup", "okButton", ok);
+            GameObject openWorldImage = Obj("openWorldImage", popUp.transform, typeof(Image));
+            Set(unlockPopup, "ChapterUnlockPopup", "openWorldImage", openWorldImage);
+            openWorldImage.SetActive(false);
+            popUp.SetActive(false);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Game.Tests
             return game;
         }
 
-        static void Park(GameRun game, string spot, string body = "Body")
+        internal static void Park(GameRun game, string spot, string body = "Body")
         {
             for (int i = 1; i <= 4; i++)
             {

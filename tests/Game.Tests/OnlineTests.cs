@@ -41,10 +41,9 @@ namespace Game.Tests
             return game;
         }
 
-        // The online car table, as the Intro's CarDynamicData loads it when it is set online.
         static GameRun Garage(GameRun game)
         {
-            return game.Run("call CarDynamicData.LoadGarageData true", "wait 2", "load Garage", "wait 3");
+            return game.Run("load Garage", "wait 3");
         }
 
         [Fact]
@@ -87,7 +86,6 @@ namespace Game.Tests
         {
             using (GameRun game = Home())
             {
-                game.Run("call CarDynamicData.LoadGarageData true", "wait 2");
                 Assert.Equal(40, PlayerPrefsX.GetIntArray("Chapter1Gold")[0]);
                 Assert.Equal(1.1f, RALVENIXGameConstants.DynamicVersionChapters[0]);
                 Assert.Equal(1.2f, RALVENIXGameConstants.dynamicVersionDynamicCars);
@@ -149,10 +147,12 @@ namespace Game.Tests
                 game.Run("frames 3");
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Output.ToString(), "OpenURL: https://play.example/promo"));
 
-                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
-                RALVENIXGameConstants.gameMode = GameMode.Chapter1;
-                RALVENIXGameConstants.nextLevelNumber = 0;
-                game.Run("load InterimScreen", "frames 3");
+                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1", "call LevelSelect.StartLevel 20", "wait 1", "touch");
+                LevelTests.Park(game, "Parking1");
+                game.Run("wait 2");
+                LevelTests.Park(game, "Parking2");
+                game.Run("wait 3");
+                Assert.Equal("InterimScreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
                 Assert.Equal(1, PlayerPrefs.GetInt(RALVENIXGameConstants.ACH_OwnedTheCity));
                 Assert.True(game.Printed("PlayGameServices: unlockAchievement " + RALVENIXGameConstants.ACH_OwnedTheCity));
             }
@@ -163,7 +163,7 @@ namespace Game.Tests
         {
             using (GameRun game = Home(false))
             {
-                game.Run("call CarDynamicData.LoadGarageData true", "wait 2", "call ChapterSelect.promoClick1", "frames 2");
+                game.Run("call ChapterSelect.promoClick1", "frames 2");
                 Assert.False(game.Active("updateGamePopup"));
                 Assert.Equal(45, PlayerPrefsX.GetIntArray("Chapter1Gold")[0]);
                 Assert.DoesNotContain("MonsterBus_01", PlayerPrefsX.GetStringArray("CarName"));

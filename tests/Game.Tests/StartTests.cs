@@ -1,4 +1,5 @@
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -51,10 +52,11 @@ namespace Game.Tests
             {
                 game.Player.Start();
                 game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "call FreeDriveLevel.DriveNow");
-                Assert.True(game.Active("noInternetPopup"));
-                Assert.Equal(RALVENIXGameConstants.NoInternetText, PopupScript.instance.messageText.text);
+                Text message = PopupScript.instance.messageText;
+                Assert.True(message.gameObject.activeInHierarchy);
+                Assert.Equal(RALVENIXGameConstants.NoInternetText, message.text);
                 game.Run("call NoInternetPopup.HidePopup");
-                Assert.False(game.Active("noInternetPopup"));
+                Assert.False(message.gameObject.activeInHierarchy);
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
             }
         }
