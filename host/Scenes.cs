@@ -142,11 +142,12 @@ namespace Host
             System.Collections.IList packs = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(pack));
             int[] coins = { 0, 0, 0, 1000, 2500, 6000, 15000, 40000, 0 };
             string[] names = { "all_in_one", "unlimited_fuel", "no_ads", "coin_pack_1", "coin_pack_2", "coin_pack_3", "coin_pack_4", "coin_pack_5", "unlimited_health" };
-            // What a paid pack gives, through its OnPurchase listener: the cars, fuel and health packs their unlock, a coin pack its coins.
+            // What a paid pack gives, through its OnPurchase listener: all cars and no ads, unlimited fuel, no ads, a coin pack its coins, invincibility.
             G2WIAPHelper helper = GameObject.Find("G2WIAPHelper").GetComponent<G2WIAPHelper>();
             CarDynamicData cars = GameObject.Find("CarDynamicData").GetComponent<CarDynamicData>();
-            UnityEngine.Events.UnityAction<int>[] onPurchase = { n => cars.UnlockAllCars(), n => cars.SetUnlimitedFuel(), null, helper.GiveCoins, helper.GiveCoins, helper.GiveCoins,
-                helper.GiveCoins, helper.GiveCoins, n => cars.SetInvincibility() };
+            RALVENIXAdHelper ads = GameObject.Find("RALVENIXAdHelper").GetComponent<RALVENIXAdHelper>();
+            UnityEngine.Events.UnityAction<int>[] onPurchase = { n => { cars.UnlockAllCars(); ads.RemoveAds(); }, n => cars.SetUnlimitedFuel(), n => ads.RemoveAds(),
+                helper.GiveCoins, helper.GiveCoins, helper.GiveCoins, helper.GiveCoins, helper.GiveCoins, n => cars.SetInvincibility() };
             for (int i = 0; i < names.Length; i++)
             {
                 object p = Activator.CreateInstance(pack);
@@ -156,10 +157,7 @@ namespace Host
                 pack.GetField("_productID").SetValue(p, "com.example.drivinggame." + names[i]);
                 pack.GetField("_isConsumable").SetValue(p, coins[i] > 0);
                 pack.GetField("_coinValue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(p, coins[i]);
-                if (onPurchase[i] != null)
-                {
-                    ((IAPPack)p).OnPurchase.AddListener(onPurchase[i]);
-                }
+                ((IAPPack)p).OnPurchase.AddListener(onPurchase[i]);
                 packs.Add(p);
             }
             return packs;

@@ -17,12 +17,12 @@ namespace Game.Tests
                 for (int i = 0; i < views.Length; i++)
                 {
                     views[i] = GameConstants.camPosition;
-                    game.Run("call CarCameras.BackCam", "frames 1");
+                    game.Run("call ViewButton.Press", "frames 1");
                 }
                 Assert.Equal(new[] { 0, 1, 2, 3, 0 }, views);
-                game.Run("call CarCameras.BackCam", "call CarCameras.NormalCam", "frames 1");
+                game.Run("call ViewButton.Press", "call RearCamButton.Press", "frames 1");
                 Assert.Equal(0, GameConstants.camPosition);
-                game.Run("call CarCameras.NormalCam", "frames 1");
+                game.Run("call RearCamButton.Press", "frames 1");
                 Assert.Equal(2, GameConstants.camPosition);
 
                 SceneManager.Reset();

@@ -119,6 +119,10 @@ namespace Game.Tests
                 game.Run("call UIManager._Pause", "frames 1");
                 Assert.True(SceneManager.GetSceneByName("Pause").isLoaded);
                 Assert.Equal(0f, Time.timeScale);
+                Assert.Equal(RALVENIXGameConstants.music, Pause.pause.musicSlider.value);
+                game.Run("call musicSlider.set_value 3", "call sensitivitySlider.set_value 4");
+                Assert.Equal(3f, RALVENIXGameConstants.music);
+                Assert.Equal(4, RALVENIXGameConstants.tiltSensitivity);
                 game.Run("call Pause.Resume", "frames 1");
                 Assert.False(SceneManager.GetSceneByName("Pause").isLoaded);
                 Assert.Equal(1f, Time.timeScale);

@@ -61,7 +61,9 @@ namespace Game.Tests
                 int balance = ScoreManager.CoinBalance;
                 game.Run("call ChapterSelect.WatchVideoFreeCoins", "frames 5");
                 Assert.Contains(ScoreManager.CoinBalance - balance, RALVENIXGameConstants.RewardVideo_Coins);
-                Assert.True(game.Active("freeCoinsReceivedPopup"));
+                Assert.True(game.Active("freeCoinsAmount"));
+                game.Run("key Escape");
+                Assert.False(game.Active("freeCoinsAmount"));
             }
         }
 

@@ -43,7 +43,7 @@ namespace Game.Tests
                 Assert.Equal((LevelCoins + CarBonus).ToString(), InterimScreen.instance.CoinsEarnedText.text);
                 Assert.Equal("LVL 1", Host.Player.Named("CalculateXP").GetComponent<CalculateXP>().XPLevelText.text);
                 int balance = ScoreManager.CoinBalance;
-                game.Run("call InterimScreen.WatchVideoToDoubleCoin", "frames 5");
+                game.Run("call double_coins_video.Press", "frames 5");
                 Assert.Equal(balance + LevelCoins + CarBonus, ScoreManager.CoinBalance);
                 Assert.Equal((2 * (LevelCoins + CarBonus)).ToString(), InterimScreen.instance.CoinsEarnedText.text);
             }
@@ -93,6 +93,7 @@ namespace Game.Tests
                 CalculateXP xp = Host.Player.Named("CalculateXP").GetComponent<CalculateXP>();
                 Assert.Equal("LVL 1", xp.XPLevelText.text);
                 Assert.Equal(0.3f, xp.XPFillSlider.fillAmount, 2);
+                Assert.Equal(CarDynamicData.GetCarFuel(RALVENIXGameConstants.CurrentCar), GameOver._inst.carFuel.Value);
                 game.Run("call GameOver.Home", "frames 2");
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
             }

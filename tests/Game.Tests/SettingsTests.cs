@@ -40,10 +40,10 @@ namespace Game.Tests
                 System.Action count = () => updates++;
                 SettingsButton.buttonUpdateEvent += count;
                 game.Run("call ChapterSelect.OpenSettings", "frames 2");
-                Settings.settings.musicSlider.value = 3;
+                Assert.DoesNotContain(Object.FindObjectOfType<SelectInstructor>().Chosen_CharacterTick, tick => tick.activeSelf);
                 Settings.settings.tiltSensitivitySlider.value = 4;
                 Object.FindObjectOfType<ABSToggle>().GetComponent<Toggle>().isOn = false;
-                game.Run("call Settings.UpdateMusic", "call Settings.ChangeSensitivity", "call Settings.FlipControls False", "call Settings.SelectButtonsRight",
+                game.Run("call musicSlider.set_value 3", "call Settings.ChangeSensitivity", "call Settings.FlipControls False", "call Settings.SelectButtonsRight",
                     "call Settings.MaultransmissionBtn", "call SelectInstructor.SelectCharacter 3");
                 Assert.Equal(0.5f, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
                 game.Run("call Settings.MuteMusic", "call Settings.GoBack", "frames 1");
@@ -95,14 +95,12 @@ namespace Game.Tests
         {
             using (GameRun game = Home())
             {
-                ProfileUI profile = Object.FindObjectOfType<ProfileUI>();
-                profile.usernameInput.text = "Ann";
-                game.Run("call ProfileUI.EditNameEndEdit");
+                game.Run("call usernameInput.set_text Ann", "call usernameInput.DeactivateInputField");
                 Profile.WinCount = 2;
                 Profile.LoseCount = 1;
 
                 Restart(game);
-                profile = Object.FindObjectOfType<ProfileUI>();
+                ProfileUI profile = Object.FindObjectOfType<ProfileUI>();
                 Assert.Equal("Ann", profile.usernameInput.text);
                 Assert.Equal("66%", profile.WinPercentage.text);
                 Assert.Equal("1", profile.CarsOwned.text);

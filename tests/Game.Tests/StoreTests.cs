@@ -120,6 +120,27 @@ namespace Game.Tests
             }
         }
 
+        // A coin pack paid for: its purchase pays the pack's coins.
+        [Fact]
+        public void APaidCoinPackAddsItsCoins()
+        {
+            string coinPack = "com.example.drivinggame.coin_pack_2";
+            IAP.SetPaidForTest(coinPack);
+            try
+            {
+                using (GameRun game = Home())
+                {
+                    int balance = ScoreManager.CoinBalance;
+                    game.Run("call FreeDriveLevel.BuyCoins", "frames 2", "call coinPack2.Press", "frames 1");
+                    Assert.Equal(balance + G2WIAPHelper.instance.Store_IAPPacks[(int)IAP_StorePacks.COINPACK_2].CoinValue, ScoreManager.CoinBalance);
+                }
+            }
+            finally
+            {
+                IAP.SetPaidForTest(coinPack, false);
+            }
+        }
+
         // The ad-free window after its video on the result screen.
         [Fact]
         public void TheAdFreeVideoHoldsBackBannersAndInterstitials()

@@ -24,6 +24,8 @@ namespace Game.Tests
                 Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
                 Assert.True(CarDynamicData.IsCarUnlocked(Resources.Load<ChapterConfig>("Chapter2").DefaultVehiclePrefab.name));
                 Assert.Equal(RALVENIXGameConstants.DefaultCoinBalance, ScoreManager.CoinBalance);
+                game.Run("call okButton.Press");
+                Assert.False(ChapterUnlockPopup.Instance.PopUp.activeSelf);
 
                 int price = ScoreManager.ChapterUnlockCoins(GameMode.Chapter3);
                 ScoreManager.UpdateCoinBalance(price);
@@ -71,7 +73,7 @@ namespace Game.Tests
                 ScoreManager.UnlockChapter(GameMode.Chapter2);
                 game.Run("call ChapterSelect.SelectChapter 1", "call Level1.Press", "call LevelSelect.StartLevel " + (RALVENIXGameConstants.Grace_plays + 1), "frames 1");
                 Assert.True(PopupScript.instance.noInternetPopup.activeSelf);
-                Assert.True(LevelSelect.instance.noInternetPopup.activeSelf);
+                Assert.True(game.Active("GracePlayMessage"));
                 Assert.False(SceneManager.GetSceneByName("Loading").isLoaded);
 
                 game.Run("call ChapterSelect.SelectChapter 0", "call Level1.Press", "frames 1");
