@@ -1,4 +1,4 @@
-// The garage scene: the car stage with its orbit camera, the garage and its UI manager, the car's bars, and the category toggles in their scroller.
+// The garage scene: the car stage with its orbit camera, the garage and its UI manager, the car's bars, the colour slider, and the category toggles in their scroller.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +41,10 @@ namespace Host
             ui.IAPButton = GarageButton("IAPButton", canvas, garage.IAPPurchaseButton);
             ui.SelectCurrentCar = GarageButton("SelectCurrentCar", canvas, garage.SelectCar);
             garage._vehicleChanged.AddListener(ui.UpdateVehicleDetails);
+            // The colour slider's panel with its colour picker, which the garage reads while the panel shows.
+            ui.PurchaseSlider = Obj("PurchaseSlider", canvas);
+            ui.cPicker = Obj("ColorPicker", ui.PurchaseSlider.transform, typeof(ColorPicker)).GetComponent<ColorPicker>();
+            ui.PurchaseSlider.SetActive(false);
 
             // The category toggles, one a vehicle category in enum order, kept in view by ContentScroll2 inside the magnifying scroller.
             GameObject scroll = Obj("CategoryScroll", canvas, typeof(ScrollRect), typeof(UI_InfiniteScroll), "UIMagnifyScroller");

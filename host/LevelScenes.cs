@@ -18,6 +18,7 @@ namespace Host
             scenes["HUD"] = () => Hud();
             scenes["Pause"] = Pause;
             scenes["StarSpawn"] = StarSpawn;
+            scenes["Loader"] = () => Obj("Loader", null);
             scenes["Tunnel"] = () => Obj("TunnelTrigger", null, typeof(BoxCollider), "TunnelCameraPosChanger").GetComponent<BoxCollider>().isTrigger = true;
         }
 
@@ -94,20 +95,21 @@ namespace Host
 
         static readonly System.Text.RegularExpressions.Regex levelScene = new System.Text.RegularExpressions.Regex(@"^Chapter[1-8]_Level_(\d+)$");
 
-        // A city: a wall. A level: its camera, the Game Manager, the passengers, the car's spawn point, the arrow, the parking spots and the HUD.
+        // A city: a wall. Free drive: its start and the gates between the cities. A level: its camera, the Game Manager, the passengers, the car's spawn point, the arrow, the parking spots and the HUD.
         // The special scenes hold nothing the level's code needs.
         static partial void BuildWorld(string name)
         {
             if (name.StartsWith("City"))
             {
-                // Something in the streets to crash into, and the streets' traffic (TrafficScenes.cs).
-                Obj("Wall", null, typeof(BoxCollider));
+                // Something in the streets to crash into (WorldScenes.cs), and the streets' traffic (TrafficScenes.cs).
+                Wall();
                 BuildTraffic(name);
                 return;
             }
             if (name.StartsWith("FreeDrive_"))
             {
                 FreeDrive();
+                CityGates(name);
                 return;
             }
             System.Text.RegularExpressions.Match m = levelScene.Match(name);
@@ -152,10 +154,9 @@ namespace Host
             }
 
             // The road-rule triggers on the way (RoadRuleScenes.cs).
-            BuildRoadRules(level);
+            BuildRoadRules(name);
 
-            GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener), Find("CarCameras"));
-            camera.tag = "MainCamera";
+            GameObject camera = ChaseCamera();
             // Each spot points at the HUD's rear-view button, which blinks once the car is in.
             UIManager hud = Hud();
             GameObject rearCam = hud.RearCamButton.gameObject;
@@ -166,11 +167,12 @@ namespace Host
             // The compass before the camera hides itself at the start; the HUD's compass button shows it again.
             GameObject compass = Obj("Compass", camera.transform, "Compass");
             Obj("CompassButton", hud.onScreenUIPanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => compass.SetActive(true));
+            Navigation(camera, hud);
         }
 
         static partial void BuildTraffic(string name);
 
-        static partial void BuildRoadRules(int level);
+        static partial void BuildRoadRules(string scene);
 
         // A free-drive start: the ground, the Game Manager and the car's spawn point; the Game Manager adds the HUD, stars and tunnel.
         static void FreeDrive()
@@ -180,8 +182,7 @@ namespace Host
             Obj("Game Manager", null, typeof(AudioSource), "GameManager");
             GameObject spawn = Obj("SpawnPoint", Obj("AllCarsContainer", null, "AllCarsContainer").transform);
             Set(spawn.transform.parent.gameObject, "AllCarsContainer", "allCars", new[] { spawn });
-            GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener), Find("CarCameras"));
-            camera.tag = "MainCamera";
+            ChaseCamera();
         }
 
         // A parking spot: four corner triggers that the car's body must all be inside, and where its passengers get in or out.

@@ -98,17 +98,20 @@ namespace Host
             Obj("ClearAll", settings.transform, "ClearAll");
         }
 
-        // The profile panel of the home screen.
+        // The profile panel of the home screen, with its name field: ending the edit keeps the name.
         static void ProfilePanel()
         {
-            Obj("ProfileUI", SceneCanvas(), "ProfileUI");
+            ProfileUI profile = Obj("ProfileUI", SceneCanvas(), "ProfileUI").GetComponent<ProfileUI>();
+            profile.usernameInput = Obj("NameInput", profile.transform, typeof(InputField)).GetComponent<InputField>();
+            profile.usernameInput.onEndEdit.AddListener(name => profile.EditNameEndEdit());
         }
 
-        // GameOver's feedback panel is the feedback form.
+        // GameOver's feedback panel is the feedback form, with its text field.
         static void FeedbackPanel()
         {
             Transform canvas = SceneCanvas();
             GameObject panel = Obj("FeedbackPanel", canvas, "FeedbackScript");
+            Set(panel, "FeedbackScript", "feedbackText", Obj("FeedbackText", panel.transform, typeof(InputField)).GetComponent<InputField>());
             Button submit = Obj("SubmitButton", panel.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
             submit.onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), panel.GetComponent(Find("FeedbackScript")), "feedback"));
             Set(panel, "FeedbackScript", "submitButton", submit);

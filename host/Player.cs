@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -52,9 +53,12 @@ namespace Host
             }
         }
 
+        // A command's words; a quoted text is one word ("" is the empty text).
+        static readonly Regex words = new Regex("\"([^\"]*)\"|(\\S+)");
+
         public void Run(string line)
         {
-            string[] parts = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = words.Matches(line).Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToArray();
             if (parts.Length == 0 || parts[0].StartsWith("#"))
             {
                 return;
@@ -88,6 +92,16 @@ namespace Host
                     break;
                 case "touch":
                     Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
+                    Frames(1);
+                    break;
+                case "drag":
+                    Drag(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture), int.Parse(args[2]));
+                    break;
+                case "pick":
+                    Pick(new Color(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture)));
+                    break;
+                case "push":
+                    Prime31.GoogleCloudMessaging.Receive(new Dictionary<string, object> { { "badge", 1 }, { "message", args[0] }, { "open_url", args[1] } });
                     Frames(1);
                     break;
                 case "enter":
@@ -163,6 +177,33 @@ namespace Host
                 }
             }
             throw new ArgumentException("nothing active answers " + target);
+        }
+
+        // A drag from the middle of the screen: the finger goes down, moves by (dx, dy) pixels over n frames with the button held, and comes up.
+        void Drag(float dx, float dy, int n)
+        {
+            Vector2 from = new Vector2(Screen.width / 2, Screen.height / 2);
+            Input.Press(from);
+            Frames(1);
+            for (int i = 1; i <= n; i++)
+            {
+                Input.MoveTo(from + new Vector2(dx, dy) * ((float)i / n));
+                Frames(1);
+            }
+            Input.Release();
+            Frames(1);
+        }
+
+        // The player's touch on the colour picker in view picks this colour.
+        void Pick(Color color)
+        {
+            ColorPicker picker = Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<ColorPicker>()).FirstOrDefault(p => p != null);
+            if (picker == null)
+            {
+                throw new ArgumentException("no colour picker in view");
+            }
+            picker.pickedColor = color;
+            Frames(1);
         }
 
         static Collider ColliderOf(GameObject go)

@@ -18,8 +18,9 @@ namespace Host
                 if (made == null)
                 {
                     made = new Dictionary<string, GameObject>();
-                    // The see-through effect the chase camera carries.
-                    made["XRayVision"] = PlayerLoop.Asset(new GameObject("XRayVision"));
+                    // The see-through effect the chase camera carries: it fades what stands on the streets' layer between the camera and the car.
+                    made["XRayVision"] = PlayerLoop.Asset(new GameObject("XRayVision", Scenes.Find("ClearSight")));
+                    Scenes.Set(made["XRayVision"], "ClearSight", "_layermask", (LayerMask)LayerMask.GetMask("Default"));
                     JsonObject catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(Resources.Folder, "Android", "car_data_dpt_android_1_1.json"))).AsObject();
                     foreach (KeyValuePair<string, JsonNode> car in catalogue)
                     {
@@ -35,7 +36,7 @@ namespace Host
             }
         }
 
-        // A car: its body collider two levels down (tag "Car", which the spots and signs look for) with the body renderer, the interior and the camera's view points, the controller,
+        // A car, on the "Car" layer: its body collider two levels down (tag "Car", which the spots and signs look for) with the body renderer, the interior and the camera's view points, the controller,
         // the crash handler, the passenger settings and the colour materials the paint slots index (four palette colours and the garage slider's fifth).
         static GameObject Car(string name)
         {
@@ -43,6 +44,7 @@ namespace Host
             car.tag = "Player";
             GameObject body = Scenes.Obj("Body", Scenes.Obj("Colliders", car.transform).transform, typeof(BoxCollider), typeof(MeshRenderer));
             body.tag = "Car";
+            car.layer = body.layer = LayerMask.NameToLayer("Car");
             GameObject interior = Scenes.Obj("Interior", car.transform, typeof(MeshRenderer));
             foreach (string c in new[] { "Rigidbody", "BoxCollider", "VehicleControl", "Cars", "CarColorMaterialReorder", "CustomPlayerController", "VehicleCharacterSettings" })
             {

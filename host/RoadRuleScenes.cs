@@ -7,7 +7,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static partial void BuildRoadRules(int level)
+        static partial void BuildRoadRules(string scene)
         {
             Transform rules = Obj("RoadRules", null).transform;
             rules.position = new Vector3(-200f, 0f, 0f);
@@ -33,9 +33,13 @@ namespace Host
             noTurn.isTurnRestriction = true;
             noTurn.myTurnDetector = detector;
 
-            // Speed zones, the double line, the U-turn, the wrong side, the skid zone.
+            // Speed zones, the double line, the U-turn, the wrong side, the skid zone. The minimum speed (twice the speed against the
+            // level's 140) is on the roads of chapter 2 only, whose cars reach 70; the buses of the other chapters top out below it.
             Trigger("SpeedLimit", rules, "SpeedLimits");
-            Trigger("MinSpeedLimit", rules, "MinSpeedLimit");
+            if (scene.StartsWith("Chapter2_"))
+            {
+                Trigger("MinSpeedLimit", rules, "MinSpeedLimit");
+            }
             Trigger("DoubleLine", rules, "DoubleLine");
             Trigger("UTurn", rules, "UTurn");
             Trigger("UTurnCorrectSide", rules, "UTurn").GetComponent<UTurn>().isCorrectSide = true;
@@ -77,17 +81,18 @@ namespace Host
             left.otherBlinker = right;
             right.otherBlinker = left;
 
-            // A crossing: the pedestrian waits until the car reaches the trigger, and stops at the far kerb.
-            Transform crossing = Obj("Crossing", null).transform;
+            // A crossing (named apart from the city's): the pedestrian waits until the car reaches the trigger, and stops at the far kerb.
+            Transform crossing = Obj("LevelCrossing", null).transform;
             crossing.position = new Vector3(-20f, 0f, 10f);
             SAICWaypointsContainer path = Obj("CrossingWaypoints", crossing, "SAICWaypointsContainer").GetComponent<SAICWaypointsContainer>();
             path.waypoints = new List<Transform> { Obj("Kerb1", path.transform).transform, Obj("Kerb2", path.transform).transform };
             path.waypoints[1].localPosition = new Vector3(10f, 0f, 0f);
-            GameObject walker = Obj("Pedestrian", crossing, typeof(Animator), typeof(CapsuleCollider), "MoveForward", "SmartPedestrian", "PedestrianRoadSign");
+            GameObject walker = Obj("LevelPedestrian", crossing, typeof(Animator), typeof(CapsuleCollider), "MoveForward", "SmartPedestrian", "PedestrianRoadSign");
+            walker.tag = "Pedestrian";
             walker.GetComponent<MoveForward>().speed = 1f;
             walker.GetComponent<MoveForward>().enabled = false;
             walker.GetComponent<SmartPedestrian>().enabled = false;
-            Trigger("PedestrianTrigger", crossing, "PedestrianTrigger").GetComponent<PedestrianTrigger>().myPedestrian = walker.GetComponent<PedestrianRoadSign>();
+            Trigger("LevelPedestrianTrigger", crossing, "PedestrianTrigger").GetComponent<PedestrianTrigger>().myPedestrian = walker.GetComponent<PedestrianRoadSign>();
             GameObject kerb = Trigger("PedestrianStop", crossing);
             kerb.tag = "Stop";
             kerb.transform.localPosition = new Vector3(10f, 0f, 0f);

@@ -65,7 +65,8 @@ namespace Host
             Transform crossing = Obj("Crossing", null).transform;
             SAICWaypointsContainer path = Path("CrossingPath", new Vector3(8f, 0f, 20f), new Vector3(16f, 0f, 20f));
             path.transform.SetParent(crossing, false);
-            GameObject pedestrian = Obj("Pedestrian", crossing, typeof(Animator), "PedestrianRoadSign", "MoveForward", "SmartPedestrian");
+            GameObject pedestrian = Obj("Pedestrian", crossing, typeof(Animator), typeof(CapsuleCollider), "PedestrianRoadSign", "MoveForward", "SmartPedestrian");
+            pedestrian.tag = "Pedestrian";
             pedestrian.transform.position = new Vector3(8f, 0f, 20f);
             pedestrian.transform.rotation = Quaternion.LookRotation(Vector3.right);
             Set(pedestrian, "MoveForward", "speed", 1.5f);
@@ -76,7 +77,8 @@ namespace Host
             kerb.tag = "Stop";
             kerb.transform.position = new Vector3(16f, 0f, 20f);
 
-            GameObject walker = PlayerLoop.Asset(new GameObject("Walker", typeof(Animator)));
+            GameObject walker = PlayerLoop.Asset(new GameObject("Walker", typeof(Animator), typeof(CapsuleCollider)));
+            walker.tag = "Pedestrian";
             walker.AddComponent(Find("MoveForward"));
             walker.AddComponent(Find("SmartPedestrian"));
             Set(walker, "MoveForward", "speed", 1f);

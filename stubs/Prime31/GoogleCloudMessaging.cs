@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Google Cloud Messaging plug-in (push): registration succeeds on the next frame; a notification arrives only when a test sends one.
+// Stand-in for Prime31's Google Cloud Messaging plug-in (push): registration succeeds on the next frame; a notification arrives when the device delivers one (the host's push command).
 #pragma warning disable CS0067
 using System;
 using System.Collections.Generic;
@@ -19,8 +19,8 @@ namespace Prime31
             StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseRegistrationSucceeded("registration-id"));
         }
 
-        // For tests only: a push notification arrives on the next frame, as the device would deliver it.
-        public static void ReceiveForTest(Dictionary<string, object> notification)
+        // A push notification the device delivers: it reaches the game on the next frame.
+        public static void Receive(Dictionary<string, object> notification)
         {
             StandInRunner.NextFrame(() => GoogleCloudMessagingManager.RaiseNotificationReceived(notification));
         }

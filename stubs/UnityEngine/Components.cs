@@ -236,10 +236,32 @@ namespace UnityEngine
         Collide
     }
 
-    // Nothing is simulated: a ray meets the nearest solid box collider on its way (boxes are axis-aligned); sweeps meet nothing.
+    // Nothing is simulated: a ray meets the nearest solid box collider on its way (boxes are axis-aligned); a sphere cast meets every solid box
+    // of its mask's layers within its radius of its way; other sweeps meet nothing.
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+        // How far along the ray it enters the box, or -1 when it misses the box within maxDistance.
+        static float Meets(Bounds b, Vector3 origin, Vector3 direction, float maxDistance)
+        {
+            float near = 0f, far = maxDistance;
+            for (int i = 0; i < 3 && near <= far; i++)
+            {
+                if (Mathf.Abs(direction[i]) < 1e-6f)
+                {
+                    if (origin[i] < b.min[i] || origin[i] > b.max[i])
+                    {
+                        near = far + 1f;
+                    }
+                    continue;
+                }
+                float t1 = (b.min[i] - origin[i]) / direction[i], t2 = (b.max[i] - origin[i]) / direction[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            return near <= far ? near : -1f;
+        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
@@ -247,23 +269,8 @@ namespace UnityEngine
             direction = direction.normalized;
             foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
             {
-                Bounds b = box.bounds;
-                float near = 0f, far = maxDistance;
-                for (int i = 0; i < 3 && near <= far; i++)
-                {
-                    if (Mathf.Abs(direction[i]) < 1e-6f)
-                    {
-                        if (origin[i] < b.min[i] || origin[i] > b.max[i])
-                        {
-                            near = far + 1f;
-                        }
-                        continue;
-                    }
-                    float t1 = (b.min[i] - origin[i]) / direction[i], t2 = (b.max[i] - origin[i]) / direction[i];
-                    near = Mathf.Max(near, Mathf.Min(t1, t2));
-                    far = Mathf.Min(far, Mathf.Max(t1, t2));
-                }
-                if (box.enabled && !box.isTrigger && near <= far && (hit.collider == null || near < hit.distance))
+                float near = Meets(box.bounds, origin, direction, maxDistance);
+                if (box.enabled && !box.isTrigger && near >= 0f && (hit.collider == null || near < hit.distance))
                 {
                     hit = new RaycastHit { collider = box, distance = near, point = origin + direction * near, normal = -direction };
                 }
@@ -281,9 +288,21 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
         }
 
+        // The sphere meets a box where its centre's ray meets the box grown by the radius on every side.
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
-            return new RaycastHit[0];
+            direction = direction.normalized;
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+            {
+                Bounds b = box.bounds;
+                float near = Meets(new Bounds(b.center, b.size + Vector3.one * 2f * radius), origin, direction, maxDistance);
+                if (box.enabled && !box.isTrigger && (layerMask & 1 << box.gameObject.layer) != 0 && near >= 0f)
+                {
+                    hits.Add(new RaycastHit { collider = box, distance = near, point = origin + direction * near, normal = -direction });
+                }
+            }
+            return hits.ToArray();
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)

@@ -364,6 +364,8 @@ namespace UnityEngine
         static readonly HashSet<int> buttonsDown = new HashSet<int>();
         static readonly HashSet<int> buttonsUp = new HashSet<int>();
         static readonly List<Touch> touchList = new List<Touch>();
+        // Button 0 held down by a drag over the frames between Press and Release.
+        static bool held;
         public static Vector3 mousePosition;
         public static Vector3 acceleration = new Vector3(0, 0, -1);
         public static bool multiTouchEnabled;
@@ -379,6 +381,28 @@ namespace UnityEngine
             touchList.Add(new Touch { position = at, phase = TouchPhase.Began, tapCount = 1 });
         }
 
+        // A drag: the finger goes down, moves with the button held over the next frames, and comes up.
+        public static void Press(Vector2 at)
+        {
+            mousePosition = at;
+            held = true;
+            buttonsDown.Add(0);
+            touchList.Add(new Touch { position = at, phase = TouchPhase.Began, tapCount = 1 });
+        }
+
+        public static void MoveTo(Vector2 at)
+        {
+            touchList.Add(new Touch { position = at, deltaPosition = at - (Vector2)mousePosition, phase = TouchPhase.Moved });
+            mousePosition = at;
+        }
+
+        public static void Release()
+        {
+            held = false;
+            buttonsUp.Add(0);
+            touchList.Add(new Touch { position = mousePosition, phase = TouchPhase.Ended });
+        }
+
         internal static void EndFrame()
         {
             keysDown.Clear();
@@ -392,7 +416,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return buttonsUp.Contains(button); }
-        public static bool GetMouseButton(int button) { return buttonsDown.Contains(button); }
+        public static bool GetMouseButton(int button) { return buttonsDown.Contains(button) || button == 0 && held; }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int i) { return touchList[i]; }
         public static Touch[] touches { get { return touchList.ToArray(); } }

@@ -30,7 +30,6 @@ namespace Game.Tests
                 Assert.DoesNotContain("Exception", game.Output.ToString());
             }
         }
-    
 
         [Fact]
         public void TheCompassPointsAtTheCurrentSpot()
@@ -54,6 +53,55 @@ namespace Game.Tests
                     }
                     game.Run("wait 2");
                 }
+            }
+        }
+
+        [Fact]
+        public void TheChaseCameraSeesThroughTheWallBehindTheCarAndDucksUnderIt()
+        {
+            using (GameRun game = new GameRun())
+            {
+                // The reverse view and back: the chase camera goes behind the car, with the city's wall between them.
+                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch", "call CarCameras.NormalCam", "call CarCameras.NormalCam", "wait 3");
+                GameObject wall = GameObject.Find("Wall");
+                Assert.NotNull(wall.GetComponent<AutoTransparent>());
+                Assert.True(wall.GetComponent<Renderer>().material.color.a < 1f);
+                Assert.Null(GameManager.gameManager.myCar.GetComponentInChildren<AutoTransparent>());
+
+                game.Run("enter \"Main Camera\" Wall");
+                Assert.Equal(6f, CarCameras.instance.distance);
+            }
+        }
+
+        [Fact]
+        public void TheMapFollowsTheCarAndTheCheckpointArrowAimsAtTheNextCheckpoint()
+        {
+            using (GameRun game = new GameRun())
+            {
+                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
+                Assert.False(game.Active("Map"));
+                game.Run("call MapButton.Press", "call UIManager.Accelerator 1", "wait 2");
+                Vector3 car = GameManager.gameManager.myCar.transform.position, map = GameObject.Find("MapCamera").transform.position;
+                Assert.Equal(new Vector2(car.x, car.z), new Vector2(map.x, map.z));
+
+                game.Run("call UIManager.Accelerator 0", "call UIManager.Brake 1", "wait 2", "enter 1 Body", "wait 2");
+                Transform arrow = GameObject.Find("CheckpointArrow").transform;
+                Assert.True(Vector3.Angle(arrow.forward, GameObject.Find("2").transform.position - arrow.position) < 5f);
+                game.Run("enter 2 Body");
+                Assert.False(game.Active("CheckpointArrow"));
+            }
+        }
+
+        [Fact]
+        public void ADragInTheGarageTurnsTheOrbitCamera()
+        {
+            using (GameRun game = new GameRun())
+            {
+                game.Home().Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1");
+                Transform camera = GameObject.Find("Main Camera").transform;
+                Assert.Equal(0f, camera.eulerAngles.y);
+                game.Run("drag 300 0 10");
+                Assert.InRange(camera.eulerAngles.y, 30f, 90f);
             }
         }
     }

@@ -62,5 +62,25 @@ namespace Game.Tests
                 Assert.NotNull(GameManager.gameManager.myCar);
             }
         }
+
+        [Fact]
+        public void TheGatesBetweenTheCitiesUnloadTheCityLeftAndLoadTheNextBehindTheLoader()
+        {
+            using (GameRun game = FreeDrive())
+            {
+                game.Run("enter GateToCity2 Body", "wait 1.5");
+                Assert.False(SceneManager.GetSceneByName("City1_Day").isLoaded);
+                Assert.True(SceneManager.GetSceneByName("City2_Day").isLoaded);
+
+                game.Run("enter GateToCity1 Body", "wait 0.5");
+                Assert.True(SceneManager.GetSceneByName("Loader").isLoaded);
+                game.Run("wait 1");
+                Assert.True(SceneManager.GetSceneByName("City1_Day").isLoaded);
+                Assert.False(SceneManager.GetSceneByName("City2_Day").isLoaded);
+                game.Run("wait 1");
+                Assert.False(SceneManager.GetSceneByName("Loader").isLoaded);
+                Assert.NotNull(GameManager.gameManager.myCar);
+            }
+        }
     }
 }

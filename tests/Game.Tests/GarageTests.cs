@@ -198,8 +198,7 @@ namespace Game.Tests
                 Assert.True(RALVENIXGameConstants.IsColorPickerPurchased);
                 Assert.True(game.Active("PurchaseSlider"));
 
-                BaseGarageUIManager.instance.cPicker.pickedColor = Color.green;
-                game.Run("frames 2");
+                game.Run("pick 0 1 0", "frames 1");
                 Assert.Equal(1f, PlayerPrefs.GetFloat("ColorCodeOf5thMat_green_Bus_01"));
                 Assert.Equal(0f, PlayerPrefs.GetFloat("ColorCodeOf5thMat_red_Bus_01"));
                 Assert.Equal(4, BaseGarage._inst.CurrentCarScript.currentColor);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
-using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +89,7 @@ namespace Game.Tests
                 game.Run("call CarDynamicData.LoadGarageData true", "wait 2");
                 Assert.Equal(40, PlayerPrefsX.GetIntArray("Chapter1Gold")[0]);
                 Assert.Equal(1.1f, RALVENIXGameConstants.DynamicVersionChapters[0]);
+                Assert.False(game.Printed("ERROR: 404"));
                 Assert.Equal(1.2f, RALVENIXGameConstants.dynamicVersionDynamicCars);
                 Assert.Contains("MonsterBus_01", PlayerPrefsX.GetStringArray("CarName"));
                 Assert.Equal(new List<string> { "MonsterBus_01" }, LevelPackManager.Instance.packNames);
@@ -143,10 +143,7 @@ namespace Game.Tests
                 game.Run("frames 3");
                 Assert.Contains("POST /pns.example/android_devices/add registration_id=registration-id", File.ReadAllText(Server.GameServer.PostLog).Replace("?", ""));
 
-                Dictionary<string, object> push = new Dictionary<string, object> { { "badge", 1 }, { "message", "New levels!" }, { "open_url", "https://play.example/promo" } };
-                GoogleCloudMessaging.ReceiveForTest(push);
-                GoogleCloudMessaging.ReceiveForTest(push);
-                game.Run("frames 3");
+                game.Run("push \"New levels!\" https://play.example/promo", "push \"New levels!\" https://play.example/promo", "frames 3");
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Output.ToString(), "OpenURL: https://play.example/promo"));
 
                 game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");

@@ -18,6 +18,21 @@ namespace Game.Tests
             return game;
         }
 
+        // Home, every chapter and car unlocked by the cheat, the chapter-2 car chosen in the garage, then level 1 of its chapter.
+        static GameRun CarLevel()
+        {
+            GameRun game = new GameRun();
+            game.Home().Run("call ChapterSelect.OpenSettings", "frames 2");
+            for (int i = 0; i <= RALVENIXGameConstants.CheatHitCount; i++)
+            {
+                game.Run("call CheatButton.CheatMode");
+            }
+            game.Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call BaseGarage._Next", "wait 0.5", "call BaseGarage._Next", "wait 0.5",
+                "call BaseGarage.SelectCar", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
+            Assert.Equal("Car_01", RALVENIXGameConstants.CurrentCar);
+            return game;
+        }
+
         static void Drive(GameRun game)
         {
             game.Run("call UIManager.Brake 0", "call UIManager.Accelerator 1", "wait 2");
@@ -138,24 +153,19 @@ namespace Game.Tests
         [Fact]
         public void SpeedZonesFineTooFastCostALifeTooSlowAndTheSkidZoneLosesGrip()
         {
-            using (GameRun game = Level())
+            using (GameRun game = CarLevel())
             {
                 GameManager gm = GameManager.gameManager;
                 int balance = ScoreManager.CoinBalance;
                 int health = (int)gm.currentDamage;
 
-                // Standing still: within the speed limit, grip kept, but under the minimum speed.
+                // Standing still: within the speed limit, grip kept.
                 game.Run("stay SpeedLimit Body", "stay SpeedLimit Body", "stay SkidSign Body");
                 Assert.Equal(balance, ScoreManager.CoinBalance);
                 Assert.Equal(3f, gm.myCar.carSetting.stiffness);
-                game.Run("stay MinSpeedLimit Body", "stay MinSpeedLimit Body");
-                Assert.Equal(health - 1, gm.currentDamage);
-                Assert.False(UIManager.ui.hearts[health - 1].activeSelf);
-                Shown("", "Speed check missed!\n You are too slow.");
-                Assert.False(game.Active("MinSpeedLimit"));
                 game.Run("exit SpeedLimit Body");
 
-                // Fast: one fine per pass, and the skid zone takes the grip until the car leaves it.
+                // Fast: one fine per pass, and the skid zone takes the grip until the car leaves it; at its top speed the car meets the minimum speed.
                 Drive(game);
                 game.Run("stay SpeedLimit Body", "stay SpeedLimit Body");
                 Assert.Equal(balance - Penalty, ScoreManager.CoinBalance);
@@ -164,7 +174,17 @@ namespace Game.Tests
                 Assert.Equal(0.5f, gm.myCar.carSetting.stiffness);
                 game.Run("exit SkidSign Body");
                 Assert.Equal(3f, gm.myCar.carSetting.stiffness);
+                game.Run("wait 2", "stay MinSpeedLimit Body", "stay MinSpeedLimit Body", "exit MinSpeedLimit Body");
+                Assert.Equal(health, gm.currentDamage);
+                Assert.True(game.Active("MinSpeedLimit"));
+
+                // Too slow: a life, and the zone is done.
+                Stop(game);
+                game.Run("stay MinSpeedLimit Body", "stay MinSpeedLimit Body");
                 Assert.Equal(health - 1, gm.currentDamage);
+                Assert.False(UIManager.ui.hearts[health - 1].activeSelf);
+                Shown("", "Speed check missed!\n You are too slow.");
+                Assert.False(game.Active("MinSpeedLimit"));
             }
         }
 
@@ -200,11 +220,11 @@ namespace Game.Tests
                 Assert.Equal(balance, ScoreManager.CoinBalance);
 
                 // The crossing: the pedestrian starts walking when the car comes, and stops at the kerb.
-                GameObject walker = Host.Player.Named("Pedestrian");
-                game.Run("enter PedestrianTrigger Body", "frames 2");
+                GameObject walker = Host.Player.Named("LevelPedestrian");
+                game.Run("enter LevelPedestrianTrigger Body", "frames 2");
                 Assert.True(walker.GetComponent<Animator>().GetBool("walking"));
                 Assert.True(walker.GetComponent<MoveForward>().enabled);
-                game.Run("enter Pedestrian PedestrianStop");
+                game.Run("enter LevelPedestrian PedestrianStop");
                 Assert.False(walker.GetComponent<Animator>().GetBool("walking"));
                 Assert.False(walker.GetComponent<MoveForward>().enabled);
             }

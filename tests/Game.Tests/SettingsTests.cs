@@ -95,14 +95,12 @@ namespace Game.Tests
         {
             using (GameRun game = Home())
             {
-                ProfileUI profile = Object.FindObjectOfType<ProfileUI>();
-                profile.usernameInput.text = "Ann";
-                game.Run("call ProfileUI.EditNameEndEdit");
+                game.Run("call NameInput.set_text Ann", "call NameInput.DeactivateInputField");
                 Profile.WinCount = 2;
                 Profile.LoseCount = 1;
 
                 Restart(game);
-                profile = Object.FindObjectOfType<ProfileUI>();
+                ProfileUI profile = Object.FindObjectOfType<ProfileUI>();
                 Assert.Equal("Ann", profile.usernameInput.text);
                 Assert.Equal("66%", profile.WinPercentage.text);
                 Assert.Equal("1", profile.CarsOwned.text);
@@ -114,13 +112,12 @@ namespace Game.Tests
         {
             using (GameRun game = Home(Server.GameServer.Start()))
             {
-                game.Run("load GameOver", "frames 1", "call GameOver.OpenFeedback", "frames 1", "call SubmitButton.Press", "frames 1");
+                game.Run("load GameOver", "frames 1", "call GameOver.OpenFeedback", "call FeedbackText.set_text \"\"", "frames 1", "call SubmitButton.Press", "frames 1");
                 Assert.True(game.Active("FeedbackPanel"));
 
                 FeedbackScript form = Object.FindObjectOfType<FeedbackScript>();
-                form.feedbackText.text = "Nice game";
                 form.age.value = 2;
-                game.Run("frames 1", "call SubmitButton.Press", "frames 2");
+                game.Run("call FeedbackText.set_text \"Nice game\"", "frames 1", "call SubmitButton.Press", "frames 2");
                 Assert.False(game.Active("FeedbackPanel"));
                 Assert.True(game.Printed("SUCCESS"));
                 string log = string.Empty;

@@ -53,7 +53,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void APedestrianCrossesWhenTriggeredAndStopsAtTheFarKerb()
+        public void APedestrianCrossesWhenTriggeredStopsAtTheFarKerbAndAHitOneLosesTheLevel()
         {
             using (GameRun game = Level())
             {
@@ -74,6 +74,12 @@ namespace Game.Tests
                 Assert.InRange(x, 14f, 15f);
                 game.Run("wait 1");
                 Assert.Equal(x, pedestrian.position.x);
+
+                // Hitting the pedestrian takes the last life and loses the level for it.
+                game.Run("hit Pedestrian Body");
+                Assert.False(game.Active("Pedestrian"));
+                Assert.Equal(0f, GameManager.gameManager.currentDamage);
+                Assert.Equal(ReasonGameLose.PedestrianHit, RALVENIXGameConstants.reasonForLosing);
             }
         }
 
