@@ -127,11 +127,12 @@ namespace Host
             profile.GameProgress = Obj("GameProgress", panel.transform, typeof(Image)).GetComponent<Image>();
         }
 
-        // GameOver's feedback panel is the feedback form.
+        // GameOver's feedback panel is the feedback form, with its text field.
         static void FeedbackPanel()
         {
             Transform canvas = SceneCanvas();
             GameObject panel = Obj("FeedbackPanel", canvas, "FeedbackScript");
+            Set(panel, "FeedbackScript", "feedbackText", Obj("FeedbackText", panel.transform, typeof(InputField)).GetComponent<InputField>());
             Button submit = Obj("SubmitButton", panel.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
             submit.onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), panel.GetComponent(Find("FeedbackScript")), "feedback"));
             Set(panel, "FeedbackScript", "submitButton", submit);
