@@ -174,8 +174,8 @@ public class ChapterUnlockPopup : MonoBehaviour
 		int xp = ScoreManager.ChapterUnlockXP(RALVENIXGameConstants.gameMode);
         Debug.Log("Locked popup "+RALVENIXGameConstants.gameMode+" "+coins);
 		Message.text = string.Format(lMessage, coins,xp);
-        TryNowButton.GetComponentInChildren<Text>().text = lTrynowLabel;
         TryNowButton.gameObject.SetActive(true);
+        TryNowButton.GetComponentInChildren<Text>().text = lTrynowLabel;
         LaterButton.gameObject.SetActive(true);
 		okButton.gameObject.SetActive (false);
         PopUp.SetActive(true);
@@ -199,8 +199,8 @@ public class ChapterUnlockPopup : MonoBehaviour
         int coins = ScoreManager.ChapterUnlockCoins(RALVENIXGameConstants.gameMode);
         int xp = ScoreManager.ChapterUnlockXP(RALVENIXGameConstants.gameMode);
         Message.text = string.Format(uMessage, coins,xp);
-        TryNowButton.GetComponentInChildren<Text>().text = uTrynowLabel;
         TryNowButton.gameObject.SetActive(true);
+        TryNowButton.GetComponentInChildren<Text>().text = uTrynowLabel;
         LaterButton.gameObject.SetActive(true);
         okButton.gameObject.SetActive(false);
         PopUp.SetActive(true);

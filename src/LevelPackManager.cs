@@ -359,7 +359,7 @@ public class LevelPackManager : MonoBehaviour
                         BaseGarage._inst.DownloadingPanel.SetActive(true);
                     }
 
-                    wwwPack[packIndex] = new WWW(Level_Pack_URL + packNames.ElementAt(packIndex));
+                    wwwPack[packIndex] = new WWW(Level_Pack_URL + packNames.ElementAt(packIndex).ToLower());
                     yield return wwwPack[packIndex];
                     if (wwwPack[packIndex].error != null)
                     {

@@ -37,7 +37,6 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
             }
             else if (RALVENIXGameConstants.isStoreLoaded && !RALVENIXGameConstants.SettingsOpen)
             {
-                RALVENIXGameConstants.isStoreLoaded = false;
                 if(SceneManager.GetActiveScene().name == "ChapterLevelSelect" || SceneManager.GetActiveScene().name == "Garage")
                 {
                     RALVENIXAdHelper.ToggleBanner(false);
@@ -47,6 +46,7 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                     RALVENIXAdHelper.ToggleBanner(true);
                 }
                 Store._store.BackButton();
+                RALVENIXGameConstants.isStoreLoaded = false;
             }
 			else if (SceneManager.GetActiveScene().name == "ChapterLevelSelect")
 			{

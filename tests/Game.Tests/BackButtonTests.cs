@@ -23,8 +23,10 @@ namespace Game.Tests
                 Assert.True(SceneManager.GetSceneByName("Settings").isLoaded);
                 game.Run("key Escape", "frames 1");
                 Assert.False(SceneManager.GetSceneByName("Settings").isLoaded);
-                game.Run("call FreeDriveLevel.BuyCoins", "frames 1", "key Escape", "frames 1");
+                game.Run("call LevelSelect.OpenGarageForRequiredCarLevel", "wait 1", "call BaseGarage.OpenStore", "frames 1", "key Escape", "frames 1");
                 Assert.False(SceneManager.GetSceneByName("Store").isLoaded);
+                Assert.Equal("Garage", SceneManager.GetActiveScene().name);
+                game.Run("key Escape", "frames 1");
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
                 game.Run("key Escape", "frames 1");
                 Assert.Equal("Intro", SceneManager.GetActiveScene().name);

@@ -114,6 +114,13 @@ namespace Game.Tests
                 Assert.Equal("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
                 Assert.Equal(LevelPackManager.Instance.IS_LOADED_IN_MEMORY, PlayerPrefs.GetInt("MonsterBus_01_status"));
 
+                // With its cached file gone, showing the car again downloads it again.
+                game.Run("call BaseGarage._Previous", "wait 1");
+                File.Delete(cached);
+                game.Run("call BaseGarage._Next", "wait 2");
+                Assert.Equal("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
+                Assert.True(File.Exists(cached));
+
                 game.Run("call BaseGarage.CancelDownload", "call BaseGarage.CancelDownloadYes", "frames 2");
                 Assert.False(File.Exists(cached));
                 Assert.Equal(LevelPackManager.Instance.NOT_DOWNLOADED, PlayerPrefs.GetInt("MonsterBus_01_status"));

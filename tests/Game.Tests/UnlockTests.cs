@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -28,11 +29,12 @@ namespace Game.Tests
                 int price = ScoreManager.ChapterUnlockCoins(GameMode.Chapter3);
                 ScoreManager.UpdateCoinBalance(price);
                 int balance = ScoreManager.CoinBalance;
-                game.Run("load ChapterLevelSelect", "wait 1", "call ChapterSelect.SelectChapter 2", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1");
+                // Each popup in the same visit to home.
+                game.Run("call ChapterSelect.SelectChapter 2", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1");
                 Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter3));
                 Assert.Equal(balance - price, ScoreManager.CoinBalance);
 
-                game.Run("load ChapterLevelSelect", "wait 1", "call ChapterSelect.SelectChapter 7", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1");
+                game.Run("call ChapterSelect.SelectChapter 7", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1");
                 Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
                 Assert.True(SceneManager.GetSceneByName("Store").isLoaded);
                 Assert.DoesNotContain("Exception", game.Output.ToString());
@@ -59,6 +61,7 @@ namespace Game.Tests
                 {
                     Assert.True(SceneManager.GetSceneByName(scene).isLoaded, scene);
                 }
+                Assert.Single(Enumerable.Range(0, SceneManager.sceneCount), i => SceneManager.GetSceneAt(i).name == "ITS_FreeDrive");
                 Assert.Equal(GameMode.FREE_DRIVE, RALVENIXGameConstants.gameMode);
             }
         }
