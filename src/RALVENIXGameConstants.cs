@@ -497,11 +497,8 @@ public static class RALVENIXGameConstants
 
     #region Cheats
 
-    // The hidden tap count on CheatButton is what keeps cheats out of a player's way.
-    public static bool CheatModeEnabled
-    {
-        get { return true; }
-    }
+    // Off in the game, as a release build has it: CheatButton's taps then change nothing.
+    public static bool CheatModeEnabled;
 
     public static int CheatHitCount = 10;
     public static bool CheatModeON;
@@ -525,19 +522,21 @@ public static class RALVENIXGameConstants
         EventManager.NoInternetEvent.Invoke(true, NoInternetText);
     }
 
+    // Unity's vibration has one fixed length, so the milliseconds asked for are not passed on.
     public static void VibrateDevice(long milliseconds)
     {
-        Log("Vibrate " + milliseconds + " ms");
+        Handheld.Vibrate();
     }
 
+    // The native activity indicator: Etcetera's progress dialog.
     public static void ShowActivityView()
     {
-        Log("Show activity view");
+        EtceteraAndroid.showProgressDialog(string.Empty, "Please wait...");
     }
 
     public static void HideActivityView()
     {
-        Log("Hide activity view");
+        EtceteraAndroid.hideProgressDialog();
     }
 
     public static float ApplicationVersion()

@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Etcetera Android plug-in (alerts, toasts, review prompt, permissions): prints each request; an alert answers with its button.
+// Stand-in for Prime31's Etcetera Android plug-in (alerts, toasts, progress dialog, review prompt, permissions): prints each request; an alert answers with its button.
 using System;
 using UnityEngine;
 
@@ -15,6 +15,16 @@ namespace Prime31
         public static void showToast(string text, bool useShortDuration)
         {
             Debug.Log("EtceteraAndroid: toast \"" + text + "\"");
+        }
+
+        public static void showProgressDialog(string title, string message)
+        {
+            Debug.Log("EtceteraAndroid: progress dialog \"" + title + "\": " + message);
+        }
+
+        public static void hideProgressDialog()
+        {
+            Debug.Log("EtceteraAndroid: hide progress dialog");
         }
 
         public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isCustomLayout)

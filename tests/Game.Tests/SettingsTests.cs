@@ -137,12 +137,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CheatModeUnlocksAllAfterTheTapsAndTheResetRelocks()
+        public void CheatTapsChangeNothingInTheGameAndOnceATestTurnsCheatsOnUnlockAllAndTheResetRelocks()
         {
             using (GameRun game = Home())
             {
                 RALVENIXGameConstants.CheatModeON = false;
                 game.Run("call ChapterSelect.OpenSettings", "frames 2");
+                for (int i = 0; i <= RALVENIXGameConstants.CheatHitCount; i++)
+                {
+                    game.Run("call CheatButton.CheatMode");
+                }
+                Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
+                Assert.False(CarDynamicData.IsCarUnlocked(CarDynamicData.carDynamicData.DynamicCars.Last()._CarName));
+
+                RALVENIXGameConstants.CheatModeEnabled = true;
                 for (int i = 0; i < RALVENIXGameConstants.CheatHitCount; i++)
                 {
                     game.Run("call CheatButton.CheatMode");
