@@ -604,10 +604,16 @@ public class GameManager : MonoBehaviour
 				if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
 				{
 					currentGameState = AllGameStates.INGAME;
+					// Play begins: the passengers and the camera take their start places. Free drive and
+					// multi-car levels spawn no passengers.
+					if (!isFreeMode && !multiParkingLevel)
+					{
+						CharacterManager.instance.CheckForCharacterAnimation();
+					}
 				}
 				break;
 			case AllGameStates.INGAME:
-				if (Input.GetKeyDown(KeyCode.Escape) && !UIManager.IsEscapePause && UIManager.ui != null && Pause.pause == null)
+				if (Input.GetKeyDown(KeyCode.Escape) && !UIManager.IsEscapePause && UIManager.ui != null && Pause.pause == null && !RALVENIXGameConstants.SettingsOpen)
 				{
 					UIManager.ui._Pause();
 					UIManager.IsEscapePause = true;
@@ -791,6 +797,7 @@ public class GameManager : MonoBehaviour
 				}
 				Profile.LoseCount++;
 				myCar.UpdateDistance();
+				Profile.profile.UpdateDistance((int)myCar.distance);
 				currentGameState = AllGameStates.OTHER;
 				RALVENIXGameConstants.didWinLevel = false;
 				RALVENIXGameConstants.Log("From here");
@@ -870,7 +877,9 @@ public class GameManager : MonoBehaviour
 				ScoreManager.UnlockLevel (RALVENIXGameConstants.gameMode, gameManager.nextLevelNumber);
 				UIManager.ui.HideNotificationPanel();
 				UIManager.ui.HideOnScreenUI();
+				Profile.WinCount++;
 				myCar.UpdateDistance();
+				Profile.profile.UpdateDistance((int)myCar.distance);
 				int id = thisLevelNumber;
 				currentGameState = AllGameStates.OTHER;
 				RALVENIXGameConstants.didWinLevel = true;

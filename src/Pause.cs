@@ -380,9 +380,8 @@ public class Pause : MonoBehaviour
 
     public void toggleMusic()
     {
-        // MUSIC_STATE 0, also the default when unset, is treated as on; the tap flips it to 1
-        // (off) and back.
-        if(PlayerPrefs.GetInt("MUSIC_STATE") == 0)
+        // A missing MUSIC_STATE reads as on, as ControlMusic reads it.
+        if(PlayerPrefs.GetInt("MUSIC_STATE",1) == 0)
         {
             GAHelper.LogEvent("Pause Screen", "Music - Off");
             PlayerPrefs.SetInt("MUSIC_STATE", 1);

@@ -266,6 +266,7 @@ public class Settings : MonoBehaviour
 			if (GameManager.gameManager != null) {
 				if (GameManager.gameManager.currentGameState != AllGameStates.OTHER) { 
 					UnityEngine.SceneManagement.SceneManager.LoadScene ("Pause", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+					Time.timeScale = 0;
 				}
 			}
 		}

@@ -89,6 +89,13 @@ public class UIManager : MonoBehaviour
 			GameManager.gameManager.timerStarted = true;
 			GameManager.gameManager.settimer();
 		}
+		// A won level goes on to the result screen when its passengers are out
+		// (InGameCharacterSettings.CallGameOver); a multi-car level has none, so it goes on here.
+		if (bGameWon && GameManager.gameManager.multiParkingLevel)
+		{
+			bGameWon = false;
+			SceneManager.LoadScene("InterimScreen");
+		}
 	}
 
 	public void _Pause()

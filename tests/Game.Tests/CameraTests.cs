@@ -12,7 +12,9 @@ namespace Game.Tests
         {
             using (GameRun game = new GameRun())
             {
-                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
+                // Once play begins the camera goes behind the car.
+                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch", "wait 2.5");
+                Assert.Equal(0f, CarCameras.instance.yawAngle);
                 int[] views = new int[5];
                 for (int i = 0; i < views.Length; i++)
                 {
@@ -23,6 +25,12 @@ namespace Game.Tests
                 game.Run("call CarCameras.BackCam", "call CarCameras.NormalCam", "frames 1");
                 Assert.Equal(0, GameConstants.camPosition);
                 game.Run("call CarCameras.NormalCam", "frames 1");
+                Assert.Equal(2, GameConstants.camPosition);
+
+                // A restart starts in the chase view and puts the saved view back.
+                game.Run("call UIManager._Pause", "frames 1", "call Pause.Restart", "call Pause.RestartYes", "wait 1", "touch", "frames 1");
+                Assert.Equal(0, GameConstants.camPosition);
+                game.Run("wait 2.5");
                 Assert.Equal(2, GameConstants.camPosition);
 
                 SceneManager.Reset();

@@ -45,12 +45,16 @@ namespace Game.Tests
                 game.Run("call UIManager.Brake 0", "wait 2");
                 Assert.Equal("0", UIManager.ui.speedText.text);
 
+                // The passengers are hidden until they get in at the first spot, from its wait point.
+                InGameCharacterSettings passengers = VehicleCharacterSettings.instance._characterManager;
+                Assert.False(passengers.Characters[0].transform.GetChild(0).gameObject.activeSelf);
                 int balance = ScoreManager.CoinBalance;
                 Park(game, "Parking1");
                 Assert.Equal(new Vector3(30f, 5f, 60f), gm.arrow.position);
                 Assert.True(game.Active("Parking2"));
                 Assert.Equal("Well parked!", UIManager.ui.notificationText.text);
-                Assert.True(VehicleCharacterSettings.instance._characterManager.Characters[0].GetBool("GetIn"));
+                Assert.True(passengers.Characters[0].GetBool("GetIn"));
+                Assert.Equal(gm.allParkings[0].GetComponent<PSCharacterAnimationSettings>().EntryExitPos.position, passengers.transform.position);
 
                 game.Run("wait 2");
                 Park(game, "Parking2");
@@ -61,6 +65,8 @@ namespace Game.Tests
                 Assert.Equal(3, ScoreManager.GetStarsFor(1));
                 Assert.Equal(3 * RALVENIXGameConstants.XPMultiplier, RALVENIXGameConstants.XPEarned);
                 Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter1, 2));
+                Assert.Equal(1, Profile.WinCount);
+                Assert.True(Profile.DistanceTravelled > 0);
                 game.Run("wait 3");
                 Assert.Equal("InterimScreen", SceneManager.GetActiveScene().name);
             }
@@ -74,6 +80,7 @@ namespace Game.Tests
                 GameManager gm = GameManager.gameManager;
                 game.Run("hit Wall " + Car, "wait 1.5");
                 Assert.False(UIManager.ui.hearts[2].activeSelf);
+                Assert.True(game.Printed("Handheld.Vibrate"));
                 Assert.True(UIManager.ui.hearts[1].activeSelf);
                 game.Run("hit Wall " + Car, "wait 1.5", "hit Wall " + Car, "frames 3");
                 Assert.True(game.Active("RevivePanel"));
@@ -92,7 +99,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTimedLevelHandsOverTheNextCarAndTimeOutLoses()
+        public void TheTimedLevelHandsOverTheNextCarAndTheLastSpotShowsTheResult()
         {
             using (GameRun game = Level(Host.Scenes.TimeTrailLevel))
             {
@@ -105,8 +112,20 @@ namespace Game.Tests
                 Assert.Equal("Bus_02", gm.myCar.name);
                 Assert.Equal("2/2", UIManager.ui.multiCarText.text);
 
-                // Each car gets the full time; offline no revive is offered, so time out ends the level.
-                game.Run("wait " + (gm.maxTimeInSeconds + 5));
+                Park(game, "Parking2");
+                Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter1, Host.Scenes.TimeTrailLevel + 1));
+                Assert.Equal("InterimScreen", SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
+        public void OnTheTimedLevelEachCarGetsTheFullTimeAndTimeOutLoses()
+        {
+            using (GameRun game = Level(Host.Scenes.TimeTrailLevel))
+            {
+                // Offline no revive is offered, so time out ends the level.
+                Park(game, "Parking1");
+                game.Run("wait " + (GameManager.gameManager.maxTimeInSeconds + 5));
                 Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
             }
         }
@@ -118,6 +137,12 @@ namespace Game.Tests
             {
                 game.Run("call UIManager._Pause", "frames 1");
                 Assert.True(SceneManager.GetSceneByName("Pause").isLoaded);
+                Assert.Equal(0f, Time.timeScale);
+                game.Run("call Pause.toggleMusic");
+                Assert.Equal(0f, GameManager.gameManager.GetComponent<AudioSource>().volume);
+                // Settings over the pause and back: one pause again, over a stopped level.
+                game.Run("call Pause.OpenSettings", "frames 2", "key Escape", "frames 1");
+                Assert.Single(Object.FindObjectsOfType<Pause>());
                 Assert.Equal(0f, Time.timeScale);
                 game.Run("call Pause.Resume", "frames 1");
                 Assert.False(SceneManager.GetSceneByName("Pause").isLoaded);
