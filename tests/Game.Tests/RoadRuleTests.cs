@@ -18,16 +18,11 @@ namespace Game.Tests
             return game;
         }
 
-        // Home, every chapter and car unlocked by the cheat, the chapter-2 car chosen in the garage, then level 1 of its chapter.
+        // Home, the chapter-2 car chosen in the garage, then level 1 of its chapter.
         static GameRun CarLevel()
         {
             GameRun game = new GameRun();
-            game.Home().Run("call ChapterSelect.OpenSettings", "frames 2");
-            for (int i = 0; i <= RALVENIXGameConstants.CheatHitCount; i++)
-            {
-                game.Run("call CheatButton.CheatMode");
-            }
-            game.Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call BaseGarage._Next", "wait 0.5", "call BaseGarage._Next", "wait 0.5",
+            game.Home().Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call BaseGarage._Next", "wait 0.5", "call BaseGarage._Next", "wait 0.5",
                 "call BaseGarage.SelectCar", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
             Assert.Equal("Car_01", RALVENIXGameConstants.CurrentCar);
             return game;

@@ -138,7 +138,6 @@ namespace Game.Tests
         {
             using (GameRun game = Home())
             {
-                RALVENIXGameConstants.CheatModeON = false;
                 game.Run("call ChapterSelect.OpenSettings", "frames 2");
                 for (int i = 0; i <= RALVENIXGameConstants.CheatHitCount; i++)
                 {
@@ -167,7 +166,6 @@ namespace Game.Tests
                 Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
                 Assert.False(ScoreManager.IsLevelUnlocked(GameMode.Chapter2, 5));
                 Assert.False(CarDynamicData.IsCarUnlocked(car));
-                RALVENIXGameConstants.CheatModeON = false;
             }
         }
     }
