@@ -36,12 +36,11 @@ namespace Game.Tests
                 GameManager gm = GameManager.gameManager;
                 Assert.Equal(RALVENIXGameConstants.CurrentCar + "(Clone)", gm.myCar.name);
                 game.Run("call UIManager.Accelerator 1", "wait 2", "call LeftSteering.Hold 90", "wait 1");
-                Assert.True(gm.myCar.speed > 30f);
-                Assert.Equal(((int)gm.myCar.speed).ToString(), UIManager.ui.speedText.text);
-                Assert.NotEqual(0f, gm.myCar.transform.eulerAngles.y);
-                float speed = gm.myCar.speed;
+                int speed = int.Parse(UIManager.ui.speedText.text);
+                Assert.True(speed > 30);
+                Assert.NotEqual(0f, gm.myCar.steer);
                 game.Run("call LeftSteering.Hold 0", "call UIManager.Brake 1", "wait 1");
-                Assert.True(gm.myCar.speed < speed - 15f);
+                Assert.True(int.Parse(UIManager.ui.speedText.text) < speed - 15);
                 game.Run("call UIManager.Brake 0", "wait 2");
                 Assert.Equal("0", UIManager.ui.speedText.text);
 

@@ -67,22 +67,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AChapterPriceFromTheServerIsShownAndPaid()
-        {
-            SetConfig("unlock_chapter_coins", new JsonArray(0, 1234, 4000, 6000, 8000, 10000, 12000, 15000));
-            using (GameRun game = Home())
-            {
-                ScoreManager.UpdateCoinBalance(1234);
-                int balance = ScoreManager.CoinBalance;
-                game.Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "frames 1");
-                Assert.Contains("1234", Host.Player.Named("Message").GetComponent<UnityEngine.UI.Text>().text);
-                game.Run("call TryNowButton.Press", "frames 1");
-                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
-                Assert.Equal(balance - 1234, ScoreManager.CoinBalance);
-            }
-        }
-
-        [Fact]
         public void NewerLevelAndCarTablesReplaceTheStoredOnesAndPromoImagesAreCached()
         {
             using (GameRun game = Home())

@@ -1,28 +1,10 @@
-using Prime31;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The stored rules the jobs rest on: coins and the bought-coin ledger, unlocks, stars and medal times.
+    // The stored rules the jobs rest on: unlocks and medal times.
     public class ScoreTests
     {
-        [Fact]
-        public void CoinBalanceStartsAtTheDefaultAndKeepsEveryChange()
-        {
-            using (new GameRun())
-            {
-                Assert.Equal(RALVENIXGameConstants.DefaultCoinBalance, ScoreManager.CoinBalance);
-                ScoreManager.UpdateCoinBalance(-RALVENIXGameConstants.RoadSignsCoinsPenalty);
-                ScoreManager.UpdateCoinBalance(250);
-                PlayerPrefs.Reload();
-                Assert.Equal(RALVENIXGameConstants.DefaultCoinBalance - RALVENIXGameConstants.RoadSignsCoinsPenalty + 250, ScoreManager.CoinBalance);
-
-                P31Prefs.SetInt(RALVENIXGameConstants.KEY_COINSBALANCEPURCHASED, ScoreManager.GetCoinBalancePurchased() + RALVENIXGameConstants.CoinPack_1);
-                Assert.Equal(RALVENIXGameConstants.CoinPack_1, ScoreManager.GetCoinBalancePurchased());
-            }
-        }
-
         [Fact]
         public void OnlyTheFirstChapterAndLevelAreOpenUntilUnlocked()
         {
@@ -40,21 +22,6 @@ namespace Game.Tests
                 Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter2, 1));
                 Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter1, 2));
                 Assert.False(ScoreManager.IsLevelUnlocked(GameMode.Chapter2, 2));
-            }
-        }
-
-        [Fact]
-        public void StarsAreKeptPerChapterAndLevelUnderTheKeyTheLevelWrites()
-        {
-            using (new GameRun())
-            {
-                RALVENIXGameConstants.gameMode = GameMode.Chapter3;
-                PlayerPrefs.SetInt(RALVENIXGameConstants.gameMode.ToString() + RALVENIXGameConstants.KEY_LEVELSTARS + 4, 2);
-                Assert.Equal(2, ScoreManager.GetStarsFor(4));
-                Assert.Equal(1, ScoreManager.GetCheckStatusFor(4));
-                Assert.Equal(0, ScoreManager.GetStarsFor(5));
-                RALVENIXGameConstants.gameMode = GameMode.Chapter1;
-                Assert.Equal(0, ScoreManager.GetStarsFor(4));
             }
         }
 

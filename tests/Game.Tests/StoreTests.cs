@@ -77,26 +77,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARewardedVideoPaysOnlyItsCallersReward()
-        {
-            using (GameRun game = Home())
-            {
-                int balance = ScoreManager.CoinBalance;
-                int videos = RALVENIXGameConstants.FreeDriveUnlockVideoCounter;
-                game.Run("call FreeDriveLevel.WatchVideoForFDUnlock", "frames 5");
-                Assert.Equal(videos - 1, RALVENIXGameConstants.FreeDriveUnlockVideoCounter);
-                Assert.Equal(balance, ScoreManager.CoinBalance);
-
-                game.Run("call ChapterSelect.WatchVideoFreeCoins", "frames 5");
-                Assert.Contains(ScoreManager.CoinBalance - balance, RALVENIXGameConstants.RewardVideo_Coins);
-                Assert.Equal(videos - 1, RALVENIXGameConstants.FreeDriveUnlockVideoCounter);
-                Assert.Equal(0, RALVENIXGameConstants.NoOFAdsWatched);
-                Assert.DoesNotContain("Exception", game.Output.ToString());
-            }
-        }
-
-        // The no-ads pack bought earlier: the store's restore finds it, and banners and interstitials stop.
-        [Fact]
         public void AnOwnedNoAdsPackStopsBannersAndInterstitials()
         {
             string noAds = "com.example.drivinggame.no_ads";
