@@ -9,23 +9,7 @@ namespace UnityEngine
     public enum RigidbodyConstraints
     {
         None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
         FreezeAll = 126
-    }
-
-    public enum ForceMode
-    {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
     }
 
     public class Rigidbody : Component
@@ -48,39 +32,6 @@ namespace UnityEngine
             {
                 transform.position += velocity * dt;
             }
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-        }
-
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(transform.rotation * force, mode);
-        }
-
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rotation)
-        {
-            transform.rotation = rotation;
-        }
-
-        public void Sleep()
-        {
-            velocity = Vector3.zero;
-        }
-
-        public void WakeUp()
-        {
         }
     }
 
@@ -112,56 +63,16 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-    }
-
     public class CapsuleCollider : Collider
     {
-        public float radius = 0.5f;
-        public float height = 2f;
-    }
-
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
-
-    public struct WheelHit
-    {
-        public Collider collider;
-        public Vector3 point;
-        public float forwardSlip;
-        public float sidewaysSlip;
     }
 
     public class WheelCollider : Collider
     {
-        public float motorTorque;
-        public float brakeTorque;
-        public float steerAngle;
-        public float radius = 0.4f;
-        public float rpm;
-
-        public bool GetGroundHit(out WheelHit hit)
-        {
-            hit = default(WheelHit);
-            return false;
-        }
-
-        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-        {
-            pos = transform.position;
-            quat = transform.rotation;
-        }
     }
 
     public struct ContactPoint
     {
-        public Vector3 point;
-        public Vector3 normal;
     }
 
     public class Collision
@@ -285,43 +196,13 @@ namespace UnityEngine
         {
             return new RaycastHit[0];
         }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)
-        {
-            return new RaycastHit[0];
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
-        {
-            return Object.FindObjectsOfType<Collider>().Where(c => Vector3.Distance(c.transform.position, position) <= radius).ToArray();
-        }
-
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
-        {
-        }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
     }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public bool orthographic;
-        public float orthographicSize = 5f;
-        public int cullingMask = -1;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public bool useOcclusionCulling = true;
-        public Rect rect = new Rect(0, 0, 1, 1);
 
         public float aspect
         {
@@ -342,22 +223,6 @@ namespace UnityEngine
             Vector3 local = transform.InverseTransformPoint(p);
             return new Vector3(Screen.width * 0.5f + local.x * 10f, Screen.height * 0.5f + local.y * 10f, local.z);
         }
-
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            return transform.TransformPoint(new Vector3((p.x - Screen.width * 0.5f) / 10f, (p.y - Screen.height * 0.5f) / 10f, p.z));
-        }
-
-        public Ray ScreenPointToRay(Vector3 p)
-        {
-            return new Ray(transform.position, transform.forward);
-        }
     }
 
     public class AudioListener : Behaviour
@@ -370,20 +235,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float spatialBlend;
-        public float time;
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = true; }
-        public void Play(ulong delay) { isPlaying = true; }
-        public void PlayDelayed(float delay) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) { }
     }
 
@@ -392,15 +245,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material = new Material();
         public Material[] materials = new Material[] { new Material() };
-        public Material[] sharedMaterials = new Material[] { new Material() };
-        public int sortingOrder;
-        public bool isVisible = true;
-
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
-        }
 
         public Bounds bounds
         {
@@ -417,29 +261,9 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
-    public class LineRenderer : Renderer
-    {
-        public int positionCount;
-
-        public void SetPosition(int index, Vector3 position)
-        {
-        }
-    }
-
-    public class TrailRenderer : Renderer
-    {
-    }
-
     public class MeshFilter : Component
     {
-        public Mesh mesh = new Mesh();
         public Mesh sharedMesh;
-    }
-
-    public class Light : Behaviour
-    {
-        public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public struct AnimatorStateInfo
@@ -518,23 +342,11 @@ namespace UnityEngine
                 });
             }
         }
-        public void SetBool(int id, bool value) { parameters[id] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { parameters[id] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out object v) ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { parameters[id] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out object v) ? (int)v : 0; }
         public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { parameters[id] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(StringToHash(name)); }
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { stateHash = StringToHash(stateName); }
-        public void Play(int stateHash, int layer = -1, float normalizedTime = 0f) { this.stateHash = stateHash; }
-        public void CrossFade(string stateName, float duration) { Play(stateName); }
-        public void Rebind() { parameters.Clear(); }
         public void StopPlayback() { }
-        public void StartPlayback() { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { hash = stateHash, normalizedTime = 1f, length = 1f }; }
     }
 
@@ -558,54 +370,29 @@ namespace UnityEngine
     public class AnimationState
     {
         public float speed = 1f;
-        public float time;
-        public float normalizedTime;
-        public float length = 1f;
-        public string name;
     }
 
     public class AnimationClip : Object
     {
-        public float length = 1f;
     }
 
     public class Animation : Behaviour
     {
-        public AnimationClip clip;
-        public bool playAutomatically = true;
-        public bool isPlaying { get; private set; }
-
         public AnimationState this[string name]
         {
-            get { return new AnimationState { name = name }; }
+            get { return new AnimationState(); }
         }
-
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
-        public void Stop(string name) { isPlaying = false; }
-        public void Rewind() { }
-        public bool IsPlaying(string name) { return isPlaying; }
-        public void CrossFade(string name) { isPlaying = true; }
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public bool isEmitting { get { return isPlaying; } }
         public int particleCount { get; private set; }
-        public bool playOnAwake = true;
-        public MainModule main = new MainModule();
         public EmissionModule emission = new EmissionModule();
 
         public void Play() { isPlaying = true; }
-        public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void Clear() { particleCount = 0; }
-        public void Emit(int count) { particleCount += count; }
         public int GetParticles(Particle[] particles) { return 0; }
         public void SetParticles(Particle[] particles, int size) { }
 
@@ -614,23 +401,11 @@ namespace UnityEngine
             public Vector3 position;
             public Vector3 velocity;
             public float remainingLifetime;
-            public float startLifetime;
-        }
-
-        public class MainModule
-        {
-            public float duration = 5f;
-            public bool loop = true;
-            public float startLifetime = 5f;
-            public float startSpeed = 5f;
-            public float simulationSpeed = 1f;
-            public Color startColor = Color.white;
         }
 
         public class EmissionModule
         {
             public bool enabled = true;
-            public float rateOverTime = 10f;
         }
     }
 
@@ -640,18 +415,11 @@ namespace UnityEngine
 
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
     public static class GUI
     {
-        public static Color color = Color.white;
-
         public static void Box(Rect position, string text) { }
-        public static void Label(Rect position, string text) { }
-        public static bool Button(Rect position, string text) { return false; }
     }
 
     public static class Caching
