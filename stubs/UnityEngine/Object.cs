@@ -75,11 +75,6 @@ namespace UnityEngine
             PlayerLoop.pendingDestroy.Add(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
-        {
-            PlayerLoop.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
@@ -104,19 +99,9 @@ namespace UnityEngine
             return (T)PlayerLoop.Clone(original, parent, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)PlayerLoop.Clone(original, parent, null, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)PlayerLoop.Clone(original, null, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)PlayerLoop.Clone(original, parent, position, rotation);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -181,10 +166,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -209,20 +190,9 @@ namespace UnityEngine
             get { return this; }
         }
 
-        public Scene scene
-        {
-            get { return transform.root.gameObject.sceneRef; }
-        }
-
         public bool activeSelf
         {
             get { return activeSelfFlag; }
-        }
-
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
         }
 
         public bool activeInHierarchy
@@ -260,11 +230,6 @@ namespace UnityEngine
             {
                 PlayerLoop.ActiveChanged(this, nowActive);
             }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
         }
 
         public T AddComponent<T>() where T : Component
@@ -319,11 +284,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type);
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
@@ -355,19 +315,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in transform.SelfAndDescendants(true).ToArray())
-            {
-                t.gameObject.SendMessage(methodName, value, options);
-            }
-        }
-
         public static GameObject Find(string name)
         {
             string[] path = name.Split('/');
@@ -384,11 +331,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -434,34 +376,9 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public Rigidbody rigidbody
-        {
-            get { return GetComponent<Rigidbody>(); }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return owner.tag == t;
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -477,16 +394,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return owner.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.BroadcastMessage(methodName, value, options);
         }
     }
 
@@ -541,25 +448,6 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, args));
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (co.root == routine)
-                {
-                    co.Stop();
-                }
-            }
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -597,16 +485,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             invokes.RemoveAll(t => t.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Any(t => t.method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return invokes.Count > 0;
         }
 
         public static void print(object message)
@@ -742,16 +620,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -764,31 +632,6 @@ namespace UnityEngine
                 }
             }
             return t;
-        }
-
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentRef)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray())
-            {
-                c.SetParent(null);
-            }
         }
 
         public IEnumerator GetEnumerator()
@@ -893,19 +736,9 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             return position + rotation * Vector3.Scale(lossyScale, p);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -915,24 +748,9 @@ namespace UnityEngine
             return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
         }
 
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
         public void Translate(Vector3 t, Space relativeTo = Space.Self)
         {
             position += relativeTo == Space.Self ? rotation * t : t;
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
         }
 
         public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
@@ -957,13 +775,6 @@ namespace UnityEngine
             localRot = localRot * Quaternion.AngleAxis(angle, axis);
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         public void LookAt(Transform target)
         {
             LookAt(target.position);
@@ -977,11 +788,6 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(d);
             }
         }
-
-        public void LookAt(Vector3 worldPosition, Vector3 up)
-        {
-            LookAt(worldPosition);
-        }
     }
 
     public class RectTransform : Transform
@@ -991,30 +797,10 @@ namespace UnityEngine
         public Vector2 anchorMin;
         public Vector2 anchorMax;
         public Vector2 pivot;
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
 
         public Rect rect
         {
             get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal)
-            {
-                sizeDelta.x = size;
-            }
-            else
-            {
-                sizeDelta.y = size;
-            }
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
         }
     }
 }
