@@ -16,8 +16,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime = PlayerLoop.FrameTime;
-        public static float maximumDeltaTime = 0.3333333f;
         internal static float levelLoadTime;
 
         public static float timeScale
@@ -29,16 +27,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return PlayerLoop.FrameTime * scale; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return PlayerLoop.FrameTime; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
         }
 
         internal static void Reset()
@@ -57,19 +45,9 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType
-    {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
-    }
-
     public static class Debug
     {
         public static TextWriter output = Console.Out;
-        public static bool isDebugBuild = false;
 
         public static void Log(object message)
         {
@@ -81,22 +59,12 @@ namespace UnityEngine
             Log(message);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Log(message);
         }
 
         public static void LogError(object message)
-        {
-            Log(message);
-        }
-
-        public static void LogError(object message, Object context)
         {
             Log(message);
         }
@@ -136,15 +104,9 @@ namespace UnityEngine
         LinuxEditor = 16
     }
 
-    public enum SystemLanguage
-    {
-        English = 10
-    }
-
     public static class Application
     {
         public static int targetFrameRate = 30;
-        public static bool runInBackground;
 
         public static string DataFolder
         {
@@ -175,11 +137,6 @@ namespace UnityEngine
             get { return AppContext.BaseDirectory; }
         }
 
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
-        }
-
         public static NetworkReachability internetReachability
         {
             get { return string.IsNullOrEmpty(GameServer) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
@@ -190,21 +147,7 @@ namespace UnityEngine
             get { return RuntimePlatform.Android; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return true; }
-        }
-
         public static string version = "1.0";
-        public static string identifier = "com.game.parking";
-        public static string productName = "Game";
-        public static string bundleIdentifier { get { return identifier; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
         public static void OpenURL(string url)
         {
@@ -215,11 +158,6 @@ namespace UnityEngine
         {
             Debug.Log("Application.Quit");
             PlayerLoop.Quit();
-        }
-
-        public static string loadedLevelName
-        {
-            get { return SceneManagement.SceneManager.GetActiveScene().name; }
         }
 
         public static int loadedLevel
@@ -326,11 +264,6 @@ namespace UnityEngine
             Store.Remove(key);
         }
 
-        public static void DeleteAll()
-        {
-            Store.Clear();
-        }
-
         public static void Save()
         {
             if (store != null)
@@ -343,17 +276,11 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
     }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
         public int tapCount;
     }
@@ -366,7 +293,6 @@ namespace UnityEngine
         static readonly List<Touch> touchList = new List<Touch>();
         public static Vector3 mousePosition;
         public static Vector3 acceleration = new Vector3(0, 0, -1);
-        public static bool multiTouchEnabled;
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
@@ -388,33 +314,19 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return buttonsUp.Contains(button); }
         public static bool GetMouseButton(int button) { return buttonsDown.Contains(button); }
         public static int touchCount { get { return touchList.Count; } }
-        public static Touch GetTouch(int i) { return touchList[i]; }
-        public static Touch[] touches { get { return touchList.ToArray(); } }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static bool GetButtonDown(string name) { return false; }
-        public static bool GetButton(string name) { return false; }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        LeftShift = 304,
-        Mouse0 = 323
+        A = 97, F = 102, H = 104, O = 111, P = 112, R = 114, S = 115, W = 119,
+        LeftShift = 304
     }
 
     public static class SleepTimeout
@@ -423,21 +335,12 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
-    }
-
     public static class Screen
     {
         public static int width = 1920;
         public static int height = 1080;
         public static float dpi = 320f;
         public static int sleepTimeout;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static bool fullScreen = true;
 
         public static void SetResolution(int w, int h, bool full)
@@ -451,12 +354,8 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Host Device"; } }
-        public static string deviceName { get { return "host"; } }
         public static string deviceUniqueIdentifier { get { return "host-device-0001"; } }
-        public static string operatingSystem { get { return "Android OS 10 / API-29"; } }
         public static int systemMemorySize { get { return 4096; } }
-        public static int graphicsMemorySize { get { return 1024; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 
     public static class QualitySettings
@@ -471,11 +370,6 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             level = index;
-        }
-
-        public static int GetQualityLevel()
-        {
-            return level;
         }
     }
 
