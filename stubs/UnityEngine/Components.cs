@@ -441,10 +441,5 @@ namespace UnityEngine
         {
             return cached.Contains(url + "#" + version);
         }
-
-        internal static void MarkCached(string url, int version)
-        {
-            cached.Add(url + "#" + version);
-        }
     }
 }

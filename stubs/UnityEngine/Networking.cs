@@ -72,11 +72,6 @@ namespace UnityEngine
             fields.Add(new KeyValuePair<string, string>(name, value ?? ""));
         }
 
-        public void AddField(string name, int value)
-        {
-            AddField(name, value.ToString());
-        }
-
         public Dictionary<string, string> headers
         {
             get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
@@ -168,12 +163,6 @@ namespace UnityEngine
             return Uri.EscapeDataString(s ?? "");
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            Caching.MarkCached(url, version);
-            return new WWW(url);
-        }
-
         public void Dispose()
         {
         }
@@ -183,29 +172,17 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         internal readonly List<string> assets = new List<string>();
-        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
 
         internal static AssetBundle FromText(string source, string text)
         {
             AssetBundle b = new AssetBundle { name = Path.GetFileName(source) };
             b.assets.AddRange(text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0));
-            loaded.Add(b);
             return b;
         }
 
         public static AssetBundle LoadFromFile(string path)
         {
             return File.Exists(path) ? FromText(path, File.ReadAllText(path)) : null;
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return assets.ToArray();
-        }
-
-        public bool Contains(string name)
-        {
-            return assets.Contains(name);
         }
 
         public Object LoadAsset(string name)
@@ -222,19 +199,9 @@ namespace UnityEngine
         {
             if (name == "AssetBundleManifest")
             {
-                return new AssetBundleManifest { bundles = assets.ToArray() };
+                return new AssetBundleManifest();
             }
             return assets.Contains(name) || assets.Contains(Path.GetFileNameWithoutExtension(name)) ? Resources.prefabTable(Path.GetFileNameWithoutExtension(name)) : null;
-        }
-
-        public AssetBundleRequest LoadAssetAsync(string name)
-        {
-            return LoadAssetAsync(name, typeof(Object));
-        }
-
-        public AssetBundleRequest LoadAssetAsync<T>(string name)
-        {
-            return LoadAssetAsync(name, typeof(T));
         }
 
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
@@ -246,59 +213,20 @@ namespace UnityEngine
 
         public void Unload(bool unloadAllLoadedObjects)
         {
-            loaded.Remove(this);
             destroyed = true;
-        }
-
-        public static void UnloadAllAssetBundles(bool unloadAllObjects)
-        {
-            foreach (AssetBundle b in loaded.ToArray())
-            {
-                b.Unload(unloadAllObjects);
-            }
         }
     }
 
     public class AssetBundleRequest : AsyncOperation
     {
         public Object asset;
-
-        public Object[] allAssets
-        {
-            get { return asset != null ? new[] { asset } : new Object[0]; }
-        }
     }
 
     public class AssetBundleManifest : Object
     {
-        internal string[] bundles = new string[0];
-
-        public string[] GetAllAssetBundles()
-        {
-            return bundles;
-        }
-
         public string[] GetAllDependencies(string bundle)
         {
             return new string[0];
-        }
-
-        public string[] GetDirectDependencies(string bundle)
-        {
-            return new string[0];
-        }
-
-        public Hash128 GetAssetBundleHash(string bundle)
-        {
-            return new Hash128();
-        }
-    }
-
-    public struct Hash128
-    {
-        public bool isValid
-        {
-            get { return true; }
         }
     }
 }
@@ -308,11 +236,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] body = new byte[0];
-
-        public byte[] data
-        {
-            get { return body; }
-        }
 
         public string text
         {
@@ -341,35 +264,11 @@ namespace UnityEngine.Networking
         {
             get { return AssetBundle.FromText(url, text); }
         }
-
-        public static AssetBundle GetContent(UnityWebRequest www)
-        {
-            return ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
-        }
-    }
-
-    public class UploadHandler
-    {
-    }
-
-    public class UploadHandlerRaw : UploadHandler
-    {
-        internal readonly byte[] body;
-
-        public UploadHandlerRaw(byte[] data)
-        {
-            body = data;
-        }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequest request;
-
-        public UnityWebRequest webRequest
-        {
-            get { return request; }
-        }
 
         public override bool isDone
         {
@@ -380,32 +279,13 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public string url;
-        public string method = "GET";
         public DownloadHandler downloadHandler = new DownloadHandlerBuffer();
-        public UploadHandler uploadHandler;
-        public int timeout;
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         Task<(byte[] body, string error)> task;
         bool aborted;
-
-        public UnityWebRequest()
-        {
-        }
 
         public UnityWebRequest(string url)
         {
             this.url = url;
-        }
-
-        public UnityWebRequest(string url, string method)
-        {
-            this.url = url;
-            this.method = method;
-        }
-
-        public static UnityWebRequest Get(string url)
-        {
-            return new UnityWebRequest(url);
         }
 
         public static UnityWebRequest GetAssetBundle(string url, uint version, uint crc)
@@ -413,22 +293,9 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(url) { downloadHandler = new DownloadHandlerAssetBundle(url, crc) };
         }
 
-        public static UnityWebRequest Post(string url, WWWForm form)
-        {
-            UnityWebRequest r = new UnityWebRequest(url, "POST") { uploadHandler = new UploadHandlerRaw(form.data) };
-            r.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-            return r;
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            headers[name] = value;
-        }
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            byte[] post = uploadHandler is UploadHandlerRaw raw ? raw.body : method == "POST" ? new byte[0] : null;
-            task = Http.Send(url, post, headers);
+            task = Http.Send(url, null, null);
             return new UnityWebRequestAsyncOperation { request = this };
         }
 
@@ -466,16 +333,6 @@ namespace UnityEngine.Networking
             get { return aborted ? "Request aborted" : isDone ? task.Result.error : null; }
         }
 
-        public bool isNetworkError
-        {
-            get { return isDone && error != null && task.Result.body == null; }
-        }
-
-        public bool isHttpError
-        {
-            get { return isDone && error != null && task.Result.body != null; }
-        }
-
         public long responseCode
         {
             get { return isDone && error == null ? 200 : 0; }
@@ -484,11 +341,6 @@ namespace UnityEngine.Networking
         public float downloadProgress
         {
             get { return isDone ? 1f : 0f; }
-        }
-
-        public ulong downloadedBytes
-        {
-            get { return isDone ? (ulong)downloadHandler.body.Length : 0; }
         }
 
         public void Abort()
