@@ -341,13 +341,11 @@ namespace UnityEngine
         public static int height = 1080;
         public static float dpi = 320f;
         public static int sleepTimeout;
-        public static bool fullScreen = true;
 
         public static void SetResolution(int w, int h, bool full)
         {
             width = w;
             height = h;
-            fullScreen = full;
         }
     }
 
@@ -360,16 +358,12 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 5;
-
         public static void SetQualityLevel(int index)
         {
-            level = index;
         }
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
-            level = index;
         }
     }
 
