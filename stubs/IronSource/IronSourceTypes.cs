@@ -10,12 +10,6 @@ public class IronSourceError
     private readonly int code;
     private readonly string description;
 
-    public IronSourceError(int code, string description)
-    {
-        this.code = code;
-        this.description = description;
-    }
-
     public int getCode()
     {
         return code;

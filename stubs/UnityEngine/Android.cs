@@ -18,19 +18,9 @@ namespace UnityEngine
             return Plain<T>();
         }
 
-        public void Call(string methodName, params object[] args)
-        {
-            Debug.Log("Android: " + className + "." + methodName);
-        }
-
         public T CallStatic<T>(string methodName, params object[] args)
         {
             return Call<T>(methodName, args);
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Call(methodName, args);
         }
 
         public T GetStatic<T>(string fieldName)

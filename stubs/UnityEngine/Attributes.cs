@@ -63,19 +63,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public class CreateAssetMenuAttribute : Attribute
     {
-        public string fileName;
         public string menuName;
-        public int order;
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName)
-        {
-        }
-
-        public AddComponentMenu(string menuName, int order)
         {
         }
     }
@@ -89,12 +83,6 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
         }
     }
 }

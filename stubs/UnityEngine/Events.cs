@@ -8,7 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     public abstract class UnitySerializedEvent
     {
@@ -23,11 +22,6 @@ namespace UnityEngine.Events
                 copy.calls.Add(d.Target != null && map.TryGetValue(d.Target, out object t) ? Delegate.CreateDelegate(d.GetType(), t, d.Method) : d);
             }
             return copy;
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return 0;
         }
 
         public void RemoveAllListeners()

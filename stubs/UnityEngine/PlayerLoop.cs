@@ -389,14 +389,6 @@ namespace UnityEngine
             quitRequested = true;
         }
 
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour mb in LiveBehaviours())
-            {
-                Message(mb, "OnApplicationPause", paused);
-            }
-        }
-
         public static void InitSerializedFields(object target)
         {
             for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
@@ -796,10 +788,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -841,21 +829,6 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
         }
     }
 }

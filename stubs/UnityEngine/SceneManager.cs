@@ -10,17 +10,11 @@ namespace UnityEngine
     {
         internal bool done;
         public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
 
         public virtual bool isDone
         {
             get { return done; }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : allowSceneActivation ? 0.5f : 0.9f; }
         }
 
         internal void Complete()
@@ -69,11 +63,6 @@ namespace UnityEngine.SceneManagement
         public int handle
         {
             get { return data != null ? data.handle : 0; }
-        }
-
-        public int rootCount
-        {
-            get { return data != null ? data.roots.Count : 0; }
         }
 
         public bool IsValid()
@@ -250,11 +239,6 @@ namespace UnityEngine.SceneManagement
             AsyncOperation op = new AsyncOperation();
             op.Complete();
             return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            return scene.IsValid() ? UnloadSceneAsync(scene.name) : null;
         }
 
         static void Unload(SceneData d)
