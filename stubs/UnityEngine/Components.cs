@@ -372,10 +372,6 @@ namespace UnityEngine
         public float speed = 1f;
     }
 
-    public class AnimationClip : Object
-    {
-    }
-
     public class Animation : Behaviour
     {
         public AnimationState this[string name]

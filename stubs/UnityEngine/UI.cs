@@ -261,12 +261,6 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        public SubmitEvent onEndEdit = new SubmitEvent();
         string value = "";
 
         public string text
