@@ -63,6 +63,10 @@ namespace UnityEngine
         }
     }
 
+    public class SphereCollider : Collider
+    {
+    }
+
     public class CapsuleCollider : Collider
     {
     }

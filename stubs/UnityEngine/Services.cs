@@ -318,7 +318,7 @@ namespace UnityEngine
 
         public static void MoveTo(Vector2 at)
         {
-            touchList.Add(new Touch { position = at, deltaPosition = at - (Vector2)mousePosition, phase = TouchPhase.Moved });
+            touchList.Add(new Touch { position = at });
             mousePosition = at;
         }
 
@@ -326,7 +326,7 @@ namespace UnityEngine
         {
             held = false;
             buttonsUp.Add(0);
-            touchList.Add(new Touch { position = mousePosition, phase = TouchPhase.Ended });
+            touchList.Add(new Touch { position = mousePosition });
         }
 
         internal static void EndFrame()

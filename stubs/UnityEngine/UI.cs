@@ -261,6 +261,12 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        public SubmitEvent onEndEdit = new SubmitEvent();
         string value = "";
 
         public string text
@@ -270,6 +276,11 @@ namespace UnityEngine.UI
             {
                 this.value = value ?? "";
             }
+        }
+
+        public void DeactivateInputField()
+        {
+            onEndEdit.Invoke(value);
         }
     }
 
