@@ -103,6 +103,37 @@ namespace Host
             }
         }
 
+        // The objects a screen's inspector fields point at, each named after its field and built under parent: a hidden panel for a
+        // GameObject field, a labelled button for a Button, otherwise the field's component. Returns them in the order asked.
+        public static GameObject[] Fields(Component owner, Transform parent, params string[] fields)
+        {
+            GameObject[] made = new GameObject[fields.Length];
+            for (int i = 0; i < fields.Length; i++)
+            {
+                FieldInfo f = owner.GetType().GetField(fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                GameObject go = made[i] = Obj(fields[i], parent);
+                object value = go;
+                if (f.FieldType == typeof(GameObject))
+                {
+                    go.SetActive(false);
+                }
+                else if (f.FieldType == typeof(Transform))
+                {
+                    value = go.transform;
+                }
+                else
+                {
+                    value = go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType);
+                    if (f.FieldType == typeof(Button))
+                    {
+                        Obj("Text", go.transform, typeof(Text));
+                    }
+                }
+                f.SetValue(owner, value);
+            }
+            return made;
+        }
+
         static Sprite[] Sprites(string name, int count)
         {
             return Enumerable.Range(1, count).Select(i => new Sprite { name = name + i }).ToArray();
