@@ -33,12 +33,17 @@ namespace Host
                 GameObject tile = Obj(fields[i], tiles, typeof(Image), typeof(Button), "IAPStorePackButton");
                 Set(tile, "IAPStorePackButton", "_packToPurchase", packs.GetValue(i));
                 Set(store, "Store", fields[i], tile.GetComponent<RectTransform>());
+                // The tile's price, button label and description; a coin pack's description tells its coins.
+                Fields(tile.GetComponent<IAPStorePackButton>(), tile.transform, "_IAPValue", "_buttonText", "_descriptionText");
+                tile.GetComponent<IAPStorePackButton>().DescriptionFormat = fields[i].StartsWith("coinPack") ? "{0} COINS" : string.Empty;
             }
             Transform categories = Obj("Categories", store.transform).transform;
             foreach (object category in Enum.GetValues(Find("VehicleCategory")))
             {
                 GameObject tile = Obj(category.ToString(), categories, typeof(Image), typeof(Button), "IAPCategoryPackButton");
                 Set(tile, "IAPCategoryPackButton", "vehicleCategory", category);
+                Fields(tile.GetComponent<IAPCategoryPackButton>(), tile.transform, "_IAPValue", "_buttonText", "_descriptionText");
+                tile.GetComponent<IAPCategoryPackButton>().DescriptionFormat = "{0} {1} VEHICLES";
             }
         }
 
@@ -62,15 +67,31 @@ namespace Host
         {
             Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
             GameObject settings = Obj("Settings", canvas, "Settings");
+            Settings screen = settings.GetComponent<Settings>();
+            // Its panels: the home panel shows first and opens the controls and the tutorials; the volume slider sets the volume.
+            GameObject[] panels = Fields(screen, settings.transform, "settingsHome", "controlsPanel", "tutorialsPanel", "selectInstructorPanel");
+            panels[0].SetActive(true);
+            Transform home = panels[0].transform, controls = panels[1].transform;
+            Fields(screen, home, "ControlPanelButton", "TutorialPanelButton", "volumeController", "restoreButton", "icloudText");
+            screen.ControlPanelButton.onClick.AddListener(screen.ShowControlsPanel);
+            screen.TutorialPanelButton.onClick.AddListener(screen.ShowTutorials);
+            screen.volumeController.value = 1f;
+            screen.volumeController.onValueChanged.AddListener(value => screen.ChangeAudioVolume());
+            // The controls: the three control buttons and their pictures, the flip toggle, the gearbox marks and the hand panels.
+            Fields(screen, controls, "Steering", "Touch", "Tilt", "buttonControlsImage", "steeringCongrolImage", "tiltCongrolImage", "flipControlsToggle", "Manual_on", "Manual_off",
+                "leftHandPanel", "rightHandPanel", "tiltPanel");
+            screen.flipControlsToggle.isOn = true;
+            screen.flipControlsToggle.onValueChanged.AddListener(screen.FlipControls);
             foreach (string button in new[] { "audioButton", "musicButton" })
             {
-                Set(settings, "Settings", button, Obj(button, settings.transform, typeof(Image), typeof(Button)).GetComponent<Button>());
+                Set(settings, "Settings", button, Obj(button, home, typeof(Image), typeof(Button)).GetComponent<Button>());
             }
-            Set(settings, "Settings", "musicSlider", MusicSlider(settings.transform, settings.GetComponent<Settings>().UpdateMusic));
-            Set(settings, "Settings", "tiltSensitivitySlider", SensitivitySlider("tiltSensitivitySlider", settings.transform));
+            Set(settings, "Settings", "musicSlider", MusicSlider(home, settings.GetComponent<Settings>().UpdateMusic));
+            Set(settings, "Settings", "tiltSensitivitySlider", SensitivitySlider("tiltSensitivitySlider", controls));
             Obj("ControlMusic", settings.transform, typeof(AudioSource), "ControlMusic");
 
-            GameObject instructor = Obj("SelectInstructor", settings.transform, "SelectInstructor");
+            // The instructor panel's Continue closes it.
+            GameObject instructor = Obj("SelectInstructor", panels[3].transform, "SelectInstructor");
             GameObject[] ticks = new GameObject[4];
             for (int i = 0; i < ticks.Length; i++)
             {
@@ -78,7 +99,11 @@ namespace Host
                 ticks[i].SetActive(false);
             }
             Set(instructor, "SelectInstructor", "Chosen_CharacterTick", ticks);
-            GameObject tutorials = Obj("Tutorials", settings.transform, "Tutorials");
+            Button next = Fields(instructor.GetComponent<SelectInstructor>(), instructor.transform, "ContinueCharacterSelection")[0].GetComponent<Button>();
+            instructor.GetComponent<SelectInstructor>().ContinueBtnText = next.GetComponentInChildren<Text>(true);
+            next.onClick.AddListener(() => screen.ShowInstructorSelect(false));
+            // The tutorial pages, stepped by Prev (off on the first page) and Next.
+            GameObject tutorials = Obj("Tutorials", panels[2].transform, "Tutorials");
             GameObject[] pages = new GameObject[4];
             for (int i = 0; i < pages.Length; i++)
             {
@@ -86,11 +111,18 @@ namespace Host
                 pages[i].SetActive(i == 0);
             }
             Set(tutorials, "Tutorials", "tutorialPages", pages);
-            Obj("ABSToggle", settings.transform, typeof(Toggle), "ABSToggle");
-            Obj("ABSDragSlider", settings.transform, typeof(Slider), "ABSDragSlider");
+            Tutorials steps = tutorials.GetComponent<Tutorials>();
+            Fields(steps, tutorials.transform, "prevButton", "nextButton");
+            steps.prevButton.interactable = false;
+            steps.prevButton.onClick.AddListener(steps.ShowPrevTutorial);
+            steps.nextButton.onClick.AddListener(steps.ShowNextTutorial);
+            Obj("ABSToggle", controls, typeof(Toggle), "ABSToggle");
+            GameObject drag = Obj("ABSDragSlider", controls, typeof(Slider), "ABSDragSlider");
+            Fields(drag.GetComponent<ABSDragSlider>(), drag.transform, "DragValue");
             // The developer buttons: cheat mode, coins, win and the reset.
-            Obj("CheatButton", settings.transform, typeof(Button), "CheatButton");
-            Obj("ClearAll", settings.transform, "ClearAll");
+            Obj("CheatButton", home, typeof(Button), "CheatButton");
+            GameObject clearAll = Obj("ClearAll", home, "ClearAll");
+            Fields(clearAll.GetComponent<ClearAll>(), clearAll.transform, "ClearButton");
         }
 
         // The music slider runs over the music setting (0 to 6) and hands each change to its screen's UpdateMusic.

@@ -164,6 +164,14 @@ namespace Host
             Set(popup, "PopupScript", "noInternetPopup", panel);
             Set(popup, "PopupScript", "messageText", Obj("Message", panel.transform, typeof(Text)).GetComponent<Text>());
             panel.SetActive(false);
+            // The consent popup with its accept button, and the exit panel with No and Yes.
+            Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
+            Intro intro = GameObject.Find("Intro").GetComponent<Intro>();
+            Transform consent = Fields(GameObject.Find("PermissionPopups").GetComponent<PermissionPopups>(), canvas, "RALVENIXConsentPopUp")[0].transform;
+            Obj("AcceptButton", consent, typeof(Button)).GetComponent<Button>().onClick.AddListener(intro.AcceptRALVENIXPrivayPolicy);
+            Transform exit = Fields(intro, canvas, "exitGamePanel")[0].transform;
+            Obj("NoButton", exit, typeof(Button)).GetComponent<Button>().onClick.AddListener(intro.ExitGameNo);
+            Obj("YesButton", exit, typeof(Button)).GetComponent<Button>().onClick.AddListener(intro.ExitGameYes);
         }
 
         // The store's packs in the order of IAP_StorePacks, as the inspector lists them.
@@ -200,6 +208,11 @@ namespace Host
             Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
             GameObject chapterSelect = Obj("ChapterSelect", canvas, "ChapterSelect");
             Set(chapterSelect, "ChapterSelect", "medalSprites", Sprites("Medal", 3));
+            // The chapter's vehicle picture, the garage button and the update popup with its two buttons.
+            ChapterSelect home = chapterSelect.GetComponent<ChapterSelect>();
+            Transform update = Fields(home, canvas, "backgroundImage", "garageBtn", "updateGamePopup")[2].transform;
+            Obj("UpdateNowButton", update, typeof(Button)).GetComponent<Button>().onClick.AddListener(home.UpdateNow);
+            Obj("UpdateLaterButton", update, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => home.UpdateLater());
             // The free coins' popup with the amount it shows.
             GameObject freeCoins = Obj("freeCoinsReceivedPopup", canvas);
             Set(chapterSelect, "ChapterSelect", "freeCoinsReceivedPopup", freeCoins);
@@ -231,7 +244,15 @@ namespace Host
             Set(chapters, "ContentAdder", "content", page);
             Set(chapters, "ContentAdder", "setText", true);
             GameObject freeDrivePage = Obj("FreeDrivePage", chapters.transform);
-            Set(Obj("FreeDriveLevel", freeDrivePage.transform, "FreeDriveLevel"), "FreeDriveLevel", "freeDriveChapterSprites", Sprites("FreeDrive", 3));
+            FreeDriveLevel freeDrive = Obj("FreeDriveLevel", freeDrivePage.transform, "FreeDriveLevel").GetComponent<FreeDriveLevel>();
+            freeDrive.freeDriveChapterSprites = Sprites("FreeDrive", 3);
+            // Locked, its price, video count and buttons (buy coins, unlock, watch a video); unlocked, Drive Now.
+            GameObject[] states = Fields(freeDrive, freeDrive.transform, "freeDriveChapterImage", "lockedFreeDrive", "unlockedFreeDrive");
+            GameObject[] locked = Fields(freeDrive, states[1].transform, "unlockCoins", "unlockVideoCount", "buyCoinsBtn", "unlockChapterBtn");
+            locked[2].AddComponent<Button>().onClick.AddListener(freeDrive.BuyCoins);
+            locked[3].AddComponent<Button>().onClick.AddListener(freeDrive.UnlockChapter);
+            Obj("WatchVideoButton", states[1].transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(freeDrive.WatchVideoForFDUnlock);
+            Obj("DriveNowButton", states[2].transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(freeDrive.DriveNow);
             Set(Obj("FreeDriveLockedTrigger", freeDrivePage.transform, typeof(Button), "ChapterLockedTrigger"), "ChapterLockedTrigger", "isFreeDrive", true);
             Transform levels = Obj("Levels", canvas).transform;
             for (int i = 1; i <= 20; i++)
@@ -253,6 +274,8 @@ namespace Host
             Set(unlockPopup, "ChapterUnlockPopup", "openWorldImage", openWorldImage);
             openWorldImage.SetActive(false);
             popUp.SetActive(false);
+            // Its buttons stand beside PopUp, not in it: the popup reads their labels before it shows PopUp.
+            Fields(unlockPopup.GetComponent<ChapterUnlockPopup>(), unlockPopup.transform, "TryNowButton", "LaterButton", "WatchVideoAdButton");
         }
     }
 }

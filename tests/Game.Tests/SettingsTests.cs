@@ -39,21 +39,22 @@ namespace Game.Tests
                 int updates = 0;
                 System.Action count = () => updates++;
                 SettingsButton.buttonUpdateEvent += count;
-                game.Run("call ChapterSelect.OpenSettings", "frames 2");
+                game.Run("call ChapterSelect.OpenSettings", "frames 2", "call Settings.ShowInstructorSelect True", "frames 1");
                 Assert.DoesNotContain(Object.FindObjectOfType<SelectInstructor>().Chosen_CharacterTick, tick => tick.activeSelf);
-                Settings.settings.tiltSensitivitySlider.value = 4;
-                Object.FindObjectOfType<ABSToggle>().GetComponent<Toggle>().isOn = false;
-                game.Run("call musicSlider.set_value 3", "call Settings.ChangeSensitivity", "call Settings.FlipControls False", "call Settings.SelectButtonsRight",
-                    "call Settings.MaultransmissionBtn", "call SelectInstructor.SelectCharacter 3");
+                game.Run("call SelectInstructor.SelectCharacter 3", "call ContinueCharacterSelection.Press", "call musicSlider.set_value 3", "call ControlPanelButton.Press", "frames 1",
+                    "call tiltSensitivitySlider.set_value 4", "call Settings.ChangeSensitivity", "call ABSToggle.set_isOn False", "call flipControlsToggle.set_isOn False",
+                    "call Settings.SelectButtonsRight", "call Settings.MaultransmissionBtn");
                 Assert.Equal(0.5f, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
-                game.Run("call Settings.MuteMusic", "call Settings.GoBack", "frames 1");
+                game.Run("call Settings.GoBack", "call Settings.MuteMusic", "call Settings.GoBack", "frames 1");
                 SettingsButton.buttonUpdateEvent -= count;
                 Assert.True(updates >= 3);
                 Assert.False(SceneManager.GetSceneByName("Settings").isLoaded);
 
                 Player player = Restart(game);
-                player.Run("call ChapterSelect.OpenSettings");
-                player.Run("frames 2");
+                foreach (string c in new[] { "call ChapterSelect.OpenSettings", "frames 2", "call ControlPanelButton.Press", "frames 1" })
+                {
+                    player.Run(c);
+                }
                 Settings settings = Settings.settings;
                 Assert.False(settings.flipControlsToggle.isOn);
                 Assert.False(settings.Touch.interactable);
@@ -63,6 +64,8 @@ namespace Game.Tests
                 Assert.Equal(settings.audioMuteButton, settings.musicButton.image.sprite);
                 Assert.Equal(0, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
                 Assert.False(Object.FindObjectOfType<ABSToggle>().GetComponent<Toggle>().isOn);
+                player.Run("call Settings.ShowInstructorSelect True");
+                player.Run("frames 1");
                 Assert.True(Object.FindObjectOfType<SelectInstructor>().Chosen_CharacterTick[3].activeSelf);
                 Assert.DoesNotContain("Exception", game.Output.ToString());
             }
@@ -74,7 +77,7 @@ namespace Game.Tests
         {
             using (GameRun game = Home())
             {
-                game.Run("call ChapterSelect.OpenSettings", "frames 2", "call Tutorials.ShowNextTutorial", "call Tutorials.ShowNextTutorial", "call Tutorials.ShowNextTutorial", "call Tutorials.ShowNextTutorial");
+                game.Run("call ChapterSelect.OpenSettings", "frames 2", "call TutorialPanelButton.Press", "call nextButton.Press", "call nextButton.Press", "call nextButton.Press", "call nextButton.Press");
                 Tutorials tutorials = Object.FindObjectOfType<Tutorials>();
                 Assert.True(tutorials.tutorialPages[3].activeSelf);
                 Assert.False(tutorials.tutorialPages[0].activeSelf);

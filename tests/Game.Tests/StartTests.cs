@@ -16,7 +16,7 @@ namespace Game.Tests
                 game.Run("wait 3.5");
                 Assert.True(game.Active("RALVENIXConsentPopUp"));
                 Assert.Equal("Intro", SceneManager.GetActiveScene().name);
-                game.Run("call Intro.AcceptRALVENIXPrivayPolicy", "frames 2");
+                game.Run("call AcceptButton.Press", "frames 2");
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
                 Assert.True(game.Printed("GoogleAnalytics: StartSession"));
 
@@ -37,10 +37,10 @@ namespace Game.Tests
                 game.Run("key Escape");
                 Assert.True(game.Active("exitGamePanel"));
                 Assert.True(game.Printed("MoPub: CreateBanner"));
-                game.Run("call Intro.ExitGameNo");
+                game.Run("call NoButton.Press");
                 Assert.False(game.Active("exitGamePanel"));
                 Assert.False(game.Player.Quit);
-                game.Run("key Escape", "call Intro.ExitGameYes");
+                game.Run("key Escape", "call YesButton.Press");
                 Assert.True(game.Player.Quit);
             }
         }

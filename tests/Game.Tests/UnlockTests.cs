@@ -53,11 +53,11 @@ namespace Game.Tests
                 for (int i = 0; i < videos; i++)
                 {
                     Assert.False(ScoreManager.IsChapterUnlocked(GameMode.FREE_DRIVE));
-                    game.Run("call FreeDriveLevel.WatchVideoForFDUnlock", "frames 5");
+                    game.Run("call WatchVideoButton.Press", "frames 5");
                 }
                 Assert.True(ScoreManager.IsChapterUnlocked(GameMode.FREE_DRIVE));
 
-                game.Run("call FreeDriveLevel.DriveNow", "wait 0.5");
+                game.Run("call DriveNowButton.Press", "wait 0.5");
                 Assert.Equal("City1_Day", SceneManager.GetActiveScene().name);
                 foreach (string scene in new[] { "City2_Day", "SubwayScene_Day", "FreeDrive_Day_S1", "ITS_FreeDrive" })
                 {
