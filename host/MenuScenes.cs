@@ -127,15 +127,21 @@ namespace Host
             profile.GameProgress = Obj("GameProgress", panel.transform, typeof(Image)).GetComponent<Image>();
         }
 
-        // GameOver's feedback panel is the feedback form, with its text field.
+        // GameOver's feedback panel is the feedback form, with its text field, the age and gender dropdowns showing their choice, and the submit button's label.
         static void FeedbackPanel()
         {
             Transform canvas = SceneCanvas();
             GameObject panel = Obj("FeedbackPanel", canvas, "FeedbackScript");
             Set(panel, "FeedbackScript", "feedbackText", Obj("FeedbackText", panel.transform, typeof(InputField)).GetComponent<InputField>());
+            FeedbackScript form = panel.GetComponent<FeedbackScript>();
+            foreach (GameObject dropdown in Fields(form, panel.transform, "age", "gender"))
+            {
+                dropdown.GetComponent<Dropdown>().captionText = Obj("Label", dropdown.transform, typeof(Text)).GetComponent<Text>();
+            }
             Button submit = Obj("SubmitButton", panel.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
             submit.onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), panel.GetComponent(Find("FeedbackScript")), "feedback"));
             Set(panel, "FeedbackScript", "submitButton", submit);
+            Fields(form, submit.transform, "SubmitButtonText");
             panel.SetActive(false);
             Set(canvas.Find("GameOver").gameObject, "GameOver", "FeedbackPanel", panel);
         }

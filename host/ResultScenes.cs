@@ -34,17 +34,46 @@ namespace Host
                 popups.Add(popup);
             }
             Set(interim, "InterimScreen", "comboPromoPopups", popups);
-            Obj("XPManager", canvas, "InterimScreenXPManager", "StartXPAnim");
-            Obj("CoinFlow", canvas, "CoinFlow");
+            // The result panel: caption, coins, fuel reward and refill, the popups the screen opens, each with its texts and buttons, and replay.
+            InterimScreen screen = interim.GetComponent<InterimScreen>();
+            GameObject[] panel = Fields(screen, interim.transform, "captionText", "EarnedCoinsCaptionText", "CoinsEarnedText", "fuelRewardText", "fuelRewardIcon", "fuelAddButton",
+                "fuelRefillPanel", "FreeGiftPopup", "DoubleCoinPopUp", "adFreePopup", "individualCarPromo", "chapterUnlockedPopup", "rateUsPanel", "ReplayButton");
+            Fields(screen, panel[5].transform, "fuelAddImage");
+            Fields(screen, Fields(screen, panel[6].transform, "fuelRefillCoinsBtn")[0].transform, "fuelCoinText");
+            GameObject gift = Fields(screen, panel[7].transform, "FreeGiftCollectButton")[0];
+            GameObject[] doubleCoins = Fields(screen, panel[8].transform, "doubleCoinCharacter", "DoubleCoinCollectButton", "DoubleCoinCollectedText");
+            GameObject[] adFree = Fields(screen, panel[9].transform, "adFreeText", "adFreewatchVideoBtn", "adFreeCollectedText");
+            Fields(screen, adFree[0].transform, "AdFreeText");
+            GameObject[] car = Fields(screen, panel[10].transform, "individualCarPromoImage", "busDescription", "individualBusBuyBtn");
+            Fields(screen, car[2].transform, "individualBusBuyBtnText");
+            GameObject[] chapter = Fields(screen, panel[11].transform, "chapterUnlockPopupIcon", "chapterUnlockedInfoText", "unlockChapterBtn", "unlockedChapterDriveBtn");
+            foreach (GameObject shown in new[] { panel[13], gift, doubleCoins[1], adFree[0], adFree[1], chapter[2] })
+            {
+                shown.SetActive(true);
+            }
+            ResultButton(panel[13], screen.Replay);
+            ResultButton(gift, screen.CollectFreeReward);
+            ResultButton(panel[5], screen.ToggleFuelpanel);
+            ResultButton(screen.fuelRefillCoinsBtn.gameObject, screen.BuyFuelWithCoins);
+            ResultButton(doubleCoins[1], screen.WatchVideoToDoubleCoin);
+            ResultButton(adFree[1], screen.WatchVideoAdFree);
+            ResultButton(car[2], screen.IndividualCarPurchase);
+            ResultButton(chapter[2], screen.UnlockChapter);
+            ResultButton(chapter[3], screen.ChapterUnlockedDriveNow);
+            // The level-up panel with its XP bar and bonus, the coin counter with its coin bursts, and the XP level.
+            GameObject xpManager = Obj("XPManager", canvas, "InterimScreenXPManager", "StartXPAnim");
+            InterimScreenXPManager xp = xpManager.GetComponent<InterimScreenXPManager>();
+            Fields(xp, Fields(xp, xpManager.transform, "XPPanel")[0].transform, "XPFillSlider", "XPLevelText", "BonusCoinsText", "TotalCoinsDisplay", "okButton", "XPBarGlow", "CoinAnimation");
+            GameObject coinFlow = Obj("CoinFlow", canvas, "CoinFlow");
+            Fields(coinFlow.GetComponent<CoinFlow>(), coinFlow.transform, "TotalCoinsDisplay", "EarnedCoins", "DoubleCoins");
             Bars("FuelBar", canvas);
-            Obj("CalculateXP", canvas, "CalculateXP");
+            XPLevel(canvas);
             GameObject confetti = PlayerLoop.Asset(new GameObject("Confetti", typeof(ParticleSystem)));
             Set(Obj("ParticleSpawner", canvas, "ParticleSpawner"), "ParticleSpawner", "_particleSystems", new[] { confetti });
             GameObject promos = Obj("Promos", canvas, "CycleEnabler");
             Component cycle = promos.GetComponent(Find("CycleEnabler"));
             List<Button> buttons = (List<Button>)cycle.GetType().GetField("_listOfChildObjects").GetValue(cycle);
             // Each promo button plays its video.
-            InterimScreen screen = interim.GetComponent<InterimScreen>();
             UnityEngine.Events.UnityAction[] videos = { screen.WatchVideoToDoubleCoin, screen.WatchVideoAdFree };
             string[] names = { "double_coins_video", "ad_free_video" };
             for (int i = 0; i < names.Length; i++)
@@ -59,9 +88,26 @@ namespace Host
         {
             Camera();
             Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
-            Obj("GameOver", canvas, "GameOver");
+            GameOver gameOver = Obj("GameOver", canvas, "GameOver").GetComponent<GameOver>();
+            // The fuel panel: buy a refill with coins, its price on the button.
+            GameObject refill = Fields(gameOver, gameOver.transform, "fuelRefillPanel")[0];
+            Fields(gameOver, Fields(gameOver, refill.transform, "fuelRefillCoinsBtn")[0].transform, "fuelRefillCoins");
+            ResultButton(gameOver.fuelRefillCoinsBtn.gameObject, gameOver.BuyFuelWithCoins);
             Bars("FuelBar", canvas);
-            Obj("CalculateXP", canvas, "CalculateXP");
+            XPLevel(canvas);
+        }
+
+        // The XP level and its bar.
+        static void XPLevel(Transform canvas)
+        {
+            GameObject xp = Obj("CalculateXP", canvas, "CalculateXP");
+            Fields(xp.GetComponent<CalculateXP>(), xp.transform, "XPFillSlider", "XPLevelText");
+        }
+
+        // A button of these screens, pressed through the screen's handler.
+        static void ResultButton(GameObject button, UnityEngine.Events.UnityAction onClick)
+        {
+            (button.GetComponent<Button>() ?? button.AddComponent<Button>()).onClick.AddListener(onClick);
         }
 
         static void Rewards()
@@ -77,6 +123,11 @@ namespace Host
             }
             Set(rewards, "RewardInterface", "rewardScreen", screen.gameObject);
             Set(rewards, "RewardInterface", "rewardBoxes", boxes);
+            // The opened box's coins with the video that doubles them, and the wait for the next gift with the video that ends it.
+            RewardInterface gift = rewards.GetComponent<RewardInterface>();
+            GameObject[] panels = Fields(gift, canvas, "collectedPanel", "timerScreen");
+            ResultButton(Fields(gift, panels[0].transform, "collectedCoinsText", "doubleCoinsButton")[1], gift.WatchVideoToDoubleCoins);
+            ResultButton(Fields(gift, panels[1].transform, "timerText", "unlockByVideoButton")[1], gift.WatchVideoToUnlock);
         }
     }
 }

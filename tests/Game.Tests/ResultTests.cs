@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -8,25 +9,30 @@ namespace Game.Tests
     // Jobs 12, 13 and 14: the result screen, the end screen and the rewards screen.
     public class ResultTests
     {
-        const int LevelCoins = 95;
-
-        // Home, then what a three-star win of Chapter1 level 1 leaves, as GameManager sets it before it loads the result screen.
-        static GameRun Won(int starsBefore = 0, string server = null)
+        // Home, then level 1 of chapter 1 started from its button and won by play.
+        static GameRun Won(string server = null)
         {
             GameRun game = new GameRun(server);
-            game.Player.Start();
-            game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2");
-            RALVENIXGameConstants.gameMode = GameMode.Chapter1;
-            RALVENIXGameConstants.currentLevelNumber = 1;
-            RALVENIXGameConstants.nextLevelNumber = 2;
-            RALVENIXGameConstants.didWinLevel = true;
-            RALVENIXGameConstants.currentStarCount = 3;
-            RALVENIXGameConstants.totalStarCount = starsBefore + 3;
-            RALVENIXGameConstants.levelBonusCoins = 50;
-            RALVENIXGameConstants.rewardCoins = LevelCoins - 50;
-            ScoreManager.UpdateCoinBalance(LevelCoins);
-            game.Run("load InterimScreen", "wait 1");
+            game.Home();
+            game.Run("call Level1.Press", "wait 1");
+            return Win(game);
+        }
+
+        // The level in play won: the first tap, both spots, and the result screen up.
+        static GameRun Win(GameRun game)
+        {
+            game.Run("touch");
+            LevelTests.Park(game, "Parking1");
+            game.Run("wait 2");
+            LevelTests.Park(game, "Parking2");
+            game.Run("wait 3");
             return game;
+        }
+
+        // What the level pays for three stars, from the level table the game stored.
+        static int LevelCoins
+        {
+            get { return new[] { "_star_1", "_star_2", "_star_3", "_bonus" }.Sum(table => PlayerPrefsX.GetIntArray("Chapter1" + table)[0]); }
         }
 
         static int CarBonus
@@ -37,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void ResultScreenShowsCaptionCoinsAndDoublesThemByVideo()
         {
-            using (GameRun game = Won(0, Server.GameServer.Start()))
+            using (GameRun game = Won(Server.GameServer.Start()))
             {
                 Assert.Equal("SUPERB!", InterimScreen.instance.captionText.text);
                 Assert.Equal((LevelCoins + CarBonus).ToString(), InterimScreen.instance.CoinsEarnedText.text);
@@ -52,8 +58,14 @@ namespace Game.Tests
         [Fact]
         public void ALevelUpShowsTheXpPanelAndPaysItsBonus()
         {
-            using (GameRun game = Won(9))
+            using (GameRun game = Won())
             {
+                // Each three-star win is 0.3 XP: the fourth reaches level 2.
+                for (int i = 0; i < 3; i++)
+                {
+                    game.Run("call ReplayButton.Press", "wait 1");
+                    Win(game);
+                }
                 Assert.True(InterimScreenXPManager._inst.XPPanel.activeSelf);
                 int bonus = (int)((LevelCoins + CarBonus) * RALVENIXGameConstants.XPBonusMultiplier / 10f) * 10;
                 Assert.Equal(bonus.ToString(), InterimScreenXPManager._inst.BonusCoinsText.text);
@@ -75,7 +87,6 @@ namespace Game.Tests
             }
             using (GameRun game = Won())
             {
-                ScoreManager.UnlockLevel(GameMode.Chapter1, 2);
                 game.Run("call InterimScreen.NextLevel", "wait 1");
                 Assert.Equal("Garage", SceneManager.GetActiveScene().name);
                 game.Run("call BaseGarage.SelectCar", "wait 0.5");
@@ -94,23 +105,31 @@ namespace Game.Tests
                 Assert.Equal("LVL 1", xp.XPLevelText.text);
                 Assert.Equal(0.3f, xp.XPFillSlider.fillAmount, 2);
                 Assert.Equal(CarDynamicData.GetCarFuel(RALVENIXGameConstants.CurrentCar), GameOver._inst.carFuel.Value);
+                game.Run("call GameOver.ToggleFuelPanel");
+                Assert.True(GameOver._inst.fuelRefillPanel.activeSelf);
+                Assert.Equal(RALVENIXGameConstants.FuelRefillCoins.ToString(), GameOver._inst.fuelRefillCoins.text);
                 game.Run("call GameOver.Home", "frames 2");
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
             }
         }
 
         [Fact]
-        public void ARewardBoxPaysOnceAndTheGiftWaitsForItsInterval()
+        public void ARewardBoxPaysOnceDoublesByVideoAndTheGiftWaitsForItsInterval()
         {
-            using (GameRun game = Won())
+            using (GameRun game = Won(Server.GameServer.Start()))
             {
-                Assert.True(RewardSystem.instance.isRewardAvailable);
-                game.Run("load Rewards", "frames 2");
+                Assert.True(InterimScreen.instance.FreeGiftPopup.activeSelf);
+                game.Run("call FreeGiftCollectButton.Press", "frames 2");
                 int balance = ScoreManager.CoinBalance;
                 RewardBox box = Host.Player.Named("RewardBox2").GetComponent<RewardBox>();
                 game.Run("call RewardBox2.Press", "call RewardBox1.Press", "frames 1");
                 Assert.Equal(balance + box.coins, ScoreManager.CoinBalance);
-                Assert.False(RewardSystem.instance.isRewardAvailable);
+                Assert.Equal(box.coins.ToString(), RewardInterface.instance.collectedCoinsText.text);
+                game.Run("call doubleCoinsButton.Press", "frames 5");
+                Assert.Equal(balance + 2 * box.coins, ScoreManager.CoinBalance);
+
+                game.Run("call RewardInterface.Goback", "frames 2", "call FreeGiftCollectButton.Press", "frames 2");
+                Assert.True(RewardInterface.instance.timerScreen.activeSelf);
                 float interval = RALVENIXGameConstants.RewardInterval;
                 RALVENIXGameConstants.RewardInterval = 0;
                 Assert.True(RewardSystem.instance.isRewardAvailable);

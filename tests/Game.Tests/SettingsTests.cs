@@ -115,9 +115,7 @@ namespace Game.Tests
                 game.Run("load GameOver", "frames 1", "call GameOver.OpenFeedback", "call FeedbackText.set_text \"\"", "frames 1", "call SubmitButton.Press", "frames 1");
                 Assert.True(game.Active("FeedbackPanel"));
 
-                FeedbackScript form = Object.FindObjectOfType<FeedbackScript>();
-                form.age.value = 2;
-                game.Run("call FeedbackText.set_text \"Nice game\"", "frames 1", "call SubmitButton.Press", "frames 2");
+                game.Run("call age.set_value 2", "call FeedbackText.set_text \"Nice game\"", "frames 1", "call SubmitButton.Press", "frames 2");
                 Assert.False(game.Active("FeedbackPanel"));
                 Assert.True(game.Printed("SUCCESS"));
                 string log = string.Empty;
