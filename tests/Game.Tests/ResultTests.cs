@@ -10,7 +10,7 @@ namespace Game.Tests
     public class ResultTests
     {
         // Home, then level 1 of chapter 1 started from its button and won by play.
-        static GameRun Won(string server = null)
+        internal static GameRun Won(string server = null)
         {
             GameRun game = new GameRun(server);
             game.Home();

@@ -110,9 +110,9 @@ namespace Game.Tests
         [Fact]
         public void TheFeedbackFormReachesTheServerAndAnEmptyOneIsRefused()
         {
-            using (GameRun game = Home(Server.GameServer.Start()))
+            using (GameRun game = ResultTests.Won(Server.GameServer.Start()))
             {
-                game.Run("load GameOver", "frames 1", "call GameOver.OpenFeedback", "call FeedbackText.set_text \"\"", "frames 1", "call SubmitButton.Press", "frames 1");
+                game.Run("call InterimScreen.ShowEndScreen", "frames 2", "call GameOver.OpenFeedback", "call FeedbackText.set_text \"\"", "frames 1", "call SubmitButton.Press", "frames 1");
                 Assert.True(game.Active("FeedbackPanel"));
 
                 game.Run("call age.set_value 2", "call FeedbackText.set_text \"Nice game\"", "frames 1", "call SubmitButton.Press", "frames 2");
