@@ -52,6 +52,12 @@ namespace Host
             p.musicSlider = MusicSlider(panel.transform, p.UpdateMusic);
             p.sensitivitySlider = SensitivitySlider("sensitivitySlider", panel.transform);
             p.sensitivitySliderFreeDrive = SensitivitySlider("sensitivitySliderFreeDrive", panel.transform);
+            // The hand buttons, each with its side's controls pictured on it.
+            GameObject[] hands = Fields(p, panel.transform, "LHC", "RHC");
+            p.LHC.onClick.AddListener(() => p.SelectLHC());
+            p.RHC.onClick.AddListener(() => p.SelectRHC());
+            Fields(p, hands[0].transform, "leftHandControlImage");
+            Fields(p, hands[1].transform, "rightHandControlImage");
             GameObject quit = Obj("ReallyWantToQuitPanel", pause.transform);
             GameObject restart = Obj("ReallyWantToRestartPanel", pause.transform);
             Set(pause, "Pause", "reallyWantToQuitPanel", quit);
@@ -71,6 +77,7 @@ namespace Host
             ui.timer = Obj("Timer", panel, typeof(Text)).GetComponent<Text>();
             ui.multiCarText = Obj("MultiCar", panel, typeof(Text)).GetComponent<Text>();
             ui.carTypetext = Obj("CarType", panel, typeof(Text)).GetComponent<Text>();
+            Fields(ui, panel, "distanceText");
             Transform hearts = Obj("Hearts", panel).transform;
             ui.hearts = Enumerable.Range(1, 4).Select(i => Obj("Heart" + i, hearts, typeof(Image))).ToArray();
             ui.leftSteering = Obj("LeftSteering", panel, "Steering");
@@ -95,7 +102,9 @@ namespace Host
             ui.blinkersNotification = Obj("BlinkersNotification", canvas);
             ui.blinkersNotification.SetActive(false);
             // Free drive's coin popup and ad break.
-            Set(Obj("FreeDriveCoin", canvas, typeof(Animator), "FreeDriveCoin"), "FreeDriveCoin", "myText", Obj("CoinText", canvas, typeof(Text)).GetComponent<Text>());
+            GameObject coin = Obj("FreeDriveCoin", canvas, typeof(Animator), "FreeDriveCoin");
+            Set(coin, "FreeDriveCoin", "myAnimator", coin.GetComponent<Animator>());
+            Set(coin, "FreeDriveCoin", "myText", Obj("CoinText", canvas, typeof(Text)).GetComponent<Text>());
             GameObject adBreak = Obj("FreeDriveAdBreak", canvas, "FreeDriveAdBreak");
             foreach (string field in new[] { "adBreakPanel", "gameStartPanel" })
             {
@@ -139,6 +148,8 @@ namespace Host
             // A chapter's last level has no next one.
             gm.nextLevelNumber = level < RALVENIXGameConstants.NUM_LEVELS_PER_CHAPTERS ? level + 1 : 0;
             gm.arrow = Obj("Arrow", null).transform;
+            // The camera that draws the arrow over the view, which the Game Manager puts in the scene.
+            gm.ArrowCam = PlayerLoop.Asset(new GameObject("ArrowCam", typeof(Camera)));
 
             GameObject spawn = Obj("SpawnPoint", Obj("AllCarsContainer", null, "AllCarsContainer").transform);
             Set(spawn.transform.parent.gameObject, "AllCarsContainer", "allCars", new[] { spawn });
@@ -184,6 +195,7 @@ namespace Host
             }
             // The compass before the camera hides itself at the start; the HUD's compass button shows it again.
             GameObject compass = Obj("Compass", camera.transform, "Compass");
+            Fields(compass.GetComponent<Compass>(), compass.transform, "distance");
             Obj("CompassButton", hud.onScreenUIPanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => compass.SetActive(true));
             Navigation(camera, hud);
         }
@@ -197,7 +209,7 @@ namespace Host
         {
             Obj("Ground", null, typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
             GameObject.Find("Ground").transform.position = new Vector3(0f, -0.5f, 0f);
-            Obj("Game Manager", null, typeof(AudioSource), "GameManager");
+            Set(Obj("Game Manager", null, typeof(AudioSource), "GameManager"), "GameManager", "ArrowCam", PlayerLoop.Asset(new GameObject("ArrowCam", typeof(Camera))));
             GameObject spawn = Obj("SpawnPoint", Obj("AllCarsContainer", null, "AllCarsContainer").transform);
             Set(spawn.transform.parent.gameObject, "AllCarsContainer", "allCars", new[] { spawn });
             ChaseCamera();

@@ -36,7 +36,7 @@ namespace Host
             }
         }
 
-        // A car, on the "Car" layer: its body collider two levels down (tag "Car", which the spots and signs look for) with the body renderer, the interior and the camera's view points, the controller,
+        // A car, on the "Car" layer: its body collider two levels down (tag "Car", which the spots and signs look for) with the body renderer, doors and flag, the interior with its dashboard and the camera's view points, the controller,
         // the crash handler, the passenger settings and the colour materials the paint slots index (four palette colours and the garage slider's fifth).
         static GameObject Car(string name)
         {
@@ -61,6 +61,10 @@ namespace Host
             {
                 Scenes.Set(car, "Cars", view, Scenes.Obj(view, car.transform).transform);
             }
+            // The doors, the flag and the driver the interior views hide (the doors painted with the body), and the dashboard's needles and wheel in the interior.
+            Cars cars = car.GetComponent<Cars>();
+            Scenes.Fields(cars, car.transform, "leftDoor", "rightDoor", "flag", "character")[3].SetActive(true);
+            Scenes.Fields(cars, interior.transform, "speedometer", "tacometer", "steeringWheel");
             Scenes.Set(car, "Cars", "myMaterials", new[] { new Material(), new Material(), new Material(), new Material(), new Material() });
             Scenes.Set(car, "VehicleCharacterSettings", "initialPos", new Vector3(1.5f, 0f, 0.5f));
             Scenes.Set(car, "VehicleCharacterSettings", "distanceToDoor", 0.5f);

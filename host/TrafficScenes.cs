@@ -49,6 +49,7 @@ namespace Host
             GameObject body = Obj("AICarBody", car.transform, typeof(MeshRenderer));
             Set(car, "AiColorSwitch", "body", body.GetComponent<MeshRenderer>());
             Set(car, "AiColorSwitch", "myMaterials", new[] { new Material { name = "Red" }, new Material { name = "Blue" } });
+            Fields(car.GetComponent<AiColorSwitch>(), car.transform, "leftDoor", "rightDoor");
             GameObject tire = Obj("AICarTire", car.transform, "SWS.Tirerotate");
             Set(tire, "Tirerotate", "rotate", true);
             car.SetActive(true);

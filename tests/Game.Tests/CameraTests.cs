@@ -13,7 +13,7 @@ namespace Game.Tests
             using (GameRun game = new GameRun())
             {
                 // Once play begins the camera goes behind the car.
-                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch", "wait 2.5");
+                game.Home().Run("call Level1.Press", "wait 1", "touch", "wait 2.5");
                 Assert.Equal(0f, CarCameras.instance.yawAngle);
                 int[] views = new int[5];
                 for (int i = 0; i < views.Length; i++)
@@ -26,6 +26,10 @@ namespace Game.Tests
                 Assert.Equal(0, GameConstants.camPosition);
                 game.Run("call RearCamButton.Press", "frames 1");
                 Assert.Equal(2, GameConstants.camPosition);
+                // The interior view hides the doors and shows the dashboard.
+                Cars car = GameManager.gameManager.myCar.GetComponent<Cars>();
+                Assert.False(car.leftDoor.gameObject.activeSelf);
+                Assert.True(car.speedometer.gameObject.activeInHierarchy);
 
                 // A restart starts in the chase view and puts the saved view back.
                 game.Run("call UIManager._Pause", "frames 1", "call Pause.Restart", "call Pause.RestartYes", "wait 1", "touch", "frames 1");
@@ -44,7 +48,7 @@ namespace Game.Tests
         {
             using (GameRun game = new GameRun())
             {
-                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
+                game.Home().Run("call Level1.Press", "wait 1", "touch");
                 Assert.False(game.Active("Compass"));
                 game.Run("call CompassButton.Press", "wait 2");
                 Transform compass = GameObject.Find("Compass").transform;
@@ -70,7 +74,7 @@ namespace Game.Tests
             using (GameRun game = new GameRun())
             {
                 // The reverse view and back: the chase camera goes behind the car, with the city's wall between them.
-                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch", "call CarCameras.NormalCam", "call CarCameras.NormalCam", "wait 3");
+                game.Home().Run("call Level1.Press", "wait 1", "touch", "call RearCamButton.Press", "call RearCamButton.Press", "wait 3");
                 GameObject wall = GameObject.Find("Wall");
                 Assert.NotNull(wall.GetComponent<AutoTransparent>());
                 Assert.True(wall.GetComponent<Renderer>().material.color.a < 1f);
@@ -86,7 +90,7 @@ namespace Game.Tests
         {
             using (GameRun game = new GameRun())
             {
-                game.Home().Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
+                game.Home().Run("call Level1.Press", "wait 1", "touch");
                 Assert.False(game.Active("Map"));
                 game.Run("call MapButton.Press", "call UIManager.Accelerator 1", "wait 2");
                 Vector3 car = GameManager.gameManager.myCar.transform.position, map = GameObject.Find("MapCamera").transform.position;

@@ -8,11 +8,15 @@ namespace Game.Tests
     // Job 20: free drive.
     public class FreeDriveTests
     {
+        // Home, free drive unlocked by its videos, then started.
         static GameRun FreeDrive()
         {
             GameRun game = new GameRun(Server.GameServer.Start());
             game.Home();
-            ScoreManager.UnlockChapter(GameMode.FREE_DRIVE);
+            for (int i = RALVENIXGameConstants.FreeDriveUnlockVideoCounter; i > 0; i--)
+            {
+                game.Run("call FreeDriveLevel.WatchVideoForFDUnlock", "frames 5");
+            }
             game.Run("call FreeDriveLevel.DriveNow", "wait 1");
             return game;
         }

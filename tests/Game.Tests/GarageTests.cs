@@ -46,7 +46,7 @@ namespace Game.Tests
                 Assert.Equal("55mph", Text("CarSpeed"));
                 Assert.True(Player.Named("Category1").GetComponent<Toggle>().isOn);
 
-                game.Run("call BaseGarage._Next", "wait 0.5");
+                game.Run("call NextButton.Press", "wait 0.5");
                 Assert.Equal("Bus_02", Text("CarName"));
                 Assert.Equal("2/ 2", Text("CarNumber"));
                 Assert.Equal("2500", Text("CoinButtonText"));
@@ -55,7 +55,7 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("Bus_02(Clone)"));
                 Assert.Null(GameObject.Find("Bus_01(Clone)"));
 
-                game.Run("call BaseGarage._Next", "wait 0.5");
+                game.Run("call NextButton.Press", "wait 0.5");
                 Assert.Equal("Car_01", Text("CarName"));
                 Assert.Equal("1/ 2", Text("CarNumber"));
                 Assert.True(Player.Named("Category2").GetComponent<Toggle>().isOn);
@@ -72,7 +72,7 @@ namespace Game.Tests
         {
             using (GameRun game = Garage(3000))
             {
-                game.Run("call BaseGarage._Next", "wait 0.5", "call CoinsButton.Press", "wait 0.5");
+                game.Run("call NextButton.Press", "wait 0.5", "call CoinsButton.Press", "wait 0.5");
                 Assert.Equal(500, ScoreManager.CoinBalance);
                 Assert.Equal(2, Profile.CarsOwned);
                 Assert.True(game.Active("SelectCurrentCar"));
@@ -80,7 +80,7 @@ namespace Game.Tests
 
                 SceneManager.Reset();
                 game.Player.Start();
-                game.Run("wait 3.5", "call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call BaseGarage._Next", "wait 0.5");
+                game.Run("wait 3.5", "call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call NextButton.Press", "wait 0.5");
                 Assert.Equal("Bus_02", Text("CarName"));
                 Assert.True(CarDynamicData.IsCarUnlocked("Bus_02"));
                 Assert.True(game.Active("SelectCurrentCar"));
@@ -93,7 +93,7 @@ namespace Game.Tests
         {
             using (GameRun game = Garage(100))
             {
-                game.Run("call BaseGarage._Next", "wait 0.5", "call CoinsButton.Press");
+                game.Run("call NextButton.Press", "wait 0.5", "call CoinsButton.Press");
                 Assert.True(game.Active("CarLockedPopUp"));
                 Assert.Equal(100, ScoreManager.CoinBalance);
                 Assert.False(CarDynamicData.IsCarUnlocked("Bus_02"));
@@ -111,11 +111,12 @@ namespace Game.Tests
         {
             using (GameRun game = Garage(online: true))
             {
-                game.Run("call Category6.set_isOn True", "wait 0.5", "call BaseGarage._Next", "wait 0.5");
+                game.Run("call Category6.set_isOn True", "wait 0.5", "call NextButton.Press", "wait 0.5");
                 Assert.Equal("CelebrityBus_02", Text("CarName"));
-                game.Run("call IAPButton.Press", "wait 0.5", "call BaseGarage.IAP_Combo", "wait 0.5");
+                game.Run("call IAPButton.Press", "wait 0.5", "call ComboButton.Press", "wait 0.5", "call CarCategoryIAPButton.Press", "wait 0.5");
                 Assert.True(game.Printed("purchaseNonconsumableProduct com.example.drivinggame.celebritybus_02 -> unpaid"));
                 Assert.True(game.Printed("purchaseNonconsumableProduct com.ralnovan.dpt.combo -> unpaid"));
+                Assert.True(game.Printed("purchaseNonconsumableProduct com.example.drivinggame.vehicle_cat_1 -> unpaid"));
                 Assert.False(CarDynamicData.IsCarUnlocked("CelebrityBus_02"));
                 Assert.False(RALVENIXGameConstants.ComboPurchased);
                 Assert.True(game.Active("IAPButton"));
@@ -132,9 +133,9 @@ namespace Game.Tests
                 Cars bus = BaseGarage._inst.CurrentCarScript;
                 Assert.Same(bus.myMaterials[2], bus.body.materials[0]);
 
-                game.Run("call BaseGarage._Next", "wait 0.5");
+                game.Run("call NextButton.Press", "wait 0.5");
                 Assert.Equal(0, BaseGarage._inst.CurrentCarScript.currentColor);
-                game.Run("call BaseGarage._Previous", "wait 0.5");
+                game.Run("call PreviousButton.Press", "wait 0.5");
                 Cars again = BaseGarage._inst.CurrentCarScript;
                 Assert.Equal("Bus_01", again.carName);
                 Assert.NotSame(bus, again);
@@ -148,11 +149,11 @@ namespace Game.Tests
         {
             using (GameRun game = Garage(500, true, () => PlayerPrefs.SetInt(RALVENIXGameConstants.KEY_CAR_FUEL + "Bus_01", 1)))
             {
-                game.Run("call BaseGarage.ToggleFuelPanel", "call BaseGarage.FreeFuel", "wait 1");
+                game.Run("call fuelAddButton.Press", "call BaseGarage.FreeFuel", "wait 1");
                 Assert.Equal(2, CarDynamicData.GetCarFuel("Bus_01"));
                 Assert.False(game.Active("fuelRefillPanel"));
 
-                game.Run("call BaseGarage.ToggleFuelPanel", "call BaseGarage.BuyFuelWithCoins", "frames 1");
+                game.Run("call fuelAddButton.Press", "call BaseGarage.BuyFuelWithCoins", "frames 1");
                 Assert.Equal(3, CarDynamicData.GetCarFuel("Bus_01"));
                 Assert.Equal(3, BaseGarageUIManager.instance.fuelBars.Value);
                 Assert.Equal(500 - RALVENIXGameConstants.FuelRefillCoins, ScoreManager.CoinBalance);
@@ -164,7 +165,7 @@ namespace Game.Tests
         {
             using (GameRun game = Garage(saved: () => P31Prefs.setBool(RALVENIXGameConstants.KEY_ISCARUNLOCKED + "Car_01", true)))
             {
-                game.Run("call BaseGarage._Next", "wait 0.5", "call BaseGarage._Next", "wait 0.5");
+                game.Run("call NextButton.Press", "wait 0.5", "call NextButton.Press", "wait 0.5");
                 Assert.Equal("DRIVE", Player.Named("SelectCurrentCar").GetComponentInChildren<Text>().text);
                 game.Run("call SelectCurrentCar.Press", "frames 2", "wait 1");
                 Assert.Equal("Car_01", RALVENIXGameConstants.CurrentCar);
@@ -180,7 +181,7 @@ namespace Game.Tests
         {
             using (GameRun game = Garage())
             {
-                game.Run("call BaseGarage.BackToChapterSelectButton", "frames 2");
+                game.Run("call BackButton.Press", "frames 2");
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
                 Assert.True(RALVENIXGameConstants.GarageFromChapterSelect);
             }
@@ -217,7 +218,7 @@ namespace Game.Tests
                 game.Run("call BaseGarage.BuyFuelWithCoins");
                 Assert.Equal(500, ScoreManager.CoinBalance);
 
-                game.Run("call Category8.set_isOn True", "wait 0.5", "call BaseGarage._Next", "wait 0.5");
+                game.Run("call Category8.set_isOn True", "wait 0.5", "call NextButton.Press", "wait 0.5");
                 Assert.Equal("Vehicle_Cat_1", RALVENIXGameConstants.CurrentCarCategory);
                 Assert.True(Player.Named("Category1").GetComponent<Toggle>().isOn);
             }
@@ -226,10 +227,11 @@ namespace Game.Tests
         [Fact]
         public void BackFromAGarageOpenedByTheStoreClearsTheStoreFlag()
         {
-            using (GameRun game = Garage())
+            using (GameRun game = new GameRun())
             {
-                RALVENIXGameConstants.GarageFromStore = true;
-                game.Run("call BaseGarage.BackToChapterSelectButton", "frames 2");
+                game.Home().Run("call FreeDriveLevel.BuyCoins", "frames 2", "call Store.GarageBtn", "frames 2", "wait 1");
+                Assert.True(RALVENIXGameConstants.GarageFromStore);
+                game.Run("call BackButton.Press", "frames 2");
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
                 Assert.False(RALVENIXGameConstants.GarageFromStore);
             }

@@ -9,13 +9,16 @@ namespace Game.Tests
     {
         const string Car = "Bus_01(Clone)";
 
-        // Home, then level n of chapter 1 started and the first tap given.
+        // Home, with level n unlocked in an earlier session when it is past the first, then level n of chapter 1 started by its button and the first tap given.
         static GameRun Level(int n, string server = null)
         {
             GameRun game = new GameRun(server);
+            if (n > 1)
+            {
+                ScoreManager.UnlockLevel(GameMode.Chapter1, n);
+            }
             game.Home();
-            ScoreManager.UnlockLevel(GameMode.Chapter1, n);
-            game.Run("call LevelSelect.StartLevel " + n, "wait 1", "touch");
+            game.Run("call Level" + n + ".Press", "wait 1", "touch");
             return game;
         }
 
@@ -141,8 +144,10 @@ namespace Game.Tests
                 game.Run("call musicSlider.set_value 3", "call sensitivitySlider.set_value 4");
                 Assert.Equal(3f, RALVENIXGameConstants.music);
                 Assert.Equal(4, RALVENIXGameConstants.tiltSensitivity);
-                game.Run("call Pause.toggleMusic");
+                game.Run("call Pause.toggleMusic", "call RHC.Press");
                 Assert.Equal(0f, GameManager.gameManager.GetComponent<AudioSource>().volume);
+                Assert.False(Pause.pause.RHC.interactable);
+                Assert.True(UIManager.ui.rightSteering.activeSelf);
                 // Settings over the pause and back: one pause again, over a stopped level.
                 game.Run("call Pause.OpenSettings", "frames 2", "key Escape", "frames 1");
                 Assert.Single(Object.FindObjectsOfType<Pause>());
@@ -151,6 +156,7 @@ namespace Game.Tests
                 Assert.False(SceneManager.GetSceneByName("Pause").isLoaded);
                 Assert.Equal(1f, Time.timeScale);
                 Assert.True(game.Active("OnScreenUI"));
+                Assert.True(game.Active("RightSteering"));
 
                 GameManager first = GameManager.gameManager;
                 game.Run("key Escape", "frames 1", "call Pause.Restart", "call Pause.RestartYes", "wait 1");

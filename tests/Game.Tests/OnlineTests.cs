@@ -42,7 +42,7 @@ namespace Game.Tests
 
         static GameRun Garage(GameRun game)
         {
-            return game.Run("load Garage", "wait 3");
+            return game.Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 3");
         }
 
         [Fact]
@@ -94,18 +94,21 @@ namespace Game.Tests
                 Assert.True(File.Exists(cached));
                 Assert.Equal(LevelPackManager.Instance.IS_DOWNLOADED, PlayerPrefs.GetInt("MonsterBus_01_status"));
 
-                game.Run("call BaseGarage._Next", "wait 1", "call BaseGarage._Next", "wait 1");
+                game.Run("call NextButton.Press", "wait 1", "call NextButton.Press", "wait 1");
                 Assert.Equal("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
                 Assert.Equal(LevelPackManager.Instance.IS_LOADED_IN_MEMORY, PlayerPrefs.GetInt("MonsterBus_01_status"));
 
                 // With its cached file gone, showing the car again downloads it again.
-                game.Run("call BaseGarage._Previous", "wait 1");
+                game.Run("call PreviousButton.Press", "wait 1");
                 File.Delete(cached);
-                game.Run("call BaseGarage._Next", "wait 2");
+                game.Run("call NextButton.Press", "wait 2");
                 Assert.Equal("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
                 Assert.True(File.Exists(cached));
 
-                game.Run("call BaseGarage.CancelDownload", "call BaseGarage.CancelDownloadYes", "frames 2");
+                game.Run("call BaseGarage.CancelDownload");
+                Assert.True(game.Active("DownloadingCancelConfirmPanel"));
+                game.Run("call BaseGarage.CancelDownloadYes", "frames 2");
+                Assert.False(game.Active("DownloadingCancelConfirmPanel"));
                 Assert.False(File.Exists(cached));
                 Assert.Equal(LevelPackManager.Instance.NOT_DOWNLOADED, PlayerPrefs.GetInt("MonsterBus_01_status"));
             }
@@ -117,7 +120,7 @@ namespace Game.Tests
             SetConfig("AssetBundleDownloadCarCount", 100000000);
             using (GameRun game = Garage(Home()))
             {
-                game.Run("call BaseGarage._Next", "wait 1", "call BaseGarage._Next", "wait 1");
+                game.Run("call NextButton.Press", "wait 1", "call NextButton.Press", "wait 1");
                 Assert.True(game.Active("LowMemoryPopup"));
                 Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "MonsterBus_01")));
                 Assert.NotEqual("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);

@@ -14,16 +14,17 @@ namespace Game.Tests
         {
             GameRun game = new GameRun();
             game.Home();
-            game.Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
+            game.Run("call Level1.Press", "wait 1", "touch");
             return game;
         }
 
-        // Home, the chapter-2 car chosen in the garage, then level 1 of its chapter.
+        // Home with the coins saved for chapter 2, the chapter bought (which unlocks its car), the car chosen in the garage, then level 1 of its chapter.
         static GameRun CarLevel()
         {
             GameRun game = new GameRun();
-            game.Home().Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call BaseGarage._Next", "wait 0.5", "call BaseGarage._Next", "wait 0.5",
-                "call BaseGarage.SelectCar", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
+            Prime31.P31Prefs.SetInt("RALVENIX_CoinBalance", ScoreManager.ChapterUnlockCoins(GameMode.Chapter2));
+            game.Home().Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1", "call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call NextButton.Press", "wait 0.5", "call NextButton.Press", "wait 0.5",
+                "call SelectCurrentCar.Press", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
             Assert.Equal("Car_01", RALVENIXGameConstants.CurrentCar);
             return game;
         }

@@ -12,7 +12,7 @@ namespace Game.Tests
         {
             GameRun game = new GameRun();
             game.Home();
-            game.Run("call LevelSelect.StartLevel 1", "wait 1", "touch");
+            game.Run("call Level1.Press", "wait 1", "touch");
             return game;
         }
 
