@@ -95,23 +95,13 @@ namespace Host
             ui.goodText = Obj("GoodText", canvas);
             ui.goodText.SetActive(false);
             // The road rules' reward or fine with its reason, and the blinkers' reminder.
-            ui.rewardPenaltyPanel = Obj("RewardPenaltyPanel", canvas);
-            ui.rewardPenaltyCoinsText = Obj("RewardPenaltyCoins", ui.rewardPenaltyPanel.transform, typeof(Text)).GetComponent<Text>();
-            ui.rewardPenaltyReasonText = Obj("RewardPenaltyReason", ui.rewardPenaltyPanel.transform, typeof(Text)).GetComponent<Text>();
-            ui.rewardPenaltyPanel.SetActive(false);
-            ui.blinkersNotification = Obj("BlinkersNotification", canvas);
-            ui.blinkersNotification.SetActive(false);
+            Fields(ui, Fields(ui, canvas, "rewardPenaltyPanel", "blinkersNotification")[0].transform, "rewardPenaltyCoinsText", "rewardPenaltyReasonText");
             // Free drive's coin popup and ad break.
             GameObject coin = Obj("FreeDriveCoin", canvas, typeof(Animator), "FreeDriveCoin");
             Set(coin, "FreeDriveCoin", "myAnimator", coin.GetComponent<Animator>());
             Set(coin, "FreeDriveCoin", "myText", Obj("CoinText", canvas, typeof(Text)).GetComponent<Text>());
             GameObject adBreak = Obj("FreeDriveAdBreak", canvas, "FreeDriveAdBreak");
-            foreach (string field in new[] { "adBreakPanel", "gameStartPanel" })
-            {
-                GameObject go = Obj(field, adBreak.transform);
-                go.SetActive(false);
-                Set(adBreak, "FreeDriveAdBreak", field, go);
-            }
+            Fields(adBreak.GetComponent<FreeDriveAdBreak>(), adBreak.transform, "adBreakPanel", "gameStartPanel");
             return ui;
         }
 

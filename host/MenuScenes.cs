@@ -149,14 +149,9 @@ namespace Host
         {
             GameObject panel = Obj("ProfileUI", SceneCanvas(), "ProfileUI");
             ProfileUI profile = panel.GetComponent<ProfileUI>();
-            profile.usernameInput = Obj("usernameInput", panel.transform, typeof(InputField)).GetComponent<InputField>();
+            Fields(profile, panel.transform, "usernameInput", "usernamePlaceholder", "GameProgressPercentage", "DistanceDriven", "WinPercentage", "TimeSpend", "CarsOwned",
+                "ChallangesCompleted", "SignalsBroken", "Crash", "RevivesUsed", "GameProgress");
             profile.usernameInput.onEndEdit.AddListener(name => profile.EditNameEndEdit());
-            foreach (string field in new[] { "usernamePlaceholder", "GameProgressPercentage", "DistanceDriven", "WinPercentage", "TimeSpend", "CarsOwned", "ChallangesCompleted",
-                "SignalsBroken", "Crash", "RevivesUsed" })
-            {
-                Set(panel, "ProfileUI", field, Obj(field, panel.transform, typeof(Text)).GetComponent<Text>());
-            }
-            profile.GameProgress = Obj("GameProgress", panel.transform, typeof(Image)).GetComponent<Image>();
         }
 
         // GameOver's feedback panel is the feedback form, with its text field, the age and gender dropdowns showing their choice, and the submit button's label.

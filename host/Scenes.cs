@@ -214,10 +214,7 @@ namespace Host
             Obj("UpdateNowButton", update, typeof(Button)).GetComponent<Button>().onClick.AddListener(home.UpdateNow);
             Obj("UpdateLaterButton", update, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => home.UpdateLater());
             // The free coins' popup with the amount it shows.
-            GameObject freeCoins = Obj("freeCoinsReceivedPopup", canvas);
-            Set(chapterSelect, "ChapterSelect", "freeCoinsReceivedPopup", freeCoins);
-            Set(chapterSelect, "ChapterSelect", "freeCoinsAmount", Obj("freeCoinsAmount", freeCoins.transform, typeof(Text)).GetComponent<Text>());
-            freeCoins.SetActive(false);
+            Fields(home, Fields(home, canvas, "freeCoinsReceivedPopup")[0].transform, "freeCoinsAmount");
             // The level select's own no-internet popup for a level past the grace plays, closed by its OK button.
             GameObject levelSelect = Obj("LevelSelect", canvas, "LevelSelect");
             GameObject gracePlayPopup = Obj("GracePlayPopUp", canvas);
@@ -265,17 +262,14 @@ namespace Host
             }
             // The chapter popup: its message, the congrats popup's OK, which closes it, and the free-drive picture.
             GameObject unlockPopup = Obj("ChapterUnlockPopup", canvas, "ChapterUnlockPopup");
+            ChapterUnlockPopup chapterPopup = unlockPopup.GetComponent<ChapterUnlockPopup>();
             GameObject popUp = Obj("PopUp", unlockPopup.transform);
-            Set(unlockPopup, "ChapterUnlockPopup", "Message", Obj("Message", popUp.transform, typeof(Text)).GetComponent<Text>());
-            Button ok = Obj("okButton", popUp.transform, typeof(Button)).GetComponent<Button>();
-            ok.onClick.AddListener(() => popUp.SetActive(false));
-            Set(unlockPopup, "ChapterUnlockPopup", "okButton", ok);
-            GameObject openWorldImage = Obj("openWorldImage", popUp.transform, typeof(Image));
-            Set(unlockPopup, "ChapterUnlockPopup", "openWorldImage", openWorldImage);
-            openWorldImage.SetActive(false);
+            GameObject[] popUpParts = Fields(chapterPopup, popUp.transform, "Message", "okButton", "openWorldImage");
+            chapterPopup.okButton.onClick.AddListener(() => popUp.SetActive(false));
+            popUpParts[2].AddComponent<Image>();
             popUp.SetActive(false);
             // Its buttons stand beside PopUp, not in it: the popup reads their labels before it shows PopUp.
-            Fields(unlockPopup.GetComponent<ChapterUnlockPopup>(), unlockPopup.transform, "TryNowButton", "LaterButton", "WatchVideoAdButton");
+            Fields(chapterPopup, unlockPopup.transform, "TryNowButton", "LaterButton", "WatchVideoAdButton");
         }
     }
 }
