@@ -15,7 +15,7 @@ namespace Host
 
         static partial void AddLevelScenes(Dictionary<string, Action> scenes)
         {
-            scenes["HUD"] = () => Hud();
+            scenes["HUD"] = () => CameraButtons(Hud(), UnityEngine.Object.FindObjectOfType<CarCameras>());
             scenes["Pause"] = Pause;
             scenes["StarSpawn"] = StarSpawn;
             scenes["Loader"] = () => Obj("Loader", null);
@@ -172,12 +172,8 @@ namespace Host
             BuildRoadRules(name);
 
             GameObject camera = ChaseCamera();
-            // Each spot points at the HUD's rear-view button, which blinks once the car is in; it turns the reverse view on and off,
-            // and the view button steps through the camera views.
-            UIManager hud = Hud();
-            CarCameras cameras = camera.GetComponent<CarCameras>();
-            hud.RearCamButton.onClick.AddListener(cameras.NormalCam);
-            Obj("ViewButton", hud.onScreenUIPanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(cameras.BackCam);
+            // Each spot points at the HUD's rear-view button, which blinks once the car is in.
+            UIManager hud = CameraButtons(Hud(), camera.GetComponent<CarCameras>());
             GameObject rearCam = hud.RearCamButton.gameObject;
             foreach (MainParker spot in gm.allParkings)
             {
@@ -188,6 +184,14 @@ namespace Host
             Fields(compass.GetComponent<Compass>(), compass.transform, "distance");
             Obj("CompassButton", hud.onScreenUIPanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => compass.SetActive(true));
             Navigation(camera, hud);
+        }
+
+        // The HUD's rear-view button turns the reverse view on and off, and its view button steps through the camera views.
+        static UIManager CameraButtons(UIManager hud, CarCameras cameras)
+        {
+            hud.RearCamButton.onClick.AddListener(cameras.NormalCam);
+            Obj("ViewButton", hud.onScreenUIPanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(cameras.BackCam);
+            return hud;
         }
 
         static partial void BuildTraffic(string name);

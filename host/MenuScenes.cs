@@ -87,7 +87,8 @@ namespace Host
                 Set(settings, "Settings", button, Obj(button, home, typeof(Image), typeof(Button)).GetComponent<Button>());
             }
             Set(settings, "Settings", "musicSlider", MusicSlider(home, settings.GetComponent<Settings>().UpdateMusic));
-            Set(settings, "Settings", "tiltSensitivitySlider", SensitivitySlider("tiltSensitivitySlider", controls));
+            screen.tiltSensitivitySlider = SensitivitySlider("tiltSensitivitySlider", controls);
+            screen.tiltSensitivitySlider.onValueChanged.AddListener(value => screen.ChangeSensitivity());
             Obj("ControlMusic", settings.transform, typeof(AudioSource), "ControlMusic");
 
             // The instructor panel's Continue closes it.
@@ -119,8 +120,8 @@ namespace Host
             Obj("ABSToggle", controls, typeof(Toggle), "ABSToggle");
             GameObject drag = Obj("ABSDragSlider", controls, typeof(Slider), "ABSDragSlider");
             Fields(drag.GetComponent<ABSDragSlider>(), drag.transform, "DragValue");
-            // The developer buttons: cheat mode, coins, win and the reset.
-            Obj("CheatButton", home, typeof(Button), "CheatButton");
+            // The developer buttons: cheat mode, coins and win, switched off as a release build has it, and the reset.
+            Obj("CheatButton", home, typeof(Button), "CheatButton").SetActive(false);
             GameObject clearAll = Obj("ClearAll", home, "ClearAll");
             Fields(clearAll.GetComponent<ClearAll>(), clearAll.transform, "ClearButton");
         }

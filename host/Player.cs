@@ -19,6 +19,8 @@ namespace Host
         public Player(TextWriter output)
         {
             this.output = output;
+            // The culture of the devices the game was made for, which its price and number formats take.
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
             Debug.output = output;
             SceneManager.sceneTable = Scenes.Get;
             SceneManager.buildOrder = Scenes.Names.ToList();

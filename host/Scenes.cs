@@ -260,16 +260,16 @@ namespace Host
                 Obj("RewardBadge", level.transform, typeof(Image));
                 Obj("Tick", level.transform);
             }
-            // The chapter popup: its message, the congrats popup's OK, which closes it, and the free-drive picture.
+            // The chapter popup: its message, the congrats popup's OK, which closes it, the free-drive picture and the TryNow and Later buttons.
             GameObject unlockPopup = Obj("ChapterUnlockPopup", canvas, "ChapterUnlockPopup");
             ChapterUnlockPopup chapterPopup = unlockPopup.GetComponent<ChapterUnlockPopup>();
             GameObject popUp = Obj("PopUp", unlockPopup.transform);
-            GameObject[] popUpParts = Fields(chapterPopup, popUp.transform, "Message", "okButton", "openWorldImage");
+            GameObject[] popUpParts = Fields(chapterPopup, popUp.transform, "Message", "okButton", "openWorldImage", "TryNowButton", "LaterButton");
             chapterPopup.okButton.onClick.AddListener(() => popUp.SetActive(false));
             popUpParts[2].AddComponent<Image>();
             popUp.SetActive(false);
-            // Its buttons stand beside PopUp, not in it: the popup reads their labels before it shows PopUp.
-            Fields(chapterPopup, unlockPopup.transform, "TryNowButton", "LaterButton", "WatchVideoAdButton");
+            // The free-drive video button stands beside PopUp: the popup labels it before it shows PopUp.
+            Fields(chapterPopup, unlockPopup.transform, "WatchVideoAdButton");
         }
     }
 }

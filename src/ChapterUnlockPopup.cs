@@ -174,8 +174,8 @@ public class ChapterUnlockPopup : MonoBehaviour
 		int xp = ScoreManager.ChapterUnlockXP(RALVENIXGameConstants.gameMode);
         Debug.Log("Locked popup "+RALVENIXGameConstants.gameMode+" "+coins);
 		Message.text = string.Format(lMessage, coins,xp);
+        TryNowButton.GetComponentInChildren<Text>(true).text = lTrynowLabel;
         TryNowButton.gameObject.SetActive(true);
-        TryNowButton.GetComponentInChildren<Text>().text = lTrynowLabel;
         LaterButton.gameObject.SetActive(true);
 		okButton.gameObject.SetActive (false);
         PopUp.SetActive(true);
@@ -199,8 +199,8 @@ public class ChapterUnlockPopup : MonoBehaviour
         int coins = ScoreManager.ChapterUnlockCoins(RALVENIXGameConstants.gameMode);
         int xp = ScoreManager.ChapterUnlockXP(RALVENIXGameConstants.gameMode);
         Message.text = string.Format(uMessage, coins,xp);
+        TryNowButton.GetComponentInChildren<Text>(true).text = uTrynowLabel;
         TryNowButton.gameObject.SetActive(true);
-        TryNowButton.GetComponentInChildren<Text>().text = uTrynowLabel;
         LaterButton.gameObject.SetActive(true);
         okButton.gameObject.SetActive(false);
         PopUp.SetActive(true);
@@ -225,7 +225,7 @@ public class ChapterUnlockPopup : MonoBehaviour
         ChapterLockedTrigger.chapterLockedTriggerRemoveEvent.Invoke();
         ScoreManager.LevelUnlockCheckEvent.Invoke();
         Message.text = cMessage;
-        TryNowButton.GetComponentInChildren<Text>().text = cTrynowLabel;
+        TryNowButton.GetComponentInChildren<Text>(true).text = cTrynowLabel;
         TryNowButton.gameObject.SetActive(false);
         LaterButton.gameObject.SetActive(false);
         okButton.gameObject.SetActive(true);
@@ -284,7 +284,7 @@ public class ChapterUnlockPopup : MonoBehaviour
         }
 
         Message.text = string.Format(vMessage, t);
-        TryNowButton.GetComponentInChildren<Text>().text = vTrynowLabel;
+        TryNowButton.GetComponentInChildren<Text>(true).text = vTrynowLabel;
         PopUp.SetActive(true);
         if (RALVENIXGameConstants.gameMode == GameMode.FREE_DRIVE)
         {

@@ -312,8 +312,6 @@ public class GameManager : MonoBehaviour
 					else
 					{
 						RALVENIXGameConstants.CurrentCar=RALVENIXGameConstants.defaultBus;
-						// Index i still points at the requested car, so health and speed come from
-						// that entry even though the default bus prefab is spawned.
 						InstantiateCar(i);
 					}
 					
@@ -392,6 +390,7 @@ public class GameManager : MonoBehaviour
 		myCar = temp.GetComponent<VehicleControl>();
 		curCar = temp.GetComponent<Cars>();
 		myCarRigidbody = myCar.GetComponent<Rigidbody>();
+		num = CarDynamicData.carDynamicData.SortedDynamicCars.FindIndex(x => x._CarName == RALVENIXGameConstants.CurrentCar);
 		maxDamage = CarDynamicData.carDynamicData.SortedDynamicCars[num]._Health;
 		myCar.maxSpeed = CarDynamicData.carDynamicData.SortedDynamicCars[num]._Speed;
 		InstantiateCharacter();

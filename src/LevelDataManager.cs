@@ -89,6 +89,5 @@ public class LevelDataManager : MonoBehaviour
         int sceneNum = (int)Mathf.Repeat(spawnPoints, 4) + 1;
         SceneManager.LoadScene(RalvenixCrossGame.FreeDrivePrefix + mode + "_S" + sceneNum, LoadSceneMode.Additive);
         PlayerPrefs.SetInt("spawnPoints", ++spawnPoints);
-        SceneManager.LoadScene("ITS_FreeDrive", LoadSceneMode.Additive);
     }
 }

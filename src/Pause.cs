@@ -354,6 +354,8 @@ public class Pause : MonoBehaviour
                 reallyWantToQuitPanel.SetActive(false);
                 reallyWantToRestartPanel.SetActive(false);
                 pausePanel.SetActive(true);
+                RALVENIXGameConstants.clickedHomeBtn = false;
+                RALVENIXGameConstants.clickedLevelSelectBtn = false;
             }
             else if (UIManager.IsEscapePause)
             {

@@ -1,17 +1,22 @@
-// Stand-in for Prime31's Play Game Services plug-in: sign-in succeeds on the next frame; achievements print a line.
+// Stand-in for Prime31's Play Game Services plug-in: sign-in succeeds on the next frame and, as the device's account does, lasts for the
+// install (a file in the data folder); achievements print a line.
 #pragma warning disable CS0067
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace Prime31
 {
     public static class PlayGameServices
     {
-        private static bool signedIn;
+        private static string SignedInFile
+        {
+            get { return Path.Combine(Application.DataFolder, "playgameservices-signedin"); }
+        }
 
         public static bool isSignedIn()
         {
-            return signedIn;
+            return File.Exists(SignedInFile);
         }
 
         public static void authenticate()
@@ -19,7 +24,7 @@ namespace Prime31
             Debug.Log("PlayGameServices: authenticate");
             StandInRunner.NextFrame(() =>
             {
-                signedIn = true;
+                File.WriteAllText(SignedInFile, "player");
                 GPGManager.RaiseAuthenticationSucceeded("player");
             });
         }

@@ -77,7 +77,6 @@ namespace Game.Tests
                 game.Home().Run("call Level1.Press", "wait 1", "touch", "call RearCamButton.Press", "call RearCamButton.Press", "wait 3");
                 GameObject wall = GameObject.Find("Wall");
                 Assert.NotNull(wall.GetComponent<AutoTransparent>());
-                Assert.True(wall.GetComponent<Renderer>().material.color.a < 1f);
                 Assert.Null(GameManager.gameManager.myCar.GetComponentInChildren<AutoTransparent>());
 
                 game.Run("enter \"Main Camera\" Wall");

@@ -63,7 +63,14 @@ namespace Game.Tests
                 Assert.Equal("City1_Day", SceneManager.GetActiveScene().name);
                 Assert.True(SceneManager.GetSceneByName("FreeDrive_Day_S" + (spawn % 4 + 1)).isLoaded);
                 Assert.Equal(spawn + 1, PlayerPrefs.GetInt("spawnPoints"));
+                Assert.Single(Enumerable.Range(0, SceneManager.sceneCount), i => SceneManager.GetSceneAt(i).name == "ITS_FreeDrive");
                 Assert.NotNull(GameManager.gameManager.myCar);
+                // The HUD's view button steps the view; its rear-view button turns the camera round.
+                int view = GameConstants.camPosition;
+                game.Run("call ViewButton.Press", "frames 1");
+                Assert.NotEqual(view, GameConstants.camPosition);
+                game.Run("call RearCamButton.Press", "frames 1");
+                Assert.Equal(180f, CarCameras.instance.yawAngle);
             }
         }
 

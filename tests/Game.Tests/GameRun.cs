@@ -16,7 +16,7 @@ namespace Game.Tests
     public sealed class GameRun : IDisposable
     {
         public readonly StringWriter Output = new StringWriter();
-        public readonly Player Player;
+        public Player Player;
         readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
         public GameRun(string server = null)
@@ -56,6 +56,16 @@ namespace Game.Tests
         static object Copy(object value)
         {
             return value is Array a ? a.Clone() : value is System.Collections.IList list && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), list) : value;
+        }
+
+        // The host quits and starts again on the same data folder, with the static state a new process has.
+        public GameRun Restart()
+        {
+            SceneManager.Reset();
+            RestoreStatics();
+            Player = new Player(Output);
+            Player.Start();
+            return this;
         }
 
         public GameRun Run(params string[] commands)

@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseResumesRestartsThroughLevelDataManagerAndGoesHome()
+        public void PauseResumesRestartsThroughLevelDataManagerAndTheBackKeyCancelsItsQuestion()
         {
             using (GameRun game = Level(1))
             {
@@ -165,8 +165,9 @@ namespace Game.Tests
                 Assert.NotSame(first, GameManager.gameManager);
                 Assert.Equal(1f, Time.timeScale);
 
-                game.Run("touch", "call UIManager._Pause", "frames 1", "call Pause.Home", "call Pause.Yes", "frames 2");
-                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
+                // Home asked, the back key, then the garage: the garage opens.
+                game.Run("touch", "call UIManager._Pause", "frames 1", "call Pause.Home", "key Escape", "call Pause.Garage", "call Pause.Yes", "frames 2");
+                Assert.Equal("Garage", SceneManager.GetActiveScene().name);
             }
         }
 

@@ -140,7 +140,9 @@ namespace Game.Tests
                 game.Run("push \"New levels!\" https://play.example/promo", "push \"New levels!\" https://play.example/promo", "frames 3");
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Output.ToString(), "OpenURL: https://play.example/promo"));
 
-                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1", "call LevelSelect.StartLevel 20", "wait 1", "touch");
+                // Signed in on the first start, the chapter ended on a later one.
+                game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
+                game.Restart().Run("wait 3.5", "frames 2", "wait 1", "call LevelSelect.StartLevel 20", "wait 1", "touch");
                 LevelTests.Park(game, "Parking1");
                 game.Run("wait 2");
                 LevelTests.Park(game, "Parking2");

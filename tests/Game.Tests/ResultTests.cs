@@ -41,13 +41,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ResultScreenShowsCaptionCoinsAndDoublesThemByVideo()
+        public void ResultScreenShowsCaptionCoinsAndTheServersCarOfferAndDoublesTheCoinsByVideo()
         {
             using (GameRun game = Won(Server.GameServer.Start()))
             {
                 Assert.Equal("SUPERB!", InterimScreen.instance.captionText.text);
                 Assert.Equal((LevelCoins + CarBonus).ToString(), InterimScreen.instance.CoinsEarnedText.text);
                 Assert.Equal("LVL 1", Host.Player.Named("CalculateXP").GetComponent<CalculateXP>().XPLevelText.text);
+                // The server's upsell order offers its car first; the car's button answers unpaid.
+                Assert.True(game.Active("individualCarPromo"));
+                game.Run("call individualBusBuyBtn.Press", "frames 2");
+                Assert.True(game.Printed("purchaseNonconsumableProduct com.example.drivinggame.celebritybus_02 -> unpaid"));
+                Assert.False(CarDynamicData.IsCarUnlocked("CelebrityBus_02"));
                 int balance = ScoreManager.CoinBalance;
                 game.Run("call double_coins_video.Press", "frames 5");
                 Assert.Equal(balance + LevelCoins + CarBonus, ScoreManager.CoinBalance);

@@ -18,13 +18,12 @@ namespace Game.Tests
             return game;
         }
 
-        // Home with the coins saved for chapter 2, the chapter bought (which unlocks its car), the car chosen in the garage, then level 1 of its chapter.
+        // Online at home with the coins saved for chapter 2, the chapter bought (which unlocks its car), then its level 1 by its button: the level gives the bus's place to the chapter's car.
         static GameRun CarLevel()
         {
-            GameRun game = new GameRun();
+            GameRun game = new GameRun(Server.GameServer.Start());
             Prime31.P31Prefs.SetInt("RALVENIX_CoinBalance", ScoreManager.ChapterUnlockCoins(GameMode.Chapter2));
-            game.Home().Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1", "call LevelSelect.OpenGarageForRequiredCarLevel", "frames 2", "wait 1", "call NextButton.Press", "wait 0.5", "call NextButton.Press", "wait 0.5",
-                "call SelectCurrentCar.Press", "frames 2", "wait 1", "call LevelSelect.StartLevel 1", "wait 1", "touch");
+            game.Home().Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1", "call Level1.Press", "wait 1", "touch");
             Assert.Equal("Car_01", RALVENIXGameConstants.CurrentCar);
             return game;
         }

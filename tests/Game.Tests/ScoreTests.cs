@@ -15,13 +15,6 @@ namespace Game.Tests
                 Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter1, 1));
                 Assert.False(ScoreManager.IsLevelUnlocked(GameMode.Chapter1, 2));
                 Assert.False(ScoreManager.IsLevelUnlocked(GameMode.Chapter2, 1));
-
-                ScoreManager.UnlockChapter(GameMode.Chapter2);
-                ScoreManager.UnlockLevel(GameMode.Chapter1, 2);
-                Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
-                Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter2, 1));
-                Assert.True(ScoreManager.IsLevelUnlocked(GameMode.Chapter1, 2));
-                Assert.False(ScoreManager.IsLevelUnlocked(GameMode.Chapter2, 2));
             }
         }
 

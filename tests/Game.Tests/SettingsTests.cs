@@ -19,16 +19,9 @@ namespace Game.Tests
         }
 
         // The host quits and starts again on the same data folder; back at home.
-        static Player Restart(GameRun game)
+        static GameRun Restart(GameRun game)
         {
-            SceneManager.Reset();
-            Player player = new Player(game.Output);
-            player.Start();
-            foreach (string c in new[] { "wait 3.5", "frames 2", "wait 1" })
-            {
-                player.Run(c);
-            }
-            return player;
+            return game.Restart().Run("wait 3.5", "frames 2", "wait 1");
         }
 
         [Fact]
@@ -42,7 +35,7 @@ namespace Game.Tests
                 game.Run("call ChapterSelect.OpenSettings", "frames 2", "call Settings.ShowInstructorSelect True", "frames 1");
                 Assert.DoesNotContain(Object.FindObjectOfType<SelectInstructor>().Chosen_CharacterTick, tick => tick.activeSelf);
                 game.Run("call SelectInstructor.SelectCharacter 3", "call ContinueCharacterSelection.Press", "call musicSlider.set_value 3", "call ControlPanelButton.Press", "frames 1",
-                    "call tiltSensitivitySlider.set_value 4", "call Settings.ChangeSensitivity", "call ABSToggle.set_isOn False", "call flipControlsToggle.set_isOn False",
+                    "call tiltSensitivitySlider.set_value 4", "call ABSToggle.set_isOn False", "call flipControlsToggle.set_isOn False",
                     "call Settings.SelectButtonsRight", "call Settings.MaultransmissionBtn");
                 Assert.Equal(0.5f, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
                 game.Run("call Settings.GoBack", "call Settings.MuteMusic", "call Settings.GoBack", "frames 1");
@@ -50,11 +43,7 @@ namespace Game.Tests
                 Assert.True(updates >= 3);
                 Assert.False(SceneManager.GetSceneByName("Settings").isLoaded);
 
-                Player player = Restart(game);
-                foreach (string c in new[] { "call ChapterSelect.OpenSettings", "frames 2", "call ControlPanelButton.Press", "frames 1" })
-                {
-                    player.Run(c);
-                }
+                Restart(game).Run("call ChapterSelect.OpenSettings", "frames 2", "call ControlPanelButton.Press", "frames 1");
                 Settings settings = Settings.settings;
                 Assert.False(settings.flipControlsToggle.isOn);
                 Assert.False(settings.Touch.interactable);
@@ -64,8 +53,7 @@ namespace Game.Tests
                 Assert.Equal(settings.audioMuteButton, settings.musicButton.image.sprite);
                 Assert.Equal(0, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
                 Assert.False(Object.FindObjectOfType<ABSToggle>().GetComponent<Toggle>().isOn);
-                player.Run("call Settings.ShowInstructorSelect True");
-                player.Run("frames 1");
+                game.Run("call Settings.ShowInstructorSelect True", "frames 1");
                 Assert.True(Object.FindObjectOfType<SelectInstructor>().Chosen_CharacterTick[3].activeSelf);
                 Assert.DoesNotContain("Exception", game.Output.ToString());
             }
@@ -96,16 +84,16 @@ namespace Game.Tests
         [Fact]
         public void TheProfileNameIsKeptAndTheStatsShow()
         {
-            using (GameRun game = Home())
+            using (GameRun game = ResultTests.Won())
             {
-                game.Run("call usernameInput.set_text Ann", "call usernameInput.DeactivateInputField");
-                Profile.WinCount = 2;
-                Profile.LoseCount = 1;
+                // One level won, then its replay lost by crashes, and home from the end screen.
+                game.Run("call ReplayButton.Press", "wait 1", "touch", "hit Wall Bus_01(Clone)", "wait 1.5", "hit Wall Bus_01(Clone)", "wait 1.5", "hit Wall Bus_01(Clone)", "frames 3", "call UIManager.NoThanksOnRevive", "frames 3",
+                    "call GameOver.Home", "wait 1", "call usernameInput.set_text Ann", "call usernameInput.DeactivateInputField");
 
                 Restart(game);
                 ProfileUI profile = Object.FindObjectOfType<ProfileUI>();
                 Assert.Equal("Ann", profile.usernameInput.text);
-                Assert.Equal("66%", profile.WinPercentage.text);
+                Assert.Equal("50%", profile.WinPercentage.text);
                 Assert.Equal("1", profile.CarsOwned.text);
             }
         }
@@ -135,18 +123,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CheatTapsChangeNothingInTheGameAndOnceATestTurnsCheatsOnUnlockAllAndTheResetRelocks()
+        public void TheCheatButtonIsOffInTheGameAndOnceATestTurnsCheatsOnItUnlocksAllAndTheResetRelocks()
         {
             using (GameRun game = Home())
             {
                 game.Run("call ChapterSelect.OpenSettings", "frames 2");
-                for (int i = 0; i <= RALVENIXGameConstants.CheatHitCount; i++)
-                {
-                    game.Run("call CheatButton.CheatMode");
-                }
-                Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
-                Assert.False(CarDynamicData.IsCarUnlocked(CarDynamicData.carDynamicData.DynamicCars.Last()._CarName));
+                Assert.False(game.Active("CheatButton"));
 
+                Player.Named("CheatButton").SetActive(true);
                 RALVENIXGameConstants.CheatModeEnabled = true;
                 for (int i = 0; i < RALVENIXGameConstants.CheatHitCount; i++)
                 {

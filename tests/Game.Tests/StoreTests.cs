@@ -43,6 +43,7 @@ namespace Game.Tests
                 Assert.Equal(balance, ScoreManager.CoinBalance);
                 Assert.DoesNotContain(G2WIAPHelper.instance.Store_IAPPacks, p => p.IsPurchased);
                 Assert.False(RALVENIXGameConstants.NoAdsPurchased || RALVENIXGameConstants.ComboPurchased);
+                Assert.Equal("1,000 COINS", GameObject.Find("coinPack1").transform.Find("_descriptionText").GetComponent<UnityEngine.UI.Text>().text);
                 Assert.DoesNotContain("Exception", game.Output.ToString());
             }
         }

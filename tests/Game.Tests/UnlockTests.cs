@@ -20,6 +20,8 @@ namespace Game.Tests
         {
             using (GameRun game = Home())
             {
+                // The popup's buttons hide with it.
+                Assert.False(game.Active("TryNowButton") || game.Active("LaterButton"));
                 RALVENIXGameConstants.totalXPCount = ScoreManager.ChapterUnlockXP(GameMode.Chapter2);
                 game.Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "frames 1");
                 Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
@@ -36,7 +38,11 @@ namespace Game.Tests
                 Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter3));
                 Assert.Equal(balance - price, ScoreManager.CoinBalance);
 
-                game.Run("call ChapterSelect.SelectChapter 7", "call ChapterLockedTrigger.CheckChapterStatus", "call TryNowButton.Press", "frames 1");
+                game.Run("call ChapterSelect.SelectChapter 7", "call ChapterLockedTrigger.CheckChapterStatus", "call LaterButton.Press");
+                Assert.False(game.Active("TryNowButton"));
+                game.Run("call ChapterLockedTrigger.CheckChapterStatus");
+                Assert.Equal(ChapterUnlockPopup.Instance.lTrynowLabel, ChapterUnlockPopup.Instance.TryNowButton.GetComponentInChildren<UnityEngine.UI.Text>().text);
+                game.Run("call TryNowButton.Press", "frames 1");
                 Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter8));
                 Assert.True(SceneManager.GetSceneByName("Store").isLoaded);
                 Assert.DoesNotContain("Exception", game.Output.ToString());
