@@ -24,6 +24,12 @@ namespace Game.Tests
             Directory.CreateDirectory(dataFolder);
             Environment.SetEnvironmentVariable("GAME_DATA", dataFolder);
             Environment.SetEnvironmentVariable("GAME_SERVER", server);
+            NewProcess();
+        }
+
+        // A new process of the host: no scenes, the game's static state as a process starts with it, and a new player.
+        void NewProcess()
+        {
             SceneManager.Reset();
             RestoreStatics();
             Player = new Player(Output);
@@ -58,14 +64,12 @@ namespace Game.Tests
             return value is Array a ? a.Clone() : value is System.Collections.IList list && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), list) : value;
         }
 
-        // The host quits and starts again on the same data folder, with the static state a new process has.
+        // The host quits and starts again on the same data folder; a later start goes home by itself.
         public GameRun Restart()
         {
-            SceneManager.Reset();
-            RestoreStatics();
-            Player = new Player(Output);
+            NewProcess();
             Player.Start();
-            return this;
+            return Run("wait 3.5", "frames 2", "wait 1");
         }
 
         public GameRun Run(params string[] commands)

@@ -142,7 +142,7 @@ namespace Game.Tests
 
                 // Signed in on the first start, the chapter ended on a later one.
                 game.Run("wait 3.5", "call Intro.AcceptRALVENIXPrivayPolicy", "frames 2", "wait 1");
-                game.Restart().Run("wait 3.5", "frames 2", "wait 1", "call LevelSelect.StartLevel 20", "wait 1", "touch");
+                game.Restart().Run("call LevelSelect.StartLevel 20", "wait 1", "touch");
                 LevelTests.Park(game, "Parking1");
                 game.Run("wait 2");
                 LevelTests.Park(game, "Parking2");

@@ -18,12 +18,6 @@ namespace Game.Tests
             return game;
         }
 
-        // The host quits and starts again on the same data folder; back at home.
-        static GameRun Restart(GameRun game)
-        {
-            return game.Restart().Run("wait 3.5", "frames 2", "wait 1");
-        }
-
         [Fact]
         public void EachSettingIsKeptAfterARestartAndReadBack()
         {
@@ -43,7 +37,7 @@ namespace Game.Tests
                 Assert.True(updates >= 3);
                 Assert.False(SceneManager.GetSceneByName("Settings").isLoaded);
 
-                Restart(game).Run("call ChapterSelect.OpenSettings", "frames 2", "call ControlPanelButton.Press", "frames 1");
+                game.Restart().Run("call ChapterSelect.OpenSettings", "frames 2", "call ControlPanelButton.Press", "frames 1");
                 Settings settings = Settings.settings;
                 Assert.False(settings.flipControlsToggle.isOn);
                 Assert.False(settings.Touch.interactable);
@@ -90,7 +84,7 @@ namespace Game.Tests
                 game.Run("call ReplayButton.Press", "wait 1", "touch", "hit Wall Bus_01(Clone)", "wait 1.5", "hit Wall Bus_01(Clone)", "wait 1.5", "hit Wall Bus_01(Clone)", "frames 3", "call UIManager.NoThanksOnRevive", "frames 3",
                     "call GameOver.Home", "wait 1", "call usernameInput.set_text Ann", "call usernameInput.DeactivateInputField");
 
-                Restart(game);
+                game.Restart();
                 ProfileUI profile = Object.FindObjectOfType<ProfileUI>();
                 Assert.Equal("Ann", profile.usernameInput.text);
                 Assert.Equal("50%", profile.WinPercentage.text);
