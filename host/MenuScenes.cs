@@ -30,12 +30,7 @@ namespace Host
             Array packs = Enum.GetValues(Find("IAP_StorePacks"));
             for (int i = 0; i < fields.Length; i++)
             {
-                GameObject tile = Obj(fields[i], tiles, typeof(Image), typeof(Button), "IAPStorePackButton");
-                Set(tile, "IAPStorePackButton", "_packToPurchase", packs.GetValue(i));
-                Set(store, "Store", fields[i], tile.GetComponent<RectTransform>());
-                // The tile's price, button label and description; a coin pack's description tells its coins.
-                Fields(tile.GetComponent<IAPStorePackButton>(), tile.transform, "_IAPValue", "_buttonText", "_descriptionText");
-                tile.GetComponent<IAPStorePackButton>().DescriptionFormat = fields[i].StartsWith("coinPack") ? "{0} COINS" : string.Empty;
+                Set(store, "Store", fields[i], StorePackTile(fields[i], tiles, packs.GetValue(i)).GetComponent<RectTransform>());
             }
             Transform categories = Obj("Categories", store.transform).transform;
             foreach (object category in Enum.GetValues(Find("VehicleCategory")))
@@ -45,6 +40,16 @@ namespace Host
                 Fields(tile.GetComponent<IAPCategoryPackButton>(), tile.transform, "_IAPValue", "_buttonText", "_descriptionText");
                 tile.GetComponent<IAPCategoryPackButton>().DescriptionFormat = "{0} {1} VEHICLES";
             }
+        }
+
+        // A tile that buys its pack, with its price, button label and description; a coin pack's description tells its coins.
+        static GameObject StorePackTile(string name, Transform parent, object pack)
+        {
+            GameObject tile = Obj(name, parent, typeof(Image), typeof(Button), "IAPStorePackButton");
+            Set(tile, "IAPStorePackButton", "_packToPurchase", pack);
+            Fields(tile.GetComponent<IAPStorePackButton>(), tile.transform, "_IAPValue", "_buttonText", "_descriptionText");
+            tile.GetComponent<IAPStorePackButton>().DescriptionFormat = pack.ToString().StartsWith("COINPACK") ? "{0} COINS" : string.Empty;
+            return tile;
         }
 
         // The category packs in the order of VehicleCategory, as the inspector lists them.

@@ -22,15 +22,17 @@ namespace Host
             Transform canvas = Obj("Canvas", null, typeof(Canvas)).transform;
             GameObject interim = Obj("InterimScreen", canvas, "InterimScreen");
             Set(interim, "InterimScreen", "doubleCoinCharSprites", Sprites("DoubleCoinCharacter", 3));
-            // A promo popup for every pack the upsell orders name.
+            // A promo popup for every pack the upsell orders name, holding the tile of the store pack of that name.
             Type promo = Find("IAPComboPromo");
             System.Collections.IList popups = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(promo));
             foreach (string pack in RALVENIXGameConstants.originalStoreIAPOrder)
             {
                 object popup = Activator.CreateInstance(promo);
                 promo.GetField("storeComboName").SetValue(popup, pack);
-                promo.GetField("PopUp").SetValue(popup, Obj(pack + "_popup", canvas));
-                ((GameObject)promo.GetField("PopUp").GetValue(popup)).SetActive(false);
+                GameObject popUp = Obj(pack + "_popup", canvas);
+                StorePackTile(pack, popUp.transform, Enum.ToObject(Find("IAP_StorePacks"), G2WIAPHelper.instance.Store_IAPPacks.FindIndex(x => x.displayName == pack)));
+                promo.GetField("PopUp").SetValue(popup, popUp);
+                popUp.SetActive(false);
                 popups.Add(popup);
             }
             Set(interim, "InterimScreen", "comboPromoPopups", popups);

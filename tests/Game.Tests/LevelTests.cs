@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseResumesRestartsThroughLevelDataManagerAndTheBackKeyCancelsItsQuestion()
+        public void PauseResumesRestartsThroughLevelDataManagerGoesHomeAndTheBackKeyCancelsItsQuestion()
         {
             using (GameRun game = Level(1))
             {
@@ -168,6 +168,11 @@ namespace Game.Tests
                 // Home asked, the back key, then the garage: the garage opens.
                 game.Run("touch", "call UIManager._Pause", "frames 1", "call Pause.Home", "key Escape", "call Pause.Garage", "call Pause.Yes", "frames 2");
                 Assert.Equal("Garage", SceneManager.GetActiveScene().name);
+            }
+            using (GameRun game = Level(1))
+            {
+                game.Run("touch", "call UIManager._Pause", "frames 1", "call Pause.Home", "call Pause.Yes", "frames 2");
+                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
             }
         }
 

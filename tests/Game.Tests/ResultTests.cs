@@ -41,7 +41,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ResultScreenShowsCaptionCoinsAndTheServersCarOfferAndDoublesTheCoinsByVideo()
+        public void ResultScreenShowsCaptionCoinsAndTheServersOffersAndDoublesTheCoinsByVideo()
         {
             using (GameRun game = Won(Server.GameServer.Start()))
             {
@@ -57,6 +57,14 @@ namespace Game.Tests
                 game.Run("call double_coins_video.Press", "frames 5");
                 Assert.Equal(balance + LevelCoins + CarBonus, ScoreManager.CoinBalance);
                 Assert.Equal((2 * (LevelCoins + CarBonus)).ToString(), InterimScreen.instance.CoinsEarnedText.text);
+                // The next win offers the order's coin pack; its tile answers unpaid.
+                game.Run("call ReplayButton.Press", "wait 1");
+                Win(game);
+                Assert.True(game.Active("coin_pack_2_popup"));
+                balance = ScoreManager.CoinBalance;
+                game.Run("call coin_pack_2.Press", "frames 2");
+                Assert.True(game.Printed("purchaseConsumableProduct com.example.drivinggame.coin_pack_2 -> unpaid"));
+                Assert.Equal(balance, ScoreManager.CoinBalance);
             }
         }
 
