@@ -123,7 +123,9 @@ namespace Host
             steps.prevButton.onClick.AddListener(steps.ShowPrevTutorial);
             steps.nextButton.onClick.AddListener(steps.ShowNextTutorial);
             Obj("ABSToggle", controls, typeof(Toggle), "ABSToggle");
+            // The ABS slider runs opposite to the dragfactor: further right is more ABS.
             GameObject drag = Obj("ABSDragSlider", controls, typeof(Slider), "ABSDragSlider");
+            drag.GetComponent<ABSDragSlider>().Inverse = true;
             Fields(drag.GetComponent<ABSDragSlider>(), drag.transform, "DragValue");
             // The developer buttons: cheat mode, coins and win, switched off as a release build has it, and the reset.
             Obj("CheatButton", home, typeof(Button), "CheatButton").SetActive(false);

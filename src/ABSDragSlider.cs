@@ -27,7 +27,7 @@ public class ABSDragSlider : MonoBehaviour
 				DragValue.text = CarDynamicData.carDynamicData.dragfactor.ToString("F2");
 			}
 
-			TurnDragSlider.value = CarDynamicData.carDynamicData.dragfactor;
+			TurnDragSlider.value = Inverse ? 1.0f - CarDynamicData.carDynamicData.dragfactor : CarDynamicData.carDynamicData.dragfactor;
 		}
 		
 		TurnDragSlider.onValueChanged.AddListener ( ( a )=>{ UpdateDrag();} );

@@ -36,7 +36,9 @@ public class EarnFreeStars : MonoBehaviour {
 	void Update () {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            // Closing waits 0.5 s before unloading the additive "Offers" scene.
+            // Closing waits 0.5 s before unloading the additive "Offers" scene; a second press
+            // restarts the wait rather than unloading twice.
+            CancelInvoke("CloseOffers");
             Invoke("CloseOffers", 0.5f);
         }
     }

@@ -69,7 +69,7 @@ public class IAPStorePackButton : IAPButton
             return millionVal + " million";
         }
         else {
-            return String.Format("{0:C0}", coinValue).Replace("$",string.Empty);
+            return String.Format("{0:N0}", coinValue);
         }
     }
 }

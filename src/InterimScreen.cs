@@ -73,7 +73,7 @@ public class InterimScreen : MonoBehaviour
 	public Text CoinsEarnedText;
 	public Text fuelRewardText;
 	public GameObject fuelRewardIcon;
-	int nothingToShowCounter;
+	static int nothingToShowCounter;
 
 	[Header ("Fuel")]
 	public GameObject fuelRefillPanel;
@@ -463,9 +463,12 @@ public class InterimScreen : MonoBehaviour
 
 	public void UnlockChapter ()
 	{
-		// The balance is not checked again here. Affordability was checked only when the popup was
+		// The balance is checked again here, as coins may have been spent since the popup was
 		// chosen in Start.
 		int unlockCost = ScoreManager.ChapterUnlockCoins (ChapterModeToUnlock);
+		if (ScoreManager.CoinBalance < unlockCost) {
+			return;
+		}
 		ScoreManager.UpdateCoinBalance (-unlockCost);
 
 		ScoreManager.UnlockChapter (ChapterModeToUnlock);
@@ -718,7 +721,6 @@ public class InterimScreen : MonoBehaviour
 		// IncrementDefaultCoinPackCounter wraps it to 0 to keep it there.
 		string name = RALVENIXGameConstants.InterimDefaultCoinPackOrder [RALVENIXGameConstants.InterimDefaultCoinPackCounter];
 		ShowStorePopups (name);
-		IncrementDefaultCoinPackCounter ();
 	}
 
 	void IncrementDefaultCoinPackCounter ()
@@ -739,7 +741,7 @@ public class InterimScreen : MonoBehaviour
 		// line throws, so every IAP name in both order lists needs a matching popup.
 		comboPromoPopups.Find (x => x.storeComboName.ToLower () == name.ToLower ()).PopUp.SetActive (true);
 		// Every named popup advances the default coin-pack counter, including ones chosen from the
-		// upsell order. The no-argument overload then advances it again.
+		// upsell order.
 		IncrementDefaultCoinPackCounter ();
 	}
 

@@ -210,6 +210,7 @@ public class Intro : MonoBehaviour
 
     public void ExitGameNo()
     {
+        RALVENIXGameConstants.isExitGamePopupActive = false;
         exitGamePanel.SetActive(false);
 
         MoPubAndroid.DestroyBanner(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubExitAdPhoneID : RALVENIXGameConstants.mopubExitAdTabID);

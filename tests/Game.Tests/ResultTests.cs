@@ -94,9 +94,16 @@ namespace Game.Tests
         {
             using (GameRun game = Won())
             {
+                // Before the replay: coins this win takes just past chapter 2's price, and an empty tank.
+                Prime31.P31Prefs.SetInt("RALVENIX_CoinBalance", ScoreManager.ChapterUnlockCoins(GameMode.Chapter2) + RALVENIXGameConstants.FuelRefillCoins / 2 - LevelCoins - CarBonus);
+                PlayerPrefs.SetInt(RALVENIXGameConstants.KEY_CAR_FUEL + RALVENIXGameConstants.CurrentCar, 0);
                 game.Run("call InterimScreen.Replay", "wait 0.5");
                 Assert.Equal(Resources.Load<ChapterConfig>("Chapter1").GetCityScene(1), SceneManager.GetActiveScene().name);
                 Assert.True(SceneManager.GetSceneByName("Chapter1_Level_1").isLoaded);
+                // The chapter offer, then fuel bought with its coins: the offer no longer unlocks the chapter.
+                Win(game.Run("wait 0.5")).Run("call fuelAddButton.Press", "call fuelRefillCoinsBtn.Press", "call unlockChapterBtn.Press");
+                Assert.False(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
+                Assert.Equal(ScoreManager.ChapterUnlockCoins(GameMode.Chapter2) - RALVENIXGameConstants.FuelRefillCoins / 2, ScoreManager.CoinBalance);
             }
             using (GameRun game = Won())
             {

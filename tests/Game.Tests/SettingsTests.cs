@@ -32,6 +32,8 @@ namespace Game.Tests
                     "call tiltSensitivitySlider.set_value 4", "call ABSToggle.set_isOn False", "call flipControlsToggle.set_isOn False",
                     "call Settings.SelectButtonsRight", "call Settings.MaultransmissionBtn");
                 Assert.Equal(0.5f, Object.FindObjectOfType<ControlMusic>().GetComponent<AudioSource>().volume);
+                // The ABS slider (Inverse) opens at the other side of the dragfactor.
+                Assert.Equal(1f - CarDynamicData.carDynamicData.dragfactor, Player.Named("ABSDragSlider").GetComponent<Slider>().value, 3);
                 game.Run("call Settings.GoBack", "call Settings.MuteMusic", "call Settings.GoBack", "frames 1");
                 SettingsButton.buttonUpdateEvent -= count;
                 Assert.True(updates >= 3);
