@@ -34,6 +34,7 @@ public class CycleEnabler : MonoBehaviour
 			{
 				if(objectSorted[i].GetComponent<IAPButton>().isPackPurchased())
 				{
+					objectSorted[i].gameObject.SetActive(false);
 					_listOfChildObjects.Remove(objectSorted[i]);
 				}
 			}

@@ -112,7 +112,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_1", one_clickURL);
                     }
                 }
-                else
+                else if (promoNo_1 != null)
                 {
                     alsoPlayLoaded[0] = true;
                 }
@@ -137,7 +137,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_2", two_clickURL);
                     }
                 }
-                else
+                else if (promoNo_2 != null)
                 {
                     alsoPlayLoaded[1] = true;
                 }
@@ -161,7 +161,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_3", three_clickURL);
                     }
                 }
-                else
+                else if (promoNo_3 != null)
                 {
                     alsoPlayLoaded[2] = true;
                 }
@@ -185,7 +185,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_4", four_clickURL);
                     }
                 }
-                else
+                else if (promoNo_4 != null)
                 {
                     alsoPlayLoaded[3] = true;
                 }
@@ -209,7 +209,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_5", five_clickURL);
                     }
                 }
-                else
+                else if (promoNo_5 != null)
                 {
                     alsoPlayLoaded[4] = true;
                 }
@@ -233,7 +233,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                         PlayerPrefs.SetString("also_play_click_url_6", six_clickURL);
                     }
                 }
-                else
+                else if (promoNo_6 != null)
                 {
                     alsoPlayLoaded[5] = true;
                 }

@@ -102,9 +102,8 @@ public class FeedbackScript :  MonoBehaviour
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
             GAHelper.LogEvent("feedback", "action", "submit", 1);
-            // The post runs as a coroutine on this object, and the object is then deactivated,
-            // which stops the coroutine; the request may still be sent, but the response handling
-            // and text clearing in startupdating never run.
+            // The post runs as a coroutine on this object, which stays active until startupdating
+            // has the response; only then is success shown and the panel closed.
             sendfeedback(feedbackText.text, RALVENIXGameConstants.game_Id);
 
             // The dropdowns are reset after the form has already been built and sent.
@@ -112,10 +111,6 @@ public class FeedbackScript :  MonoBehaviour
             gender.value = 0;
 
             string[] buttons = { "OK" };
-            Prime31.EtceteraAndroid.showAlert("SUCCESS", "YOUR FEEDBACK IS SUCCESSFULLY SUBMITTED.", "OK");
-
-            this.gameObject.SetActive(false);
-            UIManager.ui.HideFeedbackPanel();
         }
         else
         {
@@ -375,19 +370,24 @@ public class FeedbackScript :  MonoBehaviour
 
     IEnumerator startupdating(WWW www)
     {
-        // Waits for the request to finish; the outcome is only logged either way and the text is
-        // then cleared.
+        // Waits for the request to finish; success is shown, the text cleared and the panel
+        // closed only when it was sent, and a failure keeps the text for another try.
         yield return www;
 
         if (www.error == null)
         {
             Debug.Log("WWW Ok!: " + www.data);
+            feedbackText.text = string.Empty;
+            Prime31.EtceteraAndroid.showAlert("SUCCESS", "YOUR FEEDBACK IS SUCCESSFULLY SUBMITTED.", "OK");
+
+            this.gameObject.SetActive(false);
+            UIManager.ui.HideFeedbackPanel();
         }
         else
         {
             Debug.Log("WWW Error: " + www.error);
+            EventManager.NoInternetEvent.Invoke(true, RALVENIXGameConstants.NoInternetText);
         }
-        feedbackText.text = string.Empty;
     }
 
     public void HideFeedBackPanel()

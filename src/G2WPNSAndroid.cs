@@ -40,6 +40,9 @@ public class G2WPNSAndroid : MonoBehaviour
     {
         if (!focus)
         {
+            Prime31.GoogleCloudMessagingManager.registrationSucceededEvent -= onRegistrationReceived;
+            Prime31.GoogleCloudMessagingManager.notificationReceivedEvent -= onNotificationReceived;
+            Prime31.GoogleCloudMessagingManager.registrationFailedEvent -= onRegFailed;
             Prime31.GoogleCloudMessagingManager.registrationSucceededEvent += onRegistrationReceived;
             Prime31.GoogleCloudMessagingManager.notificationReceivedEvent += onNotificationReceived;
             Prime31.GoogleCloudMessagingManager.registrationFailedEvent += onRegFailed;
@@ -88,6 +91,9 @@ public class G2WPNSAndroid : MonoBehaviour
     {
         WWW w = new WWW("http://" + host + regURL, Encoding.UTF8.GetBytes(regURL));
         yield return w;
-        Debug.Log("Credentials: " + regURL + " ");
+        if (w.error == null)
+            Debug.Log("Credentials: " + regURL + " ");
+        else
+            onRegFailed(w.error);
     }
 }

@@ -70,6 +70,8 @@ public class GameServicesHelper : MonoBehaviour {
             {
                 shouldShowAchievement = true;
                 PlayGameServices.authenticate();
+                GPGManager.authenticationSucceededEvent += AuthenticationSucceededEvent;
+                GPGManager.authenticationFailedEvent += AuthenticationFailedEvent;
             }
         }
         else

@@ -63,9 +63,9 @@ public class LoadAllLevelsData : MonoBehaviour {
 				if (imgLink01.error == null && imgLink01.texture != null) {
 					LD._levelsData [i].isImageLoaded = true;
 					byte[] imgData = imgLink01.texture.EncodeToPNG ();
-					// The file is named by level index under dataPath, and the URL is stored only
-					// after the write.
-					System.IO.File.WriteAllBytes (Application.dataPath + "/IntroLevelImg_"+i.ToString ()+".img",imgData);
+					// The file is named by level index under persistentDataPath, and the URL is stored
+					// only after the write.
+					System.IO.File.WriteAllBytes (Application.persistentDataPath + "/IntroLevelImg_"+i.ToString ()+".img",imgData);
 					PlayerPrefs.SetString ("ImageUrlIntroLevel_"+i.ToString(),LD._levelsData [i].IntroImageLink);
 				}
 			}

@@ -87,7 +87,7 @@ public class LoadDynamicData : MonoBehaviour {
 		// ChapterDataUrls unchanged.
 		root_values = JSON.Parse(rootjsonstring);
 		
-		if(root_values["result"]["extras"]["chapter_level_data_urls"] != null)
+		if(root_values != null && root_values["result"]["extras"]["chapter_level_data_urls"] != null)
 		{
 			var urls = root_values["result"]["extras"]["chapter_level_data_urls"];
 			string[] chaptetDataURLS = new string[urls.Count];

@@ -69,11 +69,19 @@ public class RALVENIXAdHelper : MonoBehaviour
         IronSourceEvents.onRewardedVideoAdStartedEvent += IronsourceVideoStart;
         IronSourceEvents.onRewardedVideoAdEndedEvent += IronsourceVideoEnd;
 
-        // The reward events are recreated on every enable, so listeners added before a disable and
-        // re-enable are lost and have to be added again.
-        watchVideoAdFreeRewardEvent = new UnityEvent();
-        watchVideoFreeFuelEvent = new UnityEvent();
-        watchVideoFreeCoinsEvent = new UnityEvent();
+        IronSourceEvents.onInterstitialAdReadyEvent += InterstitialReadyEvent;
+        IronSourceEvents.onInterstitialAdLoadFailedEvent += InterstitialLoadFailedEvent;
+        IronSourceEvents.onInterstitialAdShowFailedEvent += InterstitialShowFailEvent;
+        IronSourceEvents.onInterstitialAdClosedEvent += InterstitialAdClosedEvent;
+
+        // The reward events are created once, so a duplicate helper arriving with a reloaded scene
+        // keeps the listeners that other objects have added.
+        if (watchVideoAdFreeRewardEvent == null)
+        {
+            watchVideoAdFreeRewardEvent = new UnityEvent();
+            watchVideoFreeFuelEvent = new UnityEvent();
+            watchVideoFreeCoinsEvent = new UnityEvent();
+        }
 
     }
 
@@ -101,6 +109,11 @@ public class RALVENIXAdHelper : MonoBehaviour
         IronSourceEvents.onRewardedVideoAdStartedEvent -= IronsourceVideoStart;
         IronSourceEvents.onRewardedVideoAdEndedEvent -= IronsourceVideoEnd;
 
+        IronSourceEvents.onInterstitialAdReadyEvent -= InterstitialReadyEvent;
+        IronSourceEvents.onInterstitialAdLoadFailedEvent -= InterstitialLoadFailedEvent;
+        IronSourceEvents.onInterstitialAdShowFailedEvent -= InterstitialShowFailEvent;
+        IronSourceEvents.onInterstitialAdClosedEvent -= InterstitialAdClosedEvent;
+
     }
 
     private void Awake()
@@ -118,7 +131,8 @@ public class RALVENIXAdHelper : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
         // Reads the Google advertising ID through JNI. This only works on an Android device with
         // Play services; the call runs on the calling thread.
-        Ad_ID();
+        if (Application.platform == RuntimePlatform.Android)
+            Ad_ID();
 
         if (Application.platform == RuntimePlatform.OSXEditor)
         {
@@ -733,8 +747,8 @@ public class RALVENIXAdHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// The ironSource interstitial handlers from here on are never subscribed in OnEnable, so they
-    /// only run if other code hooks them up.
+    /// Of the ironSource interstitial handlers from here on, OnEnable subscribes the ready, load
+    /// failed, show failed and closed ones; the others only run if other code hooks them up.
     /// </summary>
     void InterstitialInitSuccessEvent()
     {

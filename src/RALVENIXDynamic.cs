@@ -181,7 +181,7 @@ public class RALVENIXDynamic : MonoBehaviour
                     //Grace_message
                     if (extras["grace_message"] != null)
                     {
-                        RALVENIXGameConstants.Grace_plays_message = (extras["grace_message"]).ToString();
+                        RALVENIXGameConstants.Grace_plays_message = (string)extras["grace_message"];
                     }                  
                     //global unlock retry count
                     if (extras["unlock_on_retries"] != null)
@@ -325,6 +325,7 @@ public class RALVENIXDynamic : MonoBehaviour
             {
                 RALVENIXGameConstants.Log("Error in dynamic JSON");
             }
+            req.Dispose();
 
 
         }

@@ -81,6 +81,7 @@ namespace Game.Tests
                 Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Android.bytes")));
                 Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "alsoPlayImg_1.alsoplay")));
                 Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "yoyoImg_0.yoyo")));
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "IntroLevelImg_0.img")));
                 Assert.Equal("http://cdn.promo.example/also_play/promo.png", PlayerPrefs.GetString("also_play_image_url_1"));
             }
         }

@@ -57,6 +57,7 @@ namespace Game.Tests
                 game.Run("call double_coins_video.Press", "frames 5");
                 Assert.Equal(balance + LevelCoins + CarBonus, ScoreManager.CoinBalance);
                 Assert.Equal((2 * (LevelCoins + CarBonus)).ToString(), InterimScreen.instance.CoinsEarnedText.text);
+                Assert.False(game.Printed("revive_popup_shown"));
                 // The next win offers the order's coin pack; its tile answers unpaid.
                 game.Run("call ReplayButton.Press", "wait 1");
                 Win(game);

@@ -103,6 +103,7 @@ namespace Game.Tests
                 game.Run("call age.set_value 2", "call FeedbackText.set_text \"Nice game\"", "frames 1", "call SubmitButton.Press", "frames 2");
                 Assert.False(game.Active("FeedbackPanel"));
                 Assert.True(game.Printed("SUCCESS"));
+                Assert.Empty(FeedbackScript.feedbackScript.feedbackText.text);
                 string log = string.Empty;
                 for (int i = 0; i < 50 && !log.Contains("feedback"); i++)
                 {
