@@ -942,6 +942,7 @@ public class BaseGarage : MonoBehaviour {
 					LevelDataManager.instance.LoadNextLevel (RALVENIXGameConstants.currentLevelNumber);
 					return;
 				}
+				LevelDataManager.instance.LoadNextLevel (RALVENIXGameConstants.nextLevelNumber);
 			} else if (RALVENIXGameConstants.gameMode == GameMode.FREE_DRIVE) {
 				LevelDataManager.instance.RestartFreeDrive ();
 			}
@@ -1095,6 +1096,7 @@ public class BaseGarage : MonoBehaviour {
 		CategoryDownBtn.SetActive (true);
 		DownloadingPanel.SetActive (false);
 		DownloadingCancelConfirmPanel.SetActive (false);
+		CancelInvoke ("CheckProgress");
 		LevelPackManager.Instance.CancelDownload ();
 		for (int i = 0; i < RALVENIXGameConstants.AssetBundleDownloadCarCount; i++) {
 			try {
@@ -1152,6 +1154,7 @@ public class BaseGarage : MonoBehaviour {
 
 	IEnumerator DelayPopup () {
 		RALVENIXGameConstants.Log ("FLOWS:BG  DelayPopup");
+		CancelInvoke ("CheckProgress");
 		LevelPackManager.Instance.LoadBundle (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName);
 		yield return new WaitForSeconds (1f);
 		StopCoroutine ("DelayPopup");

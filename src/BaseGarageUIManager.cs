@@ -184,11 +184,13 @@ public class BaseGarageUIManager : MonoBehaviour
         switch (_currentColorOption)
         {
             case VehicleColorTypes.ALL_COLOR:
+                ColorButton.SetActive(true);
                 ColorPallete.SetActive(true);
                 PurchaseSlider.SetActive(false);
                 break;
 
             case VehicleColorTypes.COLOR_SLIDER:
+                ColorButton.SetActive(true);
                 ColorPallete.SetActive(false);
                 PurchaseSlider.SetActive(true);
                 break;

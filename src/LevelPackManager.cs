@@ -219,6 +219,7 @@ public class LevelPackManager : MonoBehaviour
             if (wwwPack[packIndex].error != null)
             {
                 SetPackStatus(packIndex, NOT_DOWNLOADED);
+                BaseGarage._inst.tempCarCounter--;
                 yield break;
             }
             else
@@ -459,6 +460,7 @@ public class LevelPackManager : MonoBehaviour
             {
                 RALVENIXGameConstants.Log("LoadBundleFromCache download error");
                 RALVENIXGameConstants.Log("LoadBundleFromCache error " + dload[packIndex].error);
+                SetPackStatus(packIndex, NOT_DOWNLOADED);
                 Response(FAIL_OTHER, packIndex);
                 Screen.sleepTimeout = SleepTimeout.SystemSetting;
                 yield break;
@@ -492,11 +494,12 @@ public class LevelPackManager : MonoBehaviour
                 bundle.Unload(false);
                 dload[packIndex].Dispose();
                 SetPackStatus(packIndex, IS_LOADED_IN_MEMORY);
-                Screen.sleepTimeout = SleepTimeout.SystemSetting;
             }
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             Response(ALREADY_DONE, packIndex);
             yield break;
         }
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
     }
 
     private void TakeUserToTheIntro(string text)
@@ -659,8 +662,8 @@ public class LevelPackManager : MonoBehaviour
     public float PackProgress(string carName)
     {
         RALVENIXGameConstants.Log("FLOWS: PackProgress");
-        int _status = GetPackStatus(packNames.IndexOf(carName));
-        if (packNames.Count > 0)
+        int _status = packNames.Contains(carName) ? GetPackStatus(packNames.IndexOf(carName)) : NOT_DOWNLOADED;
+        if (_status != NOT_DOWNLOADED && wwwPack[packNames.IndexOf(carName)] != null)
         {
             return wwwPack[packNames.IndexOf(carName)].progress;
         }
@@ -670,7 +673,7 @@ public class LevelPackManager : MonoBehaviour
     public float DloadProgress(string carName)
     {
         RALVENIXGameConstants.Log("FLOWS: DloadProgress");
-        int _status = GetPackStatus(packNames.IndexOf(carName));
+        int _status = packNames.Contains(carName) ? GetPackStatus(packNames.IndexOf(carName)) : NOT_DOWNLOADED;
         if (_status == NOT_DOWNLOADED)
         {
             return -1;

@@ -142,7 +142,7 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
                 }
                 else if (RALVENIXGameConstants.GarageFromStore)
                 {
-                    RALVENIXGameConstants.GarageFromChapterSelect = false;
+                    RALVENIXGameConstants.GarageFromStore = false;
                     SceneManager.LoadScene("ChapterLevelSelect");
                 }
                 else if (RALVENIXGameConstants.GarageFromPause)

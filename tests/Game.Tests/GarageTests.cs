@@ -64,6 +64,13 @@ namespace Game.Tests
                 game.Run("call Category6.set_isOn True", "wait 0.5");
                 Assert.Equal("CelebrityBus_01", Text("CarName"));
                 Assert.Equal("Vehicle_Cat_6", RALVENIXGameConstants.CurrentCarCategory);
+
+                // A car without colours hides the colour button; the next car with a palette shows it again.
+                game.Run("call Category7.set_isOn True", "wait 0.5");
+                Assert.False(game.Active("ColorButton"));
+                game.Run("call NextButton.Press", "wait 0.5");
+                Assert.Equal("PoliceBus_01", Text("CarName"));
+                Assert.True(game.Active("ColorButton"));
             }
         }
 

@@ -12,11 +12,14 @@ namespace Game.Tests
     {
         static readonly string config = Path.Combine(Server.GameServer.Root, "s01.gameserver.example", "games", "init");
         readonly string original = File.ReadAllText(config);
+        static readonly string cars = Path.Combine(Server.GameServer.Root, "s01.gameserver.example", "content", "cars", "car_data_android_1_2.json");
+        readonly string originalCars = File.ReadAllText(cars);
 
         // The server's values stay in the game's statics: each test puts back the defaults it may have changed.
         public void Dispose()
         {
             File.WriteAllText(config, original);
+            File.WriteAllText(cars, originalCars);
             RALVENIXGameConstants.LatestAppVersion = 0f;
             RALVENIXGameConstants.AssetBundleDownloadCarCount = 3;
             RALVENIXGameConstants.DynamicVersionChapters = new float[RALVENIXGameConstants.NUM_CHAPTERS];
@@ -111,6 +114,32 @@ namespace Game.Tests
                 Assert.False(game.Active("DownloadingCancelConfirmPanel"));
                 Assert.False(File.Exists(cached));
                 Assert.Equal(LevelPackManager.Instance.NOT_DOWNLOADED, PlayerPrefs.GetInt("MonsterBus_01_status"));
+            }
+        }
+
+        [Fact]
+        public void ABundleCarFetchedByThePreviousButtonStaysOnceItsDownloadIsDone()
+        {
+            // The server lists the bundle car between Bus_01 and Bus_02, the car the player owns and drives.
+            JsonNode table = JsonNode.Parse(originalCars);
+            table["2"]["CarNumbInGarage"] = 12;
+            table["12"]["CarNumbInGarage"] = 2;
+            File.WriteAllText(cars, table.ToJsonString());
+            using (GameRun game = new GameRun(Server.GameServer.Start()))
+            {
+                Prime31.P31Prefs.setBool(RALVENIXGameConstants.KEY_ISCARUNLOCKED + "Bus_02", true);
+                PlayerPrefs.SetString("CurrentCar", "Bus_02");
+                game.Home();
+                // No download has started: no progress, for the bundle car and for a car outside the packs.
+                Assert.Equal(-1f, LevelPackManager.Instance.PackProgress("MonsterBus_01"));
+                Assert.Equal(-1f, LevelPackManager.Instance.PackProgress("Bus_01"));
+
+                game.Run("call LevelSelect.OpenGarageForRequiredCarLevel", "frames 1", "call PreviousButton.Press", "wait 2");
+                Assert.Equal("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
+                game.Run("wait 16");
+                Assert.Equal("MonsterBus_01(Clone)", BaseGarage._inst.CurrentVisibleCar.name);
+                Assert.False(game.Active("noInternetPopup"));
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "MonsterBus_01")));
             }
         }
 
