@@ -83,6 +83,8 @@ namespace Host
             foreach (VehicleCategory category in Enum.GetValues(typeof(VehicleCategory)))
             {
                 GameObject toggle = Obj("Category" + ((int)category + 1), content.transform, typeof(Toggle), "CategoryButton");
+                // In a row, as the bar's layout places them, so the content scrolls the chosen one into view.
+                toggle.transform.localPosition = new Vector3((int)category * 100f, 0f, 0f);
                 toggle.GetComponent<Toggle>().group = content.GetComponent<ToggleGroup>();
                 Set(toggle, "CategoryButton", "CarCategory", category);
                 Obj("CategoryName", toggle.transform, typeof(Text));

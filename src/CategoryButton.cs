@@ -28,15 +28,16 @@ public class CategoryButton : MonoBehaviour
         _catButton = GetComponent<Button>();
         buttonText = transform.Find("CategoryName").GetComponent<Text>();
         myToggle = GetComponent<Toggle>();
-        // Listeners are added in Awake but removed in OnDisable, so after a disable and re-enable
-        // the toggle no longer reacts to clicks or resyncs.
-        myToggle.onValueChanged.AddListener(SelectCategory);
-        buttonToggleStateEvent.AddListener(SetToggleState);
         myRectTransform = GetComponent<RectTransform>();
         btnIndex = transform.GetSiblingIndex();
         checkMark = transform.Find("MImage").gameObject;
         toggleBtnText = checkMark.GetComponentInChildren<Text>();
      
+    }
+    private void OnEnable()
+    {
+        myToggle.onValueChanged.AddListener(SelectCategory);
+        buttonToggleStateEvent.AddListener(SetToggleState);
     }
     private void OnDisable()
     {

@@ -12,7 +12,6 @@ public class ChapterLockedTrigger : MonoBehaviour
 
 	void Start ()
 	{
-		chapterLockedTriggerRemoveEvent.AddListener(RemoveTrigger);
 		myButton = GetComponent<Button>();
 		// The chapter comes from the parent's sibling index, so parent order must match game mode
 		// order.
@@ -26,6 +25,11 @@ public class ChapterLockedTrigger : MonoBehaviour
 		}
 
 		myButton.onClick.AddListener(delegate { CheckChapterStatus(); });
+	}
+
+	void OnEnable()
+	{
+		chapterLockedTriggerRemoveEvent.AddListener(RemoveTrigger);
 	}
 
 	void OnDisable()

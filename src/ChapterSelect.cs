@@ -20,7 +20,7 @@ public class ChapterSelect : MonoBehaviour
     public GameObject freeCoinsReceivedPopup;
     public Text freeCoinsAmount;
     private int currChap;
-    private int prevChap;
+    private int prevChap = -1;
 
     void Awake()
     {
@@ -118,14 +118,13 @@ public class ChapterSelect : MonoBehaviour
 	}
 
     /// <summary>
-    /// The pivot is given in pixels, not normalised, so the sprite's origin falls at the texture
-    /// centre offset. For example, a 200x100 texture gets pivot (100,50). A missing resource makes
-    /// tex null and this throws.
+    /// The pivot is normalised, so the sprite's origin falls at the texture centre. A missing
+    /// resource makes tex null and this throws.
     /// </summary>
     private Sprite GetSpriteFromResources(string name)
     {
         Texture2D tex = Resources.Load<Texture2D>(name) as Texture2D;
-        Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2 (tex.width / 2, tex.height / 2), 100f);
+        Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f), 100f);
         return sprite;
     }
 

@@ -83,7 +83,7 @@ public class ChapterUnlockPopup : MonoBehaviour
         WatchVideoAdButton.gameObject.SetActive(isFreeDrive);
         if (isFreeDrive)
         {
-            IsFreeDriveUnlocked();
+            return IsFreeDriveUnlocked();
         }
         if (ScoreManager.IsChapterUnlocked(RALVENIXGameConstants.gameMode))
         {
@@ -124,7 +124,7 @@ public class ChapterUnlockPopup : MonoBehaviour
             }
         }
 
-        // This is reached for every path except an unlocked chapter with a suitable vehicle,
+        // This is reached for every chapter path except an unlocked chapter with a suitable vehicle,
         // including after the congrats popup has already unlocked it.
         return false;
     }

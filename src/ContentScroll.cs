@@ -18,23 +18,31 @@ public class ContentScroll : MonoBehaviour
 
     public static UnityEvent contentScrollEvent;
     bool isScrollEventInvoked = false;
+    void Awake()
+    {
+        contentScrollEvent = new UnityEvent();
+    }
     void Start()
     {
         instance = this;
         myRectTransform = GetComponent<RectTransform>();
 
-        contentScrollEvent = new UnityEvent();
+    }
+    void OnEnable()
+    {
         contentScrollEvent.AddListener(AlignView);
-
     }
     void OnDisable()
     {
         contentScrollEvent.RemoveListener(AlignView);
+        // Disabling stops the scroll coroutine before it clears these, so they are cleared here.
+        time = 0;
+        isScrollEventInvoked = false;
     }
     void AlignView()
     {
         // Extra events are ignored while a scroll runs. The flag clears only after isScrolling
-        // turns false.
+        // turns false or the object is disabled.
         if (!isScrollEventInvoked)
         {
             isScrollEventInvoked = true;

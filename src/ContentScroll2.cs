@@ -66,6 +66,15 @@ public class ContentScroll2 : MonoBehaviour
     }
 
 
+    void OnEnable()
+    {
+        // Start adds the listener once the children are collected; a later enable adds it again.
+        if (childObjects != null)
+        {
+            contentScrollEvent.AddListener(AlignView);
+        }
+    }
+
     void OnDisable()
     {
         contentScrollEvent.RemoveListener(AlignView);
@@ -81,7 +90,7 @@ public class ContentScroll2 : MonoBehaviour
     IEnumerator BringContainerToView()
     {
 
-        RectTransform activeRect = new RectTransform();
+        RectTransform activeRect = null;
         // If several toggles are on, the last one wins.
         for (int i = 0; i < childObjects.Length; i++)
         {
@@ -89,6 +98,10 @@ public class ContentScroll2 : MonoBehaviour
             {
                 activeRect = childObjects[i];
             }
+        }
+        if (activeRect == null)
+        {
+            yield break;
         }
 
         // The scroll direction depends on the sign of the active item's world x.

@@ -25,9 +25,9 @@ public class GridScalar : MonoBehaviour {
 			return;
 		lastSize = parent.rect.size;
 		float horizontalPadding = gridPadding.left + gridPadding.right;
-		// Square cells are sized from width alone, divided by rows. With width 700, padding 20, 6
-		// rows and spacing 10: (700-20-50)/6 = 105.
-		float calcCellSize = Mathf.Round((parent.rect.width - horizontalPadding - (rows - 1) * spacing) / rows);
+		// Square cells are sized from width alone, divided by columns. With width 700, padding 20, 7
+		// columns and spacing 10: (700-20-60)/7 = 89.
+		float calcCellSize = Mathf.Round((parent.rect.width - horizontalPadding - (cols - 1) * spacing) / cols);
 		grid.cellSize = new Vector2(calcCellSize, calcCellSize);
 	}
 }

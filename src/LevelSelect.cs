@@ -61,7 +61,7 @@ public class LevelSelect : MonoBehaviour
     private Sprite GetSpriteFromResources(string name)
     {
         Texture2D texture = Resources.Load(name) as Texture2D;
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(texture.width / 2, texture.height / 2), 100f);
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100f);
 
         return sprite;
     }

@@ -42,9 +42,6 @@ public class LevelStatus : MonoBehaviour
     {
         CheckLevelStatus();
 
-        // Lock state is refreshed whenever ScoreManager raises its unlock check, and the listener
-        // is removed in OnDisable.
-        ScoreManager.LevelUnlockCheckEvent.AddListener(CheckLevelStatus);
         _levelbutton.onClick.AddListener(StartLevel);
 
         levelNum.text = currentLevelNumber.ToString();
@@ -91,6 +88,11 @@ public class LevelStatus : MonoBehaviour
             EventManager.NoInternetEvent.Invoke(true, RALVENIXGameConstants.NoInternetText);
             GAHelper.LogEvent("Grace Play - Popup Shown", "Tapped");
         }
+    }
+    void OnEnable()
+    {
+        // Lock state is refreshed whenever ScoreManager raises its unlock check while enabled.
+        ScoreManager.LevelUnlockCheckEvent.AddListener(CheckLevelStatus);
     }
     void OnDisable()
     {

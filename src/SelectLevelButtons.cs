@@ -31,13 +31,17 @@ public class SelectLevelButtons : MonoBehaviour
     }
 
 
+    void Awake()
+    {
+        // The GameObject name must be a level number; any other name throws.
+        myButtonNumber = System.Convert.ToInt16(gameObject.name);
+    }
+
     void Start()
     {
         Button btn = gameObject.GetComponent<Button>();
         btn.onClick.AddListener(TaskOnClick);
 
-        // The GameObject name must be a level number; any other name throws.
-        myButtonNumber = System.Convert.ToInt16(gameObject.name);
         _anim = GetComponent<Animator>();
         // Level 1 is always open; others open once their saved value is nonzero.
         if (PlayerPrefs.GetInt("Level" + myButtonNumber) == 0 && myButtonNumber != 1)
@@ -86,7 +90,6 @@ public class SelectLevelButtons : MonoBehaviour
     void OnEnable()
     {
         _anim = GetComponent<Animator>();
-        // Before Start has run, myButtonNumber is still its default of 1.
         if (PlayerPrefs.GetInt("Level" + myButtonNumber) == 1)
         {
             _anim.Play("pingpong");

@@ -64,6 +64,16 @@ namespace Game.Tests
                 game.Run("call Category6.set_isOn True", "wait 0.5");
                 Assert.Equal("CelebrityBus_01", Text("CarName"));
                 Assert.Equal("Vehicle_Cat_6", RALVENIXGameConstants.CurrentCarCategory);
+
+                // The category bar hidden and shown again: a toggle still chooses its category and scrolls it into view.
+                GameObject bar = Player.Named("CategoryScroll");
+                bar.SetActive(false);
+                bar.SetActive(true);
+                Transform content = bar.GetComponent<ScrollRect>().content;
+                float x = content.position.x;
+                game.Run("call Category8.set_isOn True", "wait 0.5");
+                Assert.Equal("Vehicle_Cat_8", RALVENIXGameConstants.CurrentCarCategory);
+                Assert.True(content.position.x < x);
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -23,8 +24,13 @@ namespace Game.Tests
                 // The popup's buttons hide with it.
                 Assert.False(game.Active("TryNowButton") || game.Active("LaterButton"));
                 RALVENIXGameConstants.totalXPCount = ScoreManager.ChapterUnlockXP(GameMode.Chapter2);
+                // The pages hidden and shown again before the unlock: the unlocked chapter's overlay still goes.
+                GameObject pages = Host.Player.Named("Chapters");
+                pages.SetActive(false);
+                pages.SetActive(true);
                 game.Run("call ChapterSelect.SelectChapter 1", "call ChapterLockedTrigger.CheckChapterStatus", "frames 1");
                 Assert.True(ScoreManager.IsChapterUnlocked(GameMode.Chapter2));
+                Assert.False(pages.transform.GetChild(1).Find("ChapterLockedTrigger").gameObject.activeSelf);
                 Assert.True(CarDynamicData.IsCarUnlocked(Resources.Load<ChapterConfig>("Chapter2").DefaultVehiclePrefab.name));
                 Assert.Equal(RALVENIXGameConstants.DefaultCoinBalance, ScoreManager.CoinBalance);
                 game.Run("call okButton.Press");
@@ -55,6 +61,9 @@ namespace Game.Tests
         {
             using (GameRun game = Home(Server.GameServer.Start()))
             {
+                // The locked free drive's check shows its popup once.
+                game.Run("call ChapterSelect.SelectChapter 8", "call FreeDriveLockedTrigger.CheckChapterStatus", "call LaterButton.Press");
+                Assert.Single(Regex.Matches(game.Output.ToString(), "Locked popup FREE_DRIVE"));
                 int videos = RALVENIXGameConstants.FreeDriveUnlockVideoCounter;
                 for (int i = 0; i < videos; i++)
                 {
@@ -93,6 +102,12 @@ namespace Game.Tests
                 Assert.True(SceneManager.GetSceneByName("Chapter1_Level_1").isLoaded);
                 Assert.True(SceneManager.GetSceneByName(config.GetSpecialScene(1)).isLoaded);
                 Assert.Equal(1, RALVENIXGameConstants.currentLevelNumber);
+
+                // Home again, the car-unlocked popup's confirm starts the current level.
+                game.Run("touch", "call UIManager._Pause", "frames 1", "call Pause.Home", "call Pause.Yes", "frames 2");
+                Assert.False(SceneManager.GetSceneByName("Chapter1_Level_1").isLoaded);
+                game.Run("call LevelSelect.LevelCarUnlockedPanelPopup", "wait 0.5");
+                Assert.True(SceneManager.GetSceneByName("Chapter1_Level_1").isLoaded);
             }
         }
     }

@@ -79,7 +79,10 @@ namespace UnityEngine.UI.Extensions
 					{
 						_arrayOfElements[i] = scrl.content.GetChild(i).gameObject;
 					}
-					GetComponent<UI_InfiniteScroll>().Init ();
+					if (GetComponent<UI_InfiniteScroll>())
+					{
+						GetComponent<UI_InfiniteScroll>().Init ();
+					}
 				}
 			}
 		}
