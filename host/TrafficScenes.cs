@@ -17,11 +17,13 @@ namespace Host
             Pedestrians();
             TrainCrossing();
 
-            // The bus that ramps its bezier path speed up, the smart AI car held by its detectors, and the traffic range (W/S).
+            // The bus that ramps its bezier path speed up and steers its front wheels (a right turn across north), the smart AI car held by its detectors, and the traffic range (W/S).
             GameObject bus = Obj("CityBus", null, "bezierMove", "AIController");
-            Set(bus, "bezierMove", "points", new[] { Point("CityBus_P1", new Vector3(20f, 0f, -20f)), Point("CityBus_P2", new Vector3(20f, 0f, -80f)) });
+            Set(bus, "bezierMove", "points", new[] { Point("CityBus_P1", new Vector3(20f, 0f, -20f)), Point("CityBus_P2", new Vector3(16f, 0f, 60f)), Point("CityBus_P3", new Vector3(18f, 0f, 74f)) });
             Set(bus, "AIController", "time", 1f);
+            Set(bus, "AIController", "wheels", new[] { Obj("CityBusWheelFL", bus.transform, typeof(Animation)).transform, Obj("CityBusWheelFR", bus.transform, typeof(Animation)).transform });
             bus.transform.position = new Vector3(20f, 0f, -20f);
+            bus.transform.rotation = Quaternion.LookRotation(new Vector3(-4f, 0f, 80f));
 
             GameObject smart = Obj("SmartAICar", null, typeof(Rigidbody), "SAICSmartAICar");
             smart.transform.position = new Vector3(-20f, 0f, -20f);
@@ -39,13 +41,15 @@ namespace Host
             GameObject car = new GameObject("AICar");
             car.SetActive(false);
             car.transform.position = new Vector3(-5f, 0f, 10f);
+            car.transform.rotation = Quaternion.LookRotation(Vector3.right);
             car.AddComponent<BoxCollider>().isTrigger = true;
             foreach (string c in new[] { "minimalMove", "SWS.AiBehave", "AiColorSwitch" })
             {
                 car.AddComponent(Find(c));
             }
-            Set(car, "minimalMove", "waypoints", new[] { Point("AICar_P1", new Vector3(-5f, 0f, 10f)), Point("AICar_P2", new Vector3(-5f, 0f, 200f)) });
+            Set(car, "minimalMove", "waypoints", new[] { Point("AICar_P1", new Vector3(-5f, 0f, 10f)), Point("AICar_P2", new Vector3(200f, 0f, 10f)) });
             Set(car, "minimalMove", "speed", 5f);
+            Set(car, "AiBehave", "fixedRotation", true);
             GameObject body = Obj("AICarBody", car.transform, typeof(MeshRenderer));
             Set(car, "AiColorSwitch", "body", body.GetComponent<MeshRenderer>());
             Set(car, "AiColorSwitch", "myMaterials", new[] { new Material { name = "Red" }, new Material { name = "Blue" } });

@@ -31,6 +31,10 @@ public class AICarFollowSigns : MonoBehaviour
             {
                 myCar = body.GetComponent<TSSimpleCar>();
             }
+            else
+            {
+                myCar = null;
+            }
             StopCar = true;
             if (myCar != null) myCar.StopCarMovement();
         }

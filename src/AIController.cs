@@ -76,7 +76,7 @@ public class AIController : MonoBehaviour
     void AIControl()
     {
         //Calculate the difference in heading
-        headingDif = AICar.localEulerAngles.y - lastHeading;
+        headingDif = Mathf.DeltaAngle(lastHeading, AICar.localEulerAngles.y);
 
         //Calculate the distance traveled since last frame.
         positionDif = (AICar.position - lastPosition).magnitude;

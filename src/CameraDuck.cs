@@ -17,6 +17,8 @@ public class CameraDuck : MonoBehaviour
 	private float normHeight;
 	private float normPitch;
 	bool canChangeCam = true;
+	Coroutine heightEase;
+	Coroutine pitchEase;
 
 	public void Start ()
 	{
@@ -29,17 +31,16 @@ public class CameraDuck : MonoBehaviour
 		duckHeight = 2.5f;
 		duckPitch = -1f;
 
-		// The 0.05 s wait lets the camera settle first, and the same ease also runs from OnEnable.
-		StartCoroutine (OnStart ());
-	
+		// The ease itself is started from OnEnable, which also runs on first activation; its 0.05 s
+		// wait lets the camera settle and Start set the values above first.
 	}
 
 	IEnumerator OnStart()
 	{
 		yield return new WaitForSeconds (0.05f);
 		StartCoroutine (LerpDistance(cam.distance, normDistance));
-		StartCoroutine (LerpHeight(cam.height, normHeight));
-		StartCoroutine (LerpPitch(cam.pitchAngle, normPitch));
+		heightEase = StartCoroutine (LerpHeight(cam.height, normHeight));
+		pitchEase = StartCoroutine (LerpPitch(cam.pitchAngle, normPitch));
 	}
 
 	void OnEnable()
@@ -57,12 +58,13 @@ public class CameraDuck : MonoBehaviour
 				canChangeCam = false;
 				// Distance snaps to the new value while height and pitch ease toward theirs.
 				cam.distance = duckDistance;
-				// StopCoroutine by name only stops coroutines started by name, so the ones started
-				// here are not stopped.
-				StopCoroutine ("LerpHeight");
-				StopCoroutine ("LerpPitch");
-				StartCoroutine (LerpHeight (cam.height, duckHeight));
-				StartCoroutine (LerpPitch (cam.pitchAngle, duckPitch));
+				// The running eases are stopped by their handles before the new ones start.
+				if (heightEase != null) {
+					StopCoroutine (heightEase);
+					StopCoroutine (pitchEase);
+				}
+				heightEase = StartCoroutine (LerpHeight (cam.height, duckHeight));
+				pitchEase = StartCoroutine (LerpPitch (cam.pitchAngle, duckPitch));
 				yield return new WaitForSeconds (1.5f);
 				canChangeCam = true;
 			}
@@ -77,10 +79,12 @@ public class CameraDuck : MonoBehaviour
 			}
 			if (obstructors < 1) {
 				cam.distance = normDistance;
-				StopCoroutine ("LerpHeight");
-				StopCoroutine ("LerpPitch");
-				StartCoroutine (LerpHeight (cam.height, normHeight));
-				StartCoroutine (LerpPitch (cam.pitchAngle, normPitch));
+				if (heightEase != null) {
+					StopCoroutine (heightEase);
+					StopCoroutine (pitchEase);
+				}
+				heightEase = StartCoroutine (LerpHeight (cam.height, normHeight));
+				pitchEase = StartCoroutine (LerpPitch (cam.pitchAngle, normPitch));
 			}
 		}
 	}

@@ -600,7 +600,7 @@ public class CarCameras : MonoBehaviour
 		{
 			MainCam.fieldOfView = 50f;
 		}
-		else
+		else if (GameConstants.camPosition == 2 || GameConstants.camPosition == 3)
 		{
 			MainCam.fieldOfView = 45f;
 		}
@@ -612,14 +612,14 @@ public class CarCameras : MonoBehaviour
 		}
 		if (isDynamicFOV && (bool)car.myCar)
 		{
-			// Eases toward FOVRange.y at or above FOVSpeedThreshold, otherwise toward FOVRange.x.
-			// Note that Update also overwrites fieldOfView with _inGameFOV each frame.
+			// Eases toward FOVRange.y at or above FOVSpeedThreshold, otherwise toward the car
+			// type's _inGameFOV, which Update sets each frame.
 			if (car.myCar.speed >= FOVSpeedThreshold)
 			{
 				wantedFOV = Mathf.Lerp(wantedFOV, FOVRange.y, FOVDamping * Time.deltaTime);
 			} else
 			{
-				wantedFOV = Mathf.Lerp(wantedFOV, FOVRange.x, FOVDamping * Time.deltaTime);
+				wantedFOV = Mathf.Lerp(wantedFOV, carTypeData._inGameFOV, FOVDamping * Time.deltaTime);
 			}
 			MainCam.fieldOfView = wantedFOV;
 		}

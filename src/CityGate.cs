@@ -31,9 +31,7 @@ public class CityGate : MonoBehaviour
             }
             else
             {
-                // Random.Range with int bounds excludes the maximum, so this always picks the
-                // first text.
-                msg1 = texts[Random.Range(0, 1)];
+                msg1 = texts[Random.Range(0, texts.Length)];
                 msg2 = "Careful! You’re down to last life.";
             }
         }

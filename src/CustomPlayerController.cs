@@ -33,9 +33,7 @@ public class CustomPlayerController : MonoBehaviour
             }
             else
             {
-                // Random.Range with int bounds excludes the maximum, so this always returns 0 and
-                // picks the first text.
-                msg1 = texts[UnityEngine.Random.Range(0, 1)];
+                msg1 = texts[UnityEngine.Random.Range(0, texts.Length)];
                 msg2 = "Gosh! Another hit and you’ll have to start over.";
             }
         }

@@ -22,8 +22,7 @@ public class DoubleLine : MonoBehaviour
             }
             else
             {
-                // Int Random.Range excludes the upper bound, so always the first text.
-                msg1 = texts[Random.Range(0, 1)];
+                msg1 = texts[Random.Range(0, texts.Length)];
                 msg2 = "Double line crossed!";
             }
         }

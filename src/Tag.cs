@@ -19,9 +19,7 @@ public class Tag : MonoBehaviour
 		cam.Target = transform;
 		StartCoroutine(LerpHeight(cam.height, 10));
 		float speed = 1f;
-		// Compares distances from the origin, not the distance between the two points, so two
-		// different points at the same radius end the loop.
-		while(Mathf.Abs(transform.position.magnitude - to.position.magnitude) >= 0.25f)
+		while(Vector3.Distance(transform.position, to.position) >= 0.25f)
 		{
 			transform.position = Vector3.Lerp(transform.position, to.position, speed * Time.deltaTime);
 			transform.rotation = Quaternion.Lerp(transform.rotation, to.rotation, speed * Time.deltaTime);

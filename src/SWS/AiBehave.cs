@@ -26,9 +26,8 @@ public class AiBehave : MonoBehaviour {
  	{
 		if(fixedRotation)
 		{
-		// The quaternion x and y components are passed as Euler degrees, so with fixedRotation
-		// this does more than clear the roll.
-		transform.localRotation =Quaternion.Euler(new Vector3(transform.localRotation.x,transform.localRotation.y,0));
+		// Keeps pitch and yaw and clears only the roll.
+		transform.localRotation =Quaternion.Euler(new Vector3(transform.localEulerAngles.x,transform.localEulerAngles.y,0));
 		}
 	}
 

@@ -18,9 +18,9 @@ public class Tirerotate : MonoBehaviour
 		void Update ()
 		{
 				if (ParkCheck.count < 2 && !Pause.inPause && !AiBehave.stopRotation && rotate == true) {
-						// The tire turns speed degrees per frame, not per second, so the spin rate
-						// follows the frame rate.
-						transform.Rotate (speed, 0, 0);
+						// speed is degrees per frame at the game's 30 fps target, scaled by the frame
+						// time so the spin rate does not follow the frame rate.
+						transform.Rotate (speed * 30f * Time.deltaTime, 0, 0);
 				}
 
 		}

@@ -459,6 +459,11 @@ namespace UnityEngine
             }
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.Stop();
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())

@@ -15,6 +15,8 @@ namespace Game.Tests
                 // Once play begins the camera goes behind the car.
                 game.Home().Run("call Level1.Press", "wait 1", "touch", "wait 2.5");
                 Assert.Equal(0f, CarCameras.instance.yawAngle);
+                // The chase view keeps the bus's own FOV (CarTypeData/BUS).
+                Assert.Equal(50f, Camera.main.fieldOfView);
                 int[] views = new int[5];
                 for (int i = 0; i < views.Length; i++)
                 {

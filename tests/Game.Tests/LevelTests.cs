@@ -109,6 +109,11 @@ namespace Game.Tests
                 Assert.Equal("Bus_01", gm.myCar.name);
                 game.Run("wait 2");
                 Assert.InRange(int.Parse(UIManager.ui.timer.text), gm.maxTimeInSeconds - 2, gm.maxTimeInSeconds - 1);
+                // The R key switches to the next car, and from the last back to the first.
+                game.Run("key R", "frames 1");
+                Assert.Equal("Bus_02", gm.myCar.name);
+                game.Run("key R", "frames 1");
+                Assert.Equal("Bus_01", gm.myCar.name);
 
                 Park(game, "Parking1");
                 Assert.Equal("Bus_02", gm.myCar.name);

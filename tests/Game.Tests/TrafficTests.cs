@@ -35,6 +35,10 @@ namespace Game.Tests
                 game.Run("enter AICarStart Body", "wait 1");
                 Assert.False(game.Active("AICarStart"));
                 Assert.NotEqual(start, car.position);
+                // Its fixed rotation clears only the roll: it keeps heading east along its path.
+                Assert.Equal(90f, car.eulerAngles.y, 1);
+                // Meanwhile the city bus has turned right across north: its front wheel is steered right, not to the left.
+                Assert.True(Mathf.DeltaAngle(0f, Named("CityBusWheelFL").transform.localEulerAngles.y) > 0f);
 
                 game.Run("enter AICar Body", "frames 1");
                 Quaternion tire = Named("AICarTire").transform.rotation;
