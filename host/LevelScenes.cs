@@ -12,6 +12,8 @@ namespace Host
     {
         // The level number of each chapter played with two cars against the clock (TimeTrail).
         public const int TimeTrailLevel = 5;
+        // The level number of each chapter whose second spot shows the car's reverse pointer once the first is done.
+        public const int ReversePointerLevel = 3;
 
         static partial void AddLevelScenes(Dictionary<string, Action> scenes)
         {
@@ -147,6 +149,7 @@ namespace Host
             // Passengers get in at the first spot and out at the last one, which ends a won level.
             gm.allParkings = new[] { Spot("Parking1", new Vector3(0f, 0f, 40f), timeTrail ? ParkingType.NONE : ParkingType.ENTER),
                 Spot("Parking2", new Vector3(30f, 0f, 60f), timeTrail ? ParkingType.NONE : ParkingType.EXIT) };
+            gm.allParkings[1].showReversePointer = level == ReversePointerLevel;
 
             CharacterManager characters = Obj("CharacterManager", null, "CharacterManager").GetComponent<CharacterManager>();
             characters.isCharacterVisibleatStart = false;

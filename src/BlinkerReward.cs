@@ -52,6 +52,11 @@ public class BlinkerReward : MonoBehaviour
     {
         if (col.gameObject.tag == "Car")
         {
+            // Another collider's exit may have cleared the car while this one is still inside.
+            if (myCar == null)
+            {
+                OnTriggerEnter(col);
+            }
             // Left wins if both signals are on; with neither on, the last recorded side is kept.
             if (myCar.isLeftBlinkerOn)
             {

@@ -35,6 +35,7 @@ public class Blinkers : MonoBehaviour
             otherBlinker.blinkerOn = false;
             blinkerOn = false;
             // The signal turns itself off after 7 seconds unless tapped off earlier.
+            CancelInvoke("StopBlinker");
             Invoke("StopBlinker", 7.0f);
             if(myType == BlinkerType.Right)
             {
@@ -70,6 +71,7 @@ public class Blinkers : MonoBehaviour
 
     public void StopBlinker()
     {
+        CancelInvoke("StopBlinker");
         VehicleControl myCar = GameManager.gameManager.myCar.GetComponent<VehicleControl>();
         // Assumes the first child is the same object as myChild.
         transform.GetChild(0).gameObject.SetActive(false);

@@ -38,7 +38,7 @@ public class Checkpointer : MonoBehaviour {
 
     }
     void PointAt(){
-        if(lookAtIndex < cp.Length){
+        if(lookAtIndex < cp.Length && arrow != null){
 
 
             // Until SetLast is first called, cpPosition is Vector3.zero, so the arrow points at
@@ -54,6 +54,9 @@ public class Checkpointer : MonoBehaviour {
     /// </summary>
     public void SetLast(int last){
         lookAtIndex = last + 1;
+        if(arrow == null){
+            return;
+        }
         if(lookAtIndex < cp.Length){
             cpPosition =cp[lookAtIndex].position;
             arrow.gameObject.SetActive(true);

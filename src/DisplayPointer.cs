@@ -32,7 +32,8 @@ public class DisplayPointer : MonoBehaviour
 	
 		pointingArrows.SetActive(true);
 		_object = obj;
-		// Calling it again starts a second timer, and the earlier one can hide the arrows early.
+		// Calling it again restarts the 5 s window.
+		StopCoroutine("directToward");
 		StartCoroutine("directToward");
 	}
 

@@ -45,8 +45,14 @@ public class DrivingButtons : MonoBehaviour {
             return;
         }
         // The first press stops the blink animation and makes the button opaque.
-        myAnimator.enabled = false;
-        myImage.color = new Vector4(1f, 1f, 1f, 1f);
+        if (myAnimator != null)
+        {
+            myAnimator.enabled = false;
+        }
+        if (myImage != null)
+        {
+            myImage.color = new Vector4(1f, 1f, 1f, 1f);
+        }
     }
 
     public void isUp(){

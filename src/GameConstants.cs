@@ -100,9 +100,9 @@ public class GameConstants : MonoBehaviour
         get
         {
             int tempCount = P31Prefs.GetInt("gameplaycount", 0);
-            // Every read adds the stored count to the static counter and writes the sum back, so
-            // reading twice in a row doubles the stored value. Read it once per use.
-            gameplayCount += tempCount;
+            // Each level start already adds one to the stored count (GamePlayCounter), so a read
+            // only takes it over and writes it back unchanged.
+            gameplayCount = tempCount;
             P31Prefs.SetInt("gameplaycount", gameplayCount);
             return gameplayCount;
         }
@@ -111,7 +111,7 @@ public class GameConstants : MonoBehaviour
     void Awake()
     {
         // The first instance survives scene loads and becomes the shared one. Later copies destroy
-        // themselves, but the rest of Awake still runs for them this frame.
+        // themselves and stop here.
         if (constants == null)
         {
             DontDestroyOnLoad(gameObject);
@@ -120,6 +120,7 @@ public class GameConstants : MonoBehaviour
         else if (constants != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         // Stored tilt sensitivity defaults to 3 when no value is saved, overriding the 1.0 field

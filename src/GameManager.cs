@@ -166,13 +166,6 @@ public class GameManager : MonoBehaviour
 		{
 			GameConstants.constants.currentScene = Scenes.LEVEL_SELECT;
 		}
-		if (isRaining)
-		{
-            
-            // This runs in Awake, before Start calls InstantiateCar, so myCar is still unassigned
-            // unless it was set in the scene.
-            GameObject.Find("Rain").transform.parent = myCar.transform;
-		}
 		if (tempCompass == null)
 		{
 			tempCompass = FindObjectOfType<Compass>();
@@ -486,6 +479,11 @@ public class GameManager : MonoBehaviour
 
 		timeOver = false;
 		InstantiateCar();
+		// A bundle car is spawned only once its file has loaded, so myCar can still be unset here.
+		if (isRaining && myCar != null)
+		{
+            GameObject.Find("Rain").transform.parent = myCar.transform;
+		}
         GameObject trafficCarContainer = GameObject.Find("TrafficCarsContainer");
         GameObject trafficLights = GameObject.Find("trafficlights");
         GameObject cam = GameObject.Find("Camera");
@@ -1227,7 +1225,7 @@ public class GameManager : MonoBehaviour
 		RALVENIXGameConstants.Log("it came to display");
 		if (!manualSelect)
 		{
-			tempObject.SendMessage("EnablePointer", obj);
+			myCar.gameObject.SendMessage("EnablePointer", obj);
 			
 		}
 		else

@@ -36,9 +36,8 @@ public class SmartPedestrian : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Waits until the player's car exists. If there is no GameManager at all, this check
-		// passes and the lookups below would fail.
-		if (GameManager.gameManager && !GameManager.gameManager.myCar)
+		// Waits until the GameManager and the player's car exist.
+		if (!GameManager.gameManager || !GameManager.gameManager.myCar)
 			return;
 		if(timer>0)
 		{

@@ -45,13 +45,13 @@ public class SmartPedestrianController : MonoBehaviour {
 		foreach (GameObject ped in pedestrians) {
 			// Only points within 1000 units of the player's car are switched on, and nothing here
 			// switches any off.
-			if(GameManager.gameManager.myCar != null && Vector3.Distance(GameManager.gameManager.myCar.transform.position, ped.transform.position) < 1000 )
+			if(GameManager.gameManager != null && GameManager.gameManager.myCar != null && Vector3.Distance(GameManager.gameManager.myCar.transform.position, ped.transform.position) < 1000 )
 			{
 				ped.SetActive(true);
 			}
 		}
 
-		if (GameManager.gameManager.myCar != null) {
+		if (GameManager.gameManager != null && GameManager.gameManager.myCar != null) {
 			lastUpdatePos = GameManager.gameManager.myCar.transform.position;
 
 		}

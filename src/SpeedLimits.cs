@@ -34,10 +34,8 @@ public class SpeedLimits : MonoBehaviour
                 msg1 = texts[Random.Range(0, texts.Length)];
                 msg2 = "Careful! You’re down to last life.";
             }
+            car = GameManager.gameManager.myCar;
         }
-
-		// Dereferences GameManager.gameManager even when the guard above found it null.
-		car = GameManager.gameManager.myCar;
     }
 
     void OnTriggerStay(Collider col)

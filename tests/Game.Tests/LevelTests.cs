@@ -71,6 +71,16 @@ namespace Game.Tests
                 Assert.True(Profile.DistanceTravelled > 0);
                 game.Run("wait 3");
                 Assert.Equal("InterimScreen", SceneManager.GetActiveScene().name);
+                // Reading the stored play count twice leaves it at the one level played.
+                game.Run("call GameConstants.get__gamePlayCount", "call GameConstants.get__gamePlayCount");
+                Assert.Equal(1, RALVENIXGameConstants.GamePlayCounter);
+            }
+            // A next spot with the reverse pointer: the first spot is still done and the passengers get in.
+            using (GameRun game = Level(Host.Scenes.ReversePointerLevel))
+            {
+                Park(game, "Parking1");
+                Assert.False(game.Active("Parking1"));
+                Assert.True(VehicleCharacterSettings.instance._characterManager.Characters[0].GetBool("GetIn"));
             }
         }
 

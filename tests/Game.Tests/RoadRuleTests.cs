@@ -253,6 +253,11 @@ namespace Game.Tests
                 game.Run("enter ArmSouth Body", "enter Crossroad Body", "stay Crossroad Body", "enter ArmWest Body", "exit Crossroad Body");
                 Assert.Equal(balance + RALVENIXGameConstants.BlinkersCoinsReward - RALVENIXGameConstants.BlinkersCoinsPenalty, ScoreManager.CoinBalance);
                 Shown("-" + RALVENIXGameConstants.BlinkersCoinsPenalty, "Use correct blinkers at cross roads!");
+
+                // Tapped off and on again: the signal keeps its full seven seconds.
+                game.Run("call RightBlinker.StartBlinker", "wait 4", "call RightBlinker.StartBlinker", "wait 4");
+                Assert.True(car.isRightBlinkerOn);
+                Assert.True(game.Active("RightBlinkerOn"));
             }
         }
     }

@@ -19,6 +19,10 @@ namespace Game.Tests
                 game.Run("call AcceptButton.Press", "frames 2");
                 Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
                 Assert.True(game.Printed("GoogleAnalytics: StartSession"));
+                // Back from home shows the intro again and goes home by itself: still one session.
+                game.Run("key Escape", "frames 2", "wait 3.5");
+                Assert.Equal("ChapterLevelSelect", SceneManager.GetActiveScene().name);
+                Assert.Equal(1, RALVENIXGameConstants.SessionCounter);
 
                 SceneManager.Reset();
                 game.Player.Start();
