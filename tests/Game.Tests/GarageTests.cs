@@ -65,13 +65,6 @@ namespace Game.Tests
                 Assert.Equal("CelebrityBus_01", Text("CarName"));
                 Assert.Equal("Vehicle_Cat_6", RALVENIXGameConstants.CurrentCarCategory);
 
-                // A car without colours hides the colour button; the next car with a palette shows it again.
-                game.Run("call Category7.set_isOn True", "wait 0.5");
-                Assert.False(game.Active("ColorButton"));
-                game.Run("call NextButton.Press", "wait 0.5");
-                Assert.Equal("PoliceBus_01", Text("CarName"));
-                Assert.True(game.Active("ColorButton"));
-
                 // The category bar hidden and shown again: a toggle still chooses its category and scrolls it into view.
                 GameObject bar = Player.Named("CategoryScroll");
                 bar.SetActive(false);
@@ -81,6 +74,13 @@ namespace Game.Tests
                 game.Run("call Category8.set_isOn True", "wait 0.5");
                 Assert.Equal("Vehicle_Cat_8", RALVENIXGameConstants.CurrentCarCategory);
                 Assert.True(content.position.x < x);
+
+                // A car without colours hides the colour button; the next car with a palette shows it again.
+                game.Run("call Category7.set_isOn True", "wait 0.5");
+                Assert.False(game.Active("ColorButton"));
+                game.Run("call NextButton.Press", "wait 0.5");
+                Assert.Equal("PoliceBus_01", Text("CarName"));
+                Assert.True(game.Active("ColorButton"));
             }
         }
 

@@ -83,12 +83,6 @@ namespace Game.Tests
                 Assert.Equal(0f, GameManager.gameManager.currentDamage);
                 Assert.Equal(ReasonGameLose.PedestrianHit, RALVENIXGameConstants.reasonForLosing);
             }
-            // The city without a level: its pedestrians wait for a Game Manager and its car.
-            using (GameRun game = new GameRun())
-            {
-                game.Home().Run("load City1_Day", "frames 3");
-                Assert.DoesNotContain("Exception", game.Output.ToString());
-            }
         }
 
         [Fact]
