@@ -13,11 +13,11 @@ public class CarsPrefabContainer : MonoBehaviour
 	{
 		if (instance == null)
 		{
-			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			DontDestroyOnLoad(gameObject);
 			instance = this;
 		} else if (instance != this)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }
