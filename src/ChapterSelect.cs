@@ -123,29 +123,29 @@ public class ChapterSelect : MonoBehaviour
     /// </summary>
     private Sprite GetSpriteFromResources(string name)
     {
-        Texture2D tex = Resources.Load<Texture2D>(name) as Texture2D;
+        Texture2D tex = Resources.Load<Texture2D>(name);
         Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f), 100f);
         return sprite;
     }
 
     /// <summary>
-    /// num is both the page index and, when it matches a GameMode value, the selected mode. A page
+    /// page is both the page index and, when it matches a GameMode value, the selected mode. A page
     /// with no matching mode leaves gameMode unchanged but hides the background and garage button.
     /// </summary>
-    public void SelectChapter(int num)
+    public void SelectChapter(int page)
     {
         bool found = false;
-        if (System.Enum.IsDefined(typeof(GameMode), num))
+        if (System.Enum.IsDefined(typeof(GameMode), page))
         {
-            RALVENIXGameConstants.gameMode = (GameMode)num;
+            RALVENIXGameConstants.gameMode = (GameMode)page;
             found = true;
         }else{
             found = false;
         }
 		ScoreManager.LevelUnlockCheckEvent.Invoke();
         RALVENIXGameConstants.Log("Game Mode " + found);
-        currentChapterToShow = num;
-        // The config is loaded by the current mode name even when num was not a valid mode, so it
+        currentChapterToShow = page;
+        // The config is loaded by the current mode name even when page was not a valid mode, so it
         // may belong to the previously selected chapter.
         ChapterConfig data =  Resources.Load<ChapterConfig>( RALVENIXGameConstants.gameMode.ToString());
          
@@ -159,18 +159,18 @@ public class ChapterSelect : MonoBehaviour
         }      
         // The first-view analytics event fires once per chapter per install, guarded by a
         // persisted flag.
-        if (System.Enum.IsDefined(typeof(GameMode), num) && !PlayerPrefsX.GetBool("ftue_chapter_name" + num, false)) {
-            GAHelper.LogEvent("ftue_chapter_name", "chapter_name", RalvenixCrossGame.ChapterNames[num], 1);
-            PlayerPrefsX.SetBool("ftue_chapter_name" + num, true);
+        if (System.Enum.IsDefined(typeof(GameMode), page) && !PlayerPrefsX.GetBool("ftue_chapter_name" + page, false)) {
+            GAHelper.LogEvent("ftue_chapter_name", "chapter_name", RalvenixCrossGame.ChapterNames[page], 1);
+            PlayerPrefsX.SetBool("ftue_chapter_name" + page, true);
         }
-        currChap = num;
+        currChap = page;
         // The selection event is logged only when the page actually changes, so repeated snaps to
         // the same page are not counted.
         if (currChap != prevChap) {
             prevChap = currChap;
-            if (System.Enum.IsDefined(typeof(GameMode), num)) {
+            if (System.Enum.IsDefined(typeof(GameMode), page)) {
                 string status = ScoreManager.IsChapterUnlocked(RALVENIXGameConstants.gameMode) ? "unlocked" : "locked";
-                GAHelper.LogEvent("select_chapter", RalvenixCrossGame.ChapterNames[num], status, 1);
+                GAHelper.LogEvent("select_chapter", RalvenixCrossGame.ChapterNames[page], status, 1);
             }
         }
 		if(RALVENIXGameConstants.gameMode == GameMode.FREE_DRIVE || !found)
