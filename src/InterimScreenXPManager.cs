@@ -45,9 +45,9 @@ public class InterimScreenXPManager : MonoBehaviour {
         Debug.Log("Bonus coins " + RALVENIXGameConstants.totallevelCoinsEarned + " " + RALVENIXGameConstants.carBonusCoins + " " + RALVENIXGameConstants.XPBonusMultiplier);
 
         string xpLevelString = xpLevel.ToString("0.00", CultureInfo.InvariantCulture);
-        string[] tempArray = xpLevelString.Split('.');
-        xpLevelUP = int.Parse(tempArray[0]);
-        float xpLevelDown = float.Parse("." + tempArray[1]);
+        string[] xpLevelParts = xpLevelString.Split('.');
+        xpLevelUP = int.Parse(xpLevelParts[0]);
+        float xpLevelDown = float.Parse("." + xpLevelParts[1]);
         BonusCoinsText.gameObject.SetActive(xpLevelUP > P31Prefs.GetInt("currentXPValue", 0));
         if (xpLevelUP > P31Prefs.GetInt("currentXPValue", 0)) {
             XPPanel.SetActive(true);
@@ -131,12 +131,12 @@ public class InterimScreenXPManager : MonoBehaviour {
     }
 
     void CheckForChapterUnlock() {
-        foreach (GameMode i in Enum.GetValues(typeof(GameMode))) {
-            if (!ScoreManager.IsChapterUnlocked(i)) {
-                RALVENIXGameConstants.Log("Unlock XP - " + ScoreManager.ChapterUnlockXP(i) + " " + RALVENIXGameConstants.totalXPCount);
-                if (RALVENIXGameConstants.totalXPCount >= ScoreManager.ChapterUnlockXP(i)) {
-                    if (i != GameMode.FREE_DRIVE) {
-                        ScoreManager.UnlockChapter(i);
+        foreach (GameMode chapter in Enum.GetValues(typeof(GameMode))) {
+            if (!ScoreManager.IsChapterUnlocked(chapter)) {
+                RALVENIXGameConstants.Log("Unlock XP - " + ScoreManager.ChapterUnlockXP(chapter) + " " + RALVENIXGameConstants.totalXPCount);
+                if (RALVENIXGameConstants.totalXPCount >= ScoreManager.ChapterUnlockXP(chapter)) {
+                    if (chapter != GameMode.FREE_DRIVE) {
+                        ScoreManager.UnlockChapter(chapter);
                     }
                 }
             }
