@@ -160,7 +160,7 @@ public class GameManager : MonoBehaviour
 
         isFreeMode = RALVENIXGameConstants.gameMode == GameMode.FREE_DRIVE;
 
-        arrowNew = (GameObject)Instantiate(ArrowCam);
+        arrowNew = Instantiate(ArrowCam);
         RALVENIXGameConstants.NoOFAdsWatchedPerLevel = 0;
         if (GameConstants.constants != null)
 		{
@@ -204,26 +204,26 @@ public class GameManager : MonoBehaviour
 			break;
 		}
 		RALVENIXGameConstants.XPEarned = RALVENIXGameConstants.currentStarCount * RALVENIXGameConstants.XPMultiplier;
-		int num = 0;
-		int[] iArray = PlayerPrefsX.GetIntArray( RALVENIXGameConstants.gameMode.ToString() +"_star_1");
-		int[] iArray2 = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_2");
-		int[] iArray3 = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_3");
-		int[] iArray4 = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_bonus");
+		int coinsWon = 0;
+		int[] star1Rewards = PlayerPrefsX.GetIntArray( RALVENIXGameConstants.gameMode.ToString() +"_star_1");
+		int[] star2Rewards = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_2");
+		int[] star3Rewards = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_3");
+		int[] levelBonuses = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_bonus");
 		
 		// Per-level reward tables are arrays indexed from zero while level numbers start at one,
 		// so level 1 reads index 0.
-		RALVENIXGameConstants.levelBonusCoins= iArray4[thisLevelNumber-1];
+		RALVENIXGameConstants.levelBonusCoins= levelBonuses[thisLevelNumber-1];
 		
 
 		// Adds all three star tiers, because this path always counts as a three-star win.
-		RALVENIXGameConstants.rewardCoins = iArray[thisLevelNumber-1]+iArray2[thisLevelNumber-1]+iArray3[thisLevelNumber-1];
+		RALVENIXGameConstants.rewardCoins = star1Rewards[thisLevelNumber-1]+star2Rewards[thisLevelNumber-1]+star3Rewards[thisLevelNumber-1];
 
 		// Find returns null when the current car is not in the list, and reading _CarBonus then
 		// throws.
 		int carBonus=CarDynamicData.carDynamicData.SortedDynamicCars.Find(x => x._CarName==RALVENIXGameConstants.CurrentCar)._CarBonus;
 
-		num =RALVENIXGameConstants.levelBonusCoins + RALVENIXGameConstants.rewardCoins+carBonus;
-		ScoreManager.UpdateCoinBalance (num);
+		coinsWon =RALVENIXGameConstants.levelBonusCoins + RALVENIXGameConstants.rewardCoins+carBonus;
+		ScoreManager.UpdateCoinBalance (coinsWon);
 		
 		PlayerPrefs.SetInt( RALVENIXGameConstants.gameMode.ToString()+RALVENIXGameConstants.KEY_LEVELSTARS +thisLevelNumber, RALVENIXGameConstants.currentStarCount);
 		ScoreManager.UnlockLevel (RALVENIXGameConstants.gameMode, gameManager.nextLevelNumber);
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 	
-	void InstantiateCar(int num)
+	void InstantiateCar(int carListIndex)
 	{
 		
 		RALVENIXGameConstants.Log("Instantiate Car " + RALVENIXGameConstants.IsGameModePlayed + " " +RALVENIXGameConstants.gameMode);
@@ -357,21 +357,21 @@ public class GameManager : MonoBehaviour
 		// GameMode value.
 		if(thisLevelNumber==1 && RALVENIXGameConstants.IsGameModePlayed==false && RALVENIXGameConstants.gameMode!=default(GameMode) )
 		{
-			int a=CarDynamicData.carDynamicData.SortedDynamicCars.Find(x => x._CarName==RALVENIXGameConstants.CurrentCar)._ChapterAssigned;
+			int chapterAssigned=CarDynamicData.carDynamicData.SortedDynamicCars.Find(x => x._CarName==RALVENIXGameConstants.CurrentCar)._ChapterAssigned;
 
 			// _ChapterAssigned counts from 1 while the GameMode enum counts from 0, so a car
 			// assigned to chapter 1 matches enum value 0.
-			if((int)RALVENIXGameConstants.gameMode!=(a-1))
+			if((int)RALVENIXGameConstants.gameMode!=(chapterAssigned-1))
 			{
 				RALVENIXGameConstants.IsGameModePlayed=true;
 				
-				string name= Resources.Load<ChapterConfig>(RALVENIXGameConstants.gameMode.ToString()).DefaultVehiclePrefab.name;
+				string defaultVehicleName= Resources.Load<ChapterConfig>(RALVENIXGameConstants.gameMode.ToString()).DefaultVehiclePrefab.name;
 
 				// Switches to the chapter's default vehicle only when the player has already
 				// unlocked it.
-				if(CarDynamicData.IsCarUnlocked(name))
+				if(CarDynamicData.IsCarUnlocked(defaultVehicleName))
 				{
-					RALVENIXGameConstants.CurrentCar=name;
+					RALVENIXGameConstants.CurrentCar=defaultVehicleName;
 				}
 			}
 		}
@@ -383,9 +383,9 @@ public class GameManager : MonoBehaviour
 		myCar = temp.GetComponent<VehicleControl>();
 		curCar = temp.GetComponent<Cars>();
 		myCarRigidbody = myCar.GetComponent<Rigidbody>();
-		num = CarDynamicData.carDynamicData.SortedDynamicCars.FindIndex(x => x._CarName == RALVENIXGameConstants.CurrentCar);
-		maxDamage = CarDynamicData.carDynamicData.SortedDynamicCars[num]._Health;
-		myCar.maxSpeed = CarDynamicData.carDynamicData.SortedDynamicCars[num]._Speed;
+		carListIndex = CarDynamicData.carDynamicData.SortedDynamicCars.FindIndex(x => x._CarName == RALVENIXGameConstants.CurrentCar);
+		maxDamage = CarDynamicData.carDynamicData.SortedDynamicCars[carListIndex]._Health;
+		myCar.maxSpeed = CarDynamicData.carDynamicData.SortedDynamicCars[carListIndex]._Speed;
 		InstantiateCharacter();
 	}
 
@@ -398,7 +398,7 @@ public class GameManager : MonoBehaviour
 	{
 		
 		RALVENIXGameConstants.Log("IABC");
-		temp = Instantiate(carGO, carsContainer.allCars[0].transform.position, carsContainer.allCars[0].transform.rotation) as GameObject;
+		temp = Instantiate(carGO, carsContainer.allCars[0].transform.position, carsContainer.allCars[0].transform.rotation);
 		temp.transform.parent = carsContainer.gameObject.transform;
 		temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y + 0.55f, temp.transform.position.z);
 		temp.SetActive(true);
@@ -534,9 +534,9 @@ public class GameManager : MonoBehaviour
 			currentParkingspot = allParkings[0].gameObject ;
 			mainParker = currentParkingspot.GetComponent<MainParker>();
 		}
-		int num = P31Prefs.GetInt("playcount", 0);
-		P31Prefs.SetInt("playcount", (num + 1));
-		int num2 = P31Prefs.GetInt("Car", 0);
+		int playCount = P31Prefs.GetInt("playcount", 0);
+		P31Prefs.SetInt("playcount", (playCount + 1));
+		int savedCarNumber = P31Prefs.GetInt("Car", 0);
 		currentCarNumber = P31Prefs.GetInt("Car", 0);
 		// A Pause scene left over from the previous level is unloaded, and the time scale it may
 		// have changed is reset.
@@ -828,36 +828,36 @@ public class GameManager : MonoBehaviour
 					RALVENIXGameConstants.lastUnlockedLevel = gameManager.nextLevelNumber.ToString();
 				
 					
-					int num2 = 0;
-					int[] iArray = PlayerPrefsX.GetIntArray( RALVENIXGameConstants.gameMode.ToString() +"_star_1");
-					int[] iArray2 = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_2");
-					int[] iArray3 = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_3");
-					int[] iArray4 = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_bonus");
-					RALVENIXGameConstants.levelBonusCoins= iArray4[thisLevelNumber-1];
-					Debug.Log ("Coins ghafla--gst..:P "+ RALVENIXGameConstants.gameMode.ToString()+" "+iArray4[thisLevelNumber-1] +" "+ thisLevelNumber +" "+ iArray4);
+					int coinsWon = 0;
+					int[] star1Rewards = PlayerPrefsX.GetIntArray( RALVENIXGameConstants.gameMode.ToString() +"_star_1");
+					int[] star2Rewards = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_2");
+					int[] star3Rewards = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_star_3");
+					int[] levelBonuses = PlayerPrefsX.GetIntArray(RALVENIXGameConstants.gameMode.ToString() + "_bonus");
+					RALVENIXGameConstants.levelBonusCoins= levelBonuses[thisLevelNumber-1];
+					Debug.Log ("Coins ghafla--gst..:P "+ RALVENIXGameConstants.gameMode.ToString()+" "+levelBonuses[thisLevelNumber-1] +" "+ thisLevelNumber +" "+ levelBonuses);
 					switch (RALVENIXGameConstants.currentStarCount)
 					{
 						case 1:
-							RALVENIXGameConstants.rewardCoins = iArray[thisLevelNumber-1];
+							RALVENIXGameConstants.rewardCoins = star1Rewards[thisLevelNumber-1];
 							break;
 						case 2:
 							// Each star tier adds its own table entry. Example: for two stars on
 							// level 4, the reward is star_1[3] plus star_2[3].
-							RALVENIXGameConstants.rewardCoins = iArray[thisLevelNumber-1] + iArray2[thisLevelNumber-1];
+							RALVENIXGameConstants.rewardCoins = star1Rewards[thisLevelNumber-1] + star2Rewards[thisLevelNumber-1];
 							break;
 						case 3:
-							RALVENIXGameConstants.rewardCoins = iArray[thisLevelNumber-1] + iArray2[thisLevelNumber-1] + iArray3[thisLevelNumber-1];
+							RALVENIXGameConstants.rewardCoins = star1Rewards[thisLevelNumber-1] + star2Rewards[thisLevelNumber-1] + star3Rewards[thisLevelNumber-1];
 							break;
 						default:
-							RALVENIXGameConstants.rewardCoins = iArray[thisLevelNumber-1] + iArray2[thisLevelNumber-1] + iArray3[thisLevelNumber-1];
+							RALVENIXGameConstants.rewardCoins = star1Rewards[thisLevelNumber-1] + star2Rewards[thisLevelNumber-1] + star3Rewards[thisLevelNumber-1];
 							break;
 					}
 					
 					
 					RALVENIXGameConstants.carBonusCoins = CarDynamicData.carDynamicData.SortedDynamicCars.Find(x =>x._CarName == RALVENIXGameConstants.CurrentCar)._CarBonus;
-					num2 = RALVENIXGameConstants.levelBonusCoins + RALVENIXGameConstants.rewardCoins + RALVENIXGameConstants.carBonusCoins;
-					ScoreManager.UpdateCoinBalance(num2);
-					RALVENIXGameConstants.CoinsEarned += num2;
+					coinsWon = RALVENIXGameConstants.levelBonusCoins + RALVENIXGameConstants.rewardCoins + RALVENIXGameConstants.carBonusCoins;
+					ScoreManager.UpdateCoinBalance(coinsWon);
+					RALVENIXGameConstants.CoinsEarned += coinsWon;
 					RALVENIXGameConstants.Log("Game mode  ---  - " + RALVENIXGameConstants.gameMode + " "+thisLevelNumber);
 					Debug.Log ("Coins ghafla--gst..:P "+ RALVENIXGameConstants.levelBonusCoins+" "+ RALVENIXGameConstants.rewardCoins+" "+RALVENIXGameConstants.carBonusCoins);
 					
@@ -916,8 +916,8 @@ public class GameManager : MonoBehaviour
 	public Dictionary<string, string> achievementcount()
 	{
 		// Increments a persisted counter and returns the new value in a one-entry dictionary.
-		int num = P31Prefs.GetInt("achievementcount", 0);
-		P31Prefs.SetInt("achievementcount", (num + 1));
+		int achievementCount = P31Prefs.GetInt("achievementcount", 0);
+		P31Prefs.SetInt("achievementcount", (achievementCount + 1));
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("Properties:", P31Prefs.GetInt("achievementcount", 0).ToString());
 		return dictionary;
@@ -988,7 +988,7 @@ public class GameManager : MonoBehaviour
 	public void Parked(int parkingNumber, string message, bool isCheckpoint)
 	{
 		currentParkingNumber = parkingNumber;
-		bool flag = true;
+		bool allSpotsDone = true;
 		if (currentGameState == AllGameStates.INGAME)
 		{
 			// A parking spot only counts when the car has nearly stopped, below 0.2 units per
@@ -1112,12 +1112,11 @@ public class GameManager : MonoBehaviour
 						arrow.position = new Vector3(allParkings[parkingNumber + 1].transform.position.x, allParkings[parkingNumber + 1].transform.position.y + 5, allParkings[parkingNumber + 1].transform.position.z);
 					}
 					allParkings[parkingNumber + 1].gameObject.SetActive(true);
-					int num = parkingNumber;
 					
 					
 					// On the second-to-last checkpoint the final spot is switched on as well, but
 					// only when there are more than two spots.
-					if (num == allParkings.Length - 2 && allParkings.Length > 2)
+					if (parkingNumber == allParkings.Length - 2 && allParkings.Length > 2)
 					{
 						allParkings[allParkings.Length - 1].gameObject.SetActive(true);
 					}
@@ -1138,10 +1137,10 @@ public class GameManager : MonoBehaviour
 			{
 				if (allParkings[j].enabled)
 				{
-					flag = false;
+					allSpotsDone = false;
 				}
 			}
-			if (flag)
+			if (allSpotsDone)
 			{
                 // A damage value of zero here is reset to full.
                 if (currentDamage == 0)
@@ -1307,11 +1306,11 @@ public class GameManager : MonoBehaviour
 		return false;
 	}
 	
-	public void SwitchCar(int num)
+	public void SwitchCar(int trailCarIndex)
 	{
 		carNumber = PlayerPrefs.GetInt("Car", 0);
 		
-		GameObject tempCar = (GameObject)GameObject.FindObjectOfType<TimeTrail>().cars[num];
+		GameObject tempCar = FindObjectOfType<TimeTrail>().cars[trailCarIndex];
 		
 		tempCar.transform.parent = carsContainer.gameObject.transform;
 		tempCar.SetActive(true);
