@@ -248,7 +248,7 @@ public class BaseGarage : MonoBehaviour {
 		}
 		if (!LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._IsAssetBundle) {
 			RALVENIXGameConstants.Log ("Generate car " + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName);
-			CurrentVisibleCar = Object.Instantiate (Resources.Load (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			CurrentVisibleCar = Instantiate (Resources.Load (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 			CurrentVisibleCar.transform.parent = _mouseRotator.garageBaseObject;
 		} else if (LevelPackManager.Instance.GetPackStatus (LevelPackManager.Instance.packNames.IndexOf (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName)) == LevelPackManager.Instance.IS_DOWNLOADED || LevelPackManager.Instance.GetPackStatus (LevelPackManager.Instance.packNames.IndexOf (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName)) == LevelPackManager.Instance.IS_LOADED_IN_MEMORY) {
 			RALVENIXGameConstants.isCacheingFromGarage = true;
@@ -284,7 +284,7 @@ public class BaseGarage : MonoBehaviour {
 
 	GameObject GenerateCar (_DynamicCarProperties car, Transform spawnPoint) {
 		RALVENIXGameConstants.Log ("FLOWS:BG  GenerateCar_byname" + car._CarName);
-		GameObject carObject = Object.Instantiate (Resources.Load (car._CarName), spawnPoint.position, spawnPoint.rotation) as GameObject;
+		GameObject carObject = Instantiate (Resources.Load (car._CarName), spawnPoint.position, spawnPoint.rotation) as GameObject;
 		carObject.transform.parent = spawnPoint;
 		return carObject;
 	}
@@ -393,10 +393,10 @@ public class BaseGarage : MonoBehaviour {
 
 	void DestroyCurrentCar (string carName) {
 		if (CurrentVisibleCar != null) {
-			Object.Destroy (CurrentVisibleCar);
+			Destroy (CurrentVisibleCar);
 			Resources.UnloadUnusedAssets ();
 			LevelPackManager.Instance.UnloadAB_bundle (carName);
-			Object.Destroy (CurrentVisibleCar);
+			Destroy (CurrentVisibleCar);
 		}
 	}
 
@@ -491,7 +491,7 @@ public class BaseGarage : MonoBehaviour {
 	public void InstantiateAssetBundleCar (GameObject carGO) {
 		RALVENIXGameConstants.Log ("FLOWS:BG InstantiateAssetBundleCar");
 		if (carGO != null) {
-			CurrentVisibleCar = Object.Instantiate<GameObject> (carGO, carSpawnPoint.position, carSpawnPoint.rotation);
+			CurrentVisibleCar = Instantiate (carGO, carSpawnPoint.position, carSpawnPoint.rotation);
 			CurrentVisibleCar.transform.parent = _mouseRotator.garageBaseObject;
 			RALVENIXGameConstants.isCacheingFromGarage = false;
 		} else {
@@ -513,9 +513,9 @@ public class BaseGarage : MonoBehaviour {
 		RALVENIXGameConstants.Log ("FLOWS:BG _Next - Last curent index " + RALVENIXGameConstants.Last_Current_Index);
 		int previousIndex = RALVENIXGameConstants.Last_Current_Index;
 		RALVENIXGameConstants.Last_Current_Index++;
-		Object.Destroy (CurrentVisibleCar);
+		Destroy (CurrentVisibleCar);
 		Resources.UnloadUnusedAssets ();
-		Object.Destroy (CurrentVisibleCar);
+		Destroy (CurrentVisibleCar);
 		LevelPackManager.Instance.UnloadAB_bundle (LocalGarageOrder [previousIndex]._CarName);
 		if (RALVENIXGameConstants.Last_Current_Index >= LocalGarageOrder.Count) {
 			SetCarCategory (GetCategory (true), 0f);
@@ -529,7 +529,7 @@ public class BaseGarage : MonoBehaviour {
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		if (!LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._IsAssetBundle) {
 			RALVENIXGameConstants.Log ("Instantiate car " + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName);
-			CurrentVisibleCar = Object.Instantiate (Resources.Load (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			CurrentVisibleCar = Instantiate (Resources.Load (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 			CurrentVisibleCar.transform.parent = _mouseRotator.garageBaseObject;
 			NextButton.gameObject.SetActive (true);
 			PreviousButton.gameObject.SetActive (true);
@@ -638,7 +638,7 @@ public class BaseGarage : MonoBehaviour {
 		}
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 2.5f, carSpawnPoint.position.z);
 		if (!LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._IsAssetBundle) {
-			CurrentVisibleCar = Object.Instantiate (Resources.Load (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+			CurrentVisibleCar = Instantiate (Resources.Load (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 			CurrentVisibleCar.transform.parent = _mouseRotator.garageBaseObject;
 			NextButton.gameObject.SetActive (true);
 			PreviousButton.gameObject.SetActive (true);
