@@ -83,11 +83,11 @@ public class MainParker : MonoBehaviour
 	public IEnumerator fullParked()
 	{
 		// Car heading in degrees, 0 to 360; it stays 0 when there is no car rigidbody.
-		float _tempangle = 0;
+		float carHeading = 0;
 
 		if (GameManager.gameManager.myCarRigidbody != null) 
 		{
-			_tempangle = GameManager.gameManager.myCarRigidbody.gameObject.transform.eulerAngles.y;
+			carHeading = GameManager.gameManager.myCarRigidbody.gameObject.transform.eulerAngles.y;
 		}
 
 		if (CheckDirection) 
@@ -145,7 +145,7 @@ public class MainParker : MonoBehaviour
 		{
 			// Accepts headings strictly between 100 and 280 degrees, for example 180 passes but 90
 			// or 300 is told to reverse.
-			if (_tempangle > 100 && _tempangle < 280) 
+			if (carHeading > 100 && carHeading < 280) 
 			{
 				if (checks == 4) 
 				{
