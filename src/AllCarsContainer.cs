@@ -20,9 +20,8 @@ public class AllCarsContainer : MonoBehaviour
 
         for (int i = 0; i < allCars.Length; i++)
         {
-            float n = 0f;
-            n = positionOffsets[i];
-            allCars[i].transform.position = new Vector3(allCars[0].transform.position.x, allCars[0].transform.position.y + n, allCars[0].transform.position.z);
+            float offset = positionOffsets[i];
+            allCars[i].transform.position = new Vector3(allCars[0].transform.position.x, allCars[0].transform.position.y + offset, allCars[0].transform.position.z);
             allCars[i].transform.localEulerAngles = allCars[0].transform.localEulerAngles;
         }
 
