@@ -43,8 +43,7 @@ public class VehicleCharacterSettings : MonoBehaviour
             if (CharacterManager.instance && CharacterManager.instance.StartVehicleSide == VehicleSide.RIGHT)
                 return InitialPos + Vector3.left * distanceToDoor;
 
-            Vector3 t = InitialPos + Vector3.right * distanceToDoor;
-            return new Vector3(t.x, t.y, t.z);
+            return InitialPos + Vector3.right * distanceToDoor;
         }
     }
     public Vector3 DoorWorldPos
@@ -104,7 +103,7 @@ public class VehicleCharacterSettings : MonoBehaviour
 
     public void InstantiateCharacterInGame()
     {
-        Character_InGame = Instantiate(CharacterManager.instance.InGameCharacter, transform) as GameObject;
+        Character_InGame = Instantiate(CharacterManager.instance.InGameCharacter, transform);
         // Cancels the vehicle's uniform scale so passengers keep their own size, e.g. a vehicle at
         // scale 2 gives the child 0.5.
         Character_InGame.transform.localScale = Vector3.one * (1f/ transform.localScale.x);
