@@ -165,15 +165,15 @@ public class Pause : MonoBehaviour
     }
 
     /// <summary>
-    /// e is false when called from Awake, so restoring the saved side logs no tap.
+    /// logTap is false when called from Awake, so restoring the saved side logs no tap.
     /// </summary>
-    public void SelectLHC(bool e = true)
+    public void SelectLHC(bool logTap = true)
     {
         LHC.interactable = false;
         RHC.interactable = true;
         PlayerPrefs.SetInt("drive", 1);
         PlayerPrefs.Save();
-        if(e)
+        if(logTap)
         {
             GAHelper.LogEvent("screen_button_tap", "lhd", "pause_screen");
         }
@@ -189,13 +189,13 @@ public class Pause : MonoBehaviour
         SettingsButton.buttonUpdateEvent.Invoke();
     }
 
-    public void SelectRHC(bool e = true)
+    public void SelectRHC(bool logTap = true)
     {
         RHC.interactable = false;
         LHC.interactable = true;
         PlayerPrefs.SetInt("drive", 2);
         PlayerPrefs.Save();
-        if(e)
+        if(logTap)
         {
             GAHelper.LogEvent("screen_button_tap", "rhd", "pause_screen");
         }
@@ -370,7 +370,7 @@ public class Pause : MonoBehaviour
         RALVENIXGameConstants.music = musicSlider.value;
         ControlMusic[] conMusList;
         // Each music controller rereads the new volume; with none found nothing happens.
-        conMusList = GameObject.FindObjectsOfType<ControlMusic>() as ControlMusic[];
+        conMusList = FindObjectsOfType<ControlMusic>();
         if (conMusList.Length > 0)
         {
             for (int i = 0; i < conMusList.Length; i++)
@@ -396,7 +396,7 @@ public class Pause : MonoBehaviour
             PlayerPrefs.Save();
         }
         ControlMusic[] conMusList;
-        conMusList = FindObjectsOfType<ControlMusic>() as ControlMusic[];
+        conMusList = FindObjectsOfType<ControlMusic>();
         if (conMusList.Length > 0)
         {
             for (int i = 0; i < conMusList.Length; i++)
