@@ -11,6 +11,6 @@ public class CharacterIntroSmb : StateMachineBehaviour
         _animId = (float)animCounter/(float)(NoOfAnims-1);
         animator.SetFloat("animID", _animId);
         // Picks the value the next character uses, not this one.
-        animCounter = UnityEngine.Random.Range(0, NoOfAnims);
+        animCounter = Random.Range(0, NoOfAnims);
     }
 }
