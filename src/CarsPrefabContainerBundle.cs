@@ -17,11 +17,11 @@ public class CarsPrefabContainerBundle : MonoBehaviour
 	{
 		if (instance == null)
 		{
-			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			DontDestroyOnLoad(gameObject);
 			instance = this;
 		} else if (instance != this)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 

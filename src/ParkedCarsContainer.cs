@@ -10,16 +10,16 @@ public class ParkedCarsContainer : MonoBehaviour
     {
         // The first instance persists across scene loads; later copies destroy their whole
         // GameObject, so allCars always comes from the first instance.
-        if ((UnityEngine.Object)ParkedCarsContainer.instance == (UnityEngine.Object)null)
+        if (instance == null)
         {
-            UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)this.gameObject);
-            ParkedCarsContainer.instance = this;
+            DontDestroyOnLoad(gameObject);
+            instance = this;
         }
         else
         {
-            if (!((UnityEngine.Object)ParkedCarsContainer.instance != (UnityEngine.Object)this))
+            if (instance == this)
                 return;
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+            Destroy(gameObject);
         }
     }
 }
