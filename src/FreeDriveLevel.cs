@@ -42,7 +42,7 @@ public class FreeDriveLevel : MonoBehaviour {
 		if (ScoreManager.CoinBalance >= requiredCoins) {
 			ScoreManager.UnlockChapter (GameMode.FREE_DRIVE);
 
-			GAHelper.LogEvent ("chapter_unlocked_"+RalvenixCrossGame.ChapterNames[8], "source_home_screen_coins", RalvenixCrossGame.CurrentChapterLevelGA, 1);
+			GAHelper.LogEvent ("chapter_unlocked_"+RalvenixCrossGame.ChapterNames[(int)GameMode.FREE_DRIVE], "source_home_screen_coins", RalvenixCrossGame.CurrentChapterLevelGA, 1);
 			GAHelper.LogEvent ("coin_spent " + RalvenixCrossGame.CurrentChapterLevelGA, "free_drive:" + RALVENIXGameConstants.IsCoinsBought(requiredCoins), requiredCoins.ToString(), 1);
 			ScoreManager.UpdateCoinBalance (-ScoreManager.ChapterUnlockCoins (GameMode.FREE_DRIVE));
 			RefreshLevelStatus ();
@@ -104,7 +104,7 @@ public class FreeDriveLevel : MonoBehaviour {
 		RALVENIXGameConstants.FreeDriveUnlockVideoCounter--;
 		if (RALVENIXGameConstants.FreeDriveUnlockVideoCounter <= 0) {
 			ScoreManager.UnlockChapter (GameMode.FREE_DRIVE);
-			GAHelper.LogEvent ("chapter_unlocked_"+RalvenixCrossGame.ChapterNames[8] , "source_home_screen_video", RalvenixCrossGame.CurrentChapterLevelGA, 1);
+			GAHelper.LogEvent ("chapter_unlocked_"+RalvenixCrossGame.ChapterNames[(int)GameMode.FREE_DRIVE] , "source_home_screen_video", RalvenixCrossGame.CurrentChapterLevelGA, 1);
 		}
 		RefreshLevelStatus ();
 	}

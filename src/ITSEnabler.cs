@@ -24,7 +24,7 @@ public class ITSEnabler : MonoBehaviour
 		{
 			print ( "LevelNumber " + RALVENIXGameConstants.currentLevelNumber );
 
-			if ( (int)RALVENIXGameConstants.gameMode == 0 && ITSOFF_LEVELS.Contains ( RALVENIXGameConstants.currentLevelNumber ) ) 
+			if ( RALVENIXGameConstants.gameMode == GameMode.Chapter1 && ITSOFF_LEVELS.Contains ( RALVENIXGameConstants.currentLevelNumber ) ) 
 			{
 				print ("itsoff" + RALVENIXGameConstants.currentLevelNumber);
 				// Disables this GameObject, so anything under it stops too.
