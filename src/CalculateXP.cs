@@ -31,9 +31,9 @@ public class CalculateXP : MonoBehaviour {
 
         Debug.Log("XP xpLevel " + xpLevel + " " + RALVENIXGameConstants.totalStarCount + " " + RALVENIXGameConstants.XPMultiplier);
         string xpLevelString = xpLevel.ToString("0.00", CultureInfo.InvariantCulture);
-        string[] tempArray = xpLevelString.Split('.');
-        xpLevelUP = int.Parse(tempArray[0]);
-        float xpLevelDown = float.Parse("." + tempArray[1]);
+        string[] xpLevelParts = xpLevelString.Split('.');
+        xpLevelUP = int.Parse(xpLevelParts[0]);
+        float xpLevelDown = float.Parse("." + xpLevelParts[1]);
 
         XPLevelText.text = "LVL " + (1f + xpLevelUP).ToString();
 
@@ -74,11 +74,11 @@ public class CalculateXP : MonoBehaviour {
     }
 
     void CheckForChapterUnlock() {
-        foreach (GameMode i in Enum.GetValues(typeof(GameMode))) {
-            if (!ScoreManager.IsChapterUnlocked(i)) {
-                if (RALVENIXGameConstants.totalXPCount >= ScoreManager.ChapterUnlockXP(i)) {
-                    if (i != GameMode.FREE_DRIVE) {
-                        ScoreManager.UnlockChapter(i);
+        foreach (GameMode chapter in Enum.GetValues(typeof(GameMode))) {
+            if (!ScoreManager.IsChapterUnlocked(chapter)) {
+                if (RALVENIXGameConstants.totalXPCount >= ScoreManager.ChapterUnlockXP(chapter)) {
+                    if (chapter != GameMode.FREE_DRIVE) {
+                        ScoreManager.UnlockChapter(chapter);
                     }
                 }
             }
