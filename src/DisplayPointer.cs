@@ -7,7 +7,7 @@ public class DisplayPointer : MonoBehaviour
 	public GameObject pointingArrows;
 
 
-	Transform _object;
+	Transform target;
 
 	// Use this for initialization
 	void Start ()
@@ -19,9 +19,9 @@ public class DisplayPointer : MonoBehaviour
 	void Update ()
 	{
 		// The pointer follows the target only during the 5 s window that EnablePointer opens.
-		if (_object != null&& lookat) 
+		if (target != null&& lookat) 
 		{
-					transform.LookAt (_object.transform.position);		
+					transform.LookAt (target.position);		
 				}
 	}
 
@@ -31,7 +31,7 @@ public class DisplayPointer : MonoBehaviour
 	{
 	
 		pointingArrows.SetActive(true);
-		_object = obj;
+		target = obj;
 		// Calling it again restarts the 5 s window.
 		StopCoroutine("directToward");
 		StartCoroutine("directToward");

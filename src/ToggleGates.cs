@@ -8,8 +8,8 @@ public class ToggleGates : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider c){
 		if (c.gameObject.tag == "Car") {
-			foreach(Gateentry go in gates){
-				go.toggleGate ();
+			foreach(Gateentry gate in gates){
+				gate.toggleGate ();
 			}
 		}
 	}
