@@ -62,8 +62,7 @@ public class G2WPNSAndroid : MonoBehaviour
             if (!RALVENIXGameConstants.isPNSURLOpened)
             {
                 RALVENIXGameConstants.isPNSURLOpened = true;
-                string redirectToURL = open_url;
-                Application.OpenURL(redirectToURL);
+                Application.OpenURL(open_url);
             }
         }
         ins_badge = 0;

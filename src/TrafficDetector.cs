@@ -40,7 +40,7 @@ public class TrafficDetector : MonoBehaviour {
 		
 
 		if (obj.tag == "Car") {
-			var direction = (obj.gameObject.transform.position-this.gameObject.transform.position).normalized;
+			var direction = (obj.transform.position-transform.position).normalized;
 			// A detect trigger only marks its linked detector's parent as red; it never deducts
 			// anything itself.
 			if(detect)
@@ -52,7 +52,7 @@ public class TrafficDetector : MonoBehaviour {
                 if (!detect && !GameConstants.ComboPurchased)
                 {
                     var pc = GameManager.gameManager.myCar.GetComponent<CustomPlayerController>();
-                    print("duducted from traffic collider " + obj.gameObject.name + " this name " + this.gameObject.name);
+                    print("duducted from traffic collider " + obj.gameObject.name + " this name " + gameObject.name);
                     GameConstants.signaldemage++;
                     GameManager.gameManager.notificationTime = 1;
                     UIManager.ui.ShowNotificationPanel(msg, false, CharacterFaceType.Happy);
