@@ -529,10 +529,10 @@ public class InterimScreen : MonoBehaviour
 					// _CarCategory then throws. Every car named in the upsell order must exist in
 					// SortedDynamicCars.
 					VehicleCategory carCategory = CarDynamicData.carDynamicData.SortedDynamicCars.Find (x => x._CarName == curComboUpsellName [1].Trim ())._CarCategory;
-					string v = RalvenixCrossGame.GetVehicleName (carCategory);
-					Debug.Log ("Upsell Busssss ----" + v + " ***" + curComboUpsellName [1] + "***");
-					if (v != null) {	
-						busDescription.text = v;
+					string vehicleName = RalvenixCrossGame.GetVehicleName (carCategory);
+					Debug.Log ("Upsell Busssss ----" + vehicleName + " ***" + curComboUpsellName [1] + "***");
+					if (vehicleName != null) {	
+						busDescription.text = vehicleName;
 					}
 
 					IncrementInterimUpsellOrderCounter ();
@@ -596,9 +596,9 @@ public class InterimScreen : MonoBehaviour
 					individualCarPromo.SetActive (true);
 					individualCarPromoImage.sprite = Resources.Load<Sprite> ("InterimCar/" + curComboUpsellName [1]);
 					VehicleCategory carCategory = CarDynamicData.carDynamicData.SortedDynamicCars.Find (x => x._CarName == curComboUpsellName [1].Trim ())._CarCategory;
-					string v = RalvenixCrossGame.GetVehicleName (carCategory);
-					if (v != null) {
-						busDescription.text = v;
+					string vehicleName = RalvenixCrossGame.GetVehicleName (carCategory);
+					if (vehicleName != null) {
+						busDescription.text = vehicleName;
 					}
 					IncrementInterimUpsellOrderCounter ();
 					return;
