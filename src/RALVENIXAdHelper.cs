@@ -543,7 +543,7 @@ public class RALVENIXAdHelper : MonoBehaviour
         // are cleared so that CheckForInterstitial asks for a new ad.
         RALVENIXAdHelper.interstitialTimer = 0;
 
-        if ((bool)FreeDriveAdBreak.instance)
+        if (FreeDriveAdBreak.instance)
             FreeDriveAdBreak.instance.ShowGameStartPanel();
 
         // To check if the video available 
@@ -577,7 +577,7 @@ public class RALVENIXAdHelper : MonoBehaviour
     void IronsourceVideoAdClosedEvent()
     {
         interstitialTimer = 0;
-        if ((bool)FreeDriveAdBreak.instance)
+        if (FreeDriveAdBreak.instance)
             FreeDriveAdBreak.instance.ResetTimer();
 
         RALVENIXGameConstants.Log("RewardedVideoAdClosedEvent");
@@ -627,7 +627,7 @@ public class RALVENIXAdHelper : MonoBehaviour
     void IronsourceVideoEnd()
     {
         interstitialTimer = 0;
-        if ((bool)FreeDriveAdBreak.instance)
+        if (FreeDriveAdBreak.instance)
             FreeDriveAdBreak.instance.ResetTimer();
         
         RALVENIXGameConstants.Log("VideoEndEvent");
@@ -679,7 +679,7 @@ public class RALVENIXAdHelper : MonoBehaviour
 
             // A watched video switches free drive breaks to the extended interval.
             RALVENIXGameConstants.FDAdBreakCurrentInterval = RALVENIXGameConstants.FDAdBreakIntervalExtended;
-            if ((bool)FreeDriveAdBreak.instance)
+            if (FreeDriveAdBreak.instance)
             {
                 FreeDriveAdBreak.instance.ResetTimer();
             }
@@ -796,7 +796,7 @@ public class RALVENIXAdHelper : MonoBehaviour
     {
         interstitialTimer = 0;
 
-        if ((bool)FreeDriveAdBreak.instance)
+        if (FreeDriveAdBreak.instance)
             FreeDriveAdBreak.instance.ShowGameStartPanel();
 
         RALVENIXGameConstants.isInterstitialLoaded = false;
