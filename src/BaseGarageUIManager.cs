@@ -157,7 +157,7 @@ public class BaseGarageUIManager : MonoBehaviour
 
         // Vehicle_Cat_1 and Vehicle_Cat_8 get their own descriptions; every other category uses
         // the two-argument car format.
-        if ((int)vc == (int)VehicleCategory.Vehicle_Cat_1 || (int)vc == (int)VehicleCategory.Vehicle_Cat_8)
+        if (vc == VehicleCategory.Vehicle_Cat_1 || vc == VehicleCategory.Vehicle_Cat_8)
         {
             if (vc == VehicleCategory.Vehicle_Cat_1)
                 CarCategoryIAPButton.GetComponent<IAPCategoryPackButton>().DescriptionFormat = "{0} BUSES\n+ NO ADS";
