@@ -20,13 +20,13 @@ public class Checkpointer : MonoBehaviour {
         int i =0;
         // GetComponentsInChildren includes this object's own Transform at index 0, so checkpoint
         // named N sits at cp[N] only if children are ordered to match.
-        Transform[] temp = GetComponentsInChildren<Transform>();
-        foreach(Transform t in temp ){
+        Transform[] transforms = GetComponentsInChildren<Transform>();
+        foreach(Transform t in transforms ){
             i++;
         }
          cp = new Transform[i];
          i =0;
-        foreach(Transform t in temp ){
+        foreach(Transform t in transforms ){
             cp[i] = t;
             i++;
         }
