@@ -167,12 +167,11 @@ public class CarCameras : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		VehicleControl[] array = UnityEngine.Object.FindObjectsOfType<VehicleControl>();
-		foreach (VehicleControl vehicleControl in array)
+		foreach (VehicleControl vehicleControl in FindObjectsOfType<VehicleControl>())
 		{
 			if (!vehicleControl.enabled)
 			{
-				UnityEngine.Object.Destroy(vehicleControl);
+				Destroy(vehicleControl);
 			}
 		}
 		instance = this;
@@ -191,18 +190,18 @@ public class CarCameras : MonoBehaviour
 		MainCam.nearClipPlane = 0.1f;
 		if (!GameManager.gameManager.isTimetrial && !GameManager.gameManager.multiParkingLevel)
 		{
-			Vector3 localEulerAngles = base.transform.localEulerAngles;
+			Vector3 localEulerAngles = transform.localEulerAngles;
 			x = localEulerAngles.y;
 			y = localEulerAngles.x;
 		}
-		myTransform = base.transform;
-		car = UnityEngine.Object.FindObjectOfType<Cars>();
-		Target = UnityEngine.Object.FindObjectOfType<VehicleControl>().transform;
+		myTransform = transform;
+		car = FindObjectOfType<Cars>();
+		Target = FindObjectOfType<VehicleControl>().transform;
 		_cardata = Resources.Load<CarData>("Car_Data/Car_Data");
 		// These two cars do not get the XRayVision child.
 		if (RALVENIXGameConstants.CurrentCar != "TS_911_014" && RALVENIXGameConstants.CurrentCar != "TS_911_016")
 		{
-			UnityEngine.Object.Instantiate(Resources.Load("XRayVision"), base.transform);
+			Instantiate(Resources.Load("XRayVision"), transform);
 		}
 	}
 
@@ -237,7 +236,7 @@ public class CarCameras : MonoBehaviour
 		GameConstants.camPosition = GameConstants.tempCamPosition;
 		yawAngle = 0f;
 		Cars.instance.OnCamPosSet.Invoke();
-		if ((RALVENIXGameConstants.gameMode == GameMode.FREE_DRIVE) && (bool)UIManager.ui)
+		if ((RALVENIXGameConstants.gameMode == GameMode.FREE_DRIVE) && UIManager.ui)
 		{
 			UIManager.ui.onScreenUIPanel.SetActive(true);
 		}
@@ -263,7 +262,7 @@ public class CarCameras : MonoBehaviour
 				currentCarType = CarDynamicData.carDynamicData.SortedDynamicCars[i]._CarType;
 			}
 		}
-		if ((bool)UIManager.ui && (bool)UIManager.ui.carTypetext)
+		if (UIManager.ui && UIManager.ui.carTypetext)
 		{
 			UIManager.ui.carTypetext.text = currentCarType.ToString() + " " + RALVENIXGameConstants.CurrentCar;
 		}
@@ -281,11 +280,11 @@ public class CarCameras : MonoBehaviour
 		}
 		// Rooftop (1), interior point 2 (3) and interior (2, when Cars has an interior object) are
 		// placed by Cars.ChangeCamera. Moving the transform here would fight that parenting.
-		if (GameConstants.camPosition == 1 || (GameConstants.camPosition == 2 && (bool)Cars.instance.interior) || GameConstants.camPosition == 3)
+		if (GameConstants.camPosition == 1 || (GameConstants.camPosition == 2 && Cars.instance.interior) || GameConstants.camPosition == 3)
 		{
 			return;
 		}
-		base.transform.position = Target.position;
+		transform.position = Target.position;
 		bool flag = false;
 		if (!flag)
 		{
@@ -328,9 +327,9 @@ public class CarCameras : MonoBehaviour
 		// Each Lerp moves a fraction damping*deltaTime of the remaining gap. For example, with
 		// rotationDamping 1.5 at 60 fps, about 2.5% of the gap is closed per frame.
 		currentYawRotationAngle = Mathf.LerpAngle(currentYawRotationAngle, wantedYawRotationAngle, rotationDamping * Time.deltaTime);
-		Quaternion quaternion = Quaternion.Euler(0f, currentYawRotationAngle, 0f);
+		Quaternion yawRotation = Quaternion.Euler(0f, currentYawRotationAngle, 0f);
 		currentDistance = Mathf.Lerp(currentDistance, distance, distanceDamping * Time.deltaTime);
-		myTransform.position -= quaternion * Vector3.forward * currentDistance;
+		myTransform.position -= yawRotation * Vector3.forward * currentDistance;
 		wantedHeight = Target.position.y + height;
 		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 		Vector3 position = new Vector3(myTransform.position.x, currentHeight, myTransform.position.z);
@@ -423,22 +422,22 @@ public class CarCameras : MonoBehaviour
 	/// </summary>
 	public void RotateCamAround()
 	{
-		base.transform.LookAt(Target);
+		transform.LookAt(Target);
 		if (Time.timeSinceLevelLoad > 5f)
 		{
-			base.transform.LookAt(Target);
-			base.transform.position = Vector3.Lerp(base.transform.position, newpos, 0.05f * Time.deltaTime);
+			transform.LookAt(Target);
+			transform.position = Vector3.Lerp(transform.position, newpos, 0.05f * Time.deltaTime);
 		}
 		else if (Time.timeSinceLevelLoad > 2f)
 		{
-			Quaternion quaternion = Quaternion.LookRotation(Target.position - base.transform.position);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, quaternion, Time.deltaTime * 0.5f);
-			base.transform.position = Vector3.Lerp(base.transform.position, newpos, 0.05f * Time.deltaTime);
+			Quaternion lookRotation = Quaternion.LookRotation(Target.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 0.5f);
+			transform.position = Vector3.Lerp(transform.position, newpos, 0.05f * Time.deltaTime);
 		}
 		if (Time.timeSinceLevelLoad > resetCam + 5f)
 		{
 			oldpos = new Vector3(Target.position.x + UnityEngine.Random.Range(-7, 7), Target.position.y + UnityEngine.Random.Range(2, 5), Target.position.z + UnityEngine.Random.Range(-7, 7));
-			base.transform.position = oldpos;
+			transform.position = oldpos;
 			newpos = new Vector3(Target.position.x + UnityEngine.Random.Range(-7, 7), Target.position.y + UnityEngine.Random.Range(1, 5), Target.position.z + UnityEngine.Random.Range(-7, 7));
 			resetCam = Time.timeSinceLevelLoad;
 		}
@@ -512,7 +511,7 @@ public class CarCameras : MonoBehaviour
 			} else
 			{
 				isCharacterCam = false;
-				Cars component = Target.GetComponent<Cars>();
+				Cars targetCar = Target.GetComponent<Cars>();
 				if (mycamera == Cameras.Interior)
 				{
 					mycamera = Cameras.SmoothLookAt;
@@ -556,7 +555,7 @@ public class CarCameras : MonoBehaviour
 	/// </summary>
 	private void SetYawAngleBasedOnSide(float angle)
 	{
-		if ((bool)CharacterManager.instance.currentSettingsFromParking)
+		if (CharacterManager.instance.currentSettingsFromParking)
 		{
 			if (CharacterManager.instance.currentSettingsFromParking.Entry_Exit_side == VehicleSide.LEFT)
 			{
@@ -576,10 +575,10 @@ public class CarCameras : MonoBehaviour
 
 	public void InteriorCam()
 	{
-		base.transform.parent = Target.transform;
+		transform.parent = Target.transform;
 		mycamera = Cameras.Interior;
-		base.transform.localPosition = new Vector3(-0.299f, 0.5655f, -0.199f);
-		base.transform.localEulerAngles = new Vector3(-1.081f, 0f, 0f);
+		transform.localPosition = new Vector3(-0.299f, 0.5655f, -0.199f);
+		transform.localEulerAngles = new Vector3(-1.081f, 0f, 0f);
 	}
 
 	/// <summary>
@@ -591,7 +590,7 @@ public class CarCameras : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)car.myCar && car.myCar.speed >= 25f && rotationDamping < 5f)
+		if (car.myCar && car.myCar.speed >= 25f && rotationDamping < 5f)
 		{
 			RALVENIXGameConstants.Log("Rot Damp");
 			rotationDamping = 5f;
@@ -610,7 +609,7 @@ public class CarCameras : MonoBehaviour
 		{
 			return;
 		}
-		if (isDynamicFOV && (bool)car.myCar)
+		if (isDynamicFOV && car.myCar)
 		{
 			// Eases toward FOVRange.y at or above FOVSpeedThreshold, otherwise toward the car
 			// type's _inGameFOV, which Update sets each frame.
