@@ -15,7 +15,7 @@ public class ParkCheck : MonoBehaviour
 
     private void Start()
     {
-        this.mp = this.gameObject.GetComponentInParent<MainParker>();
+        mp = gameObject.GetComponentInParent<MainParker>();
         count = 0;
     }
 
@@ -24,37 +24,37 @@ public class ParkCheck : MonoBehaviour
         if (c.gameObject.tag == "Car")
         {
             // Caches the rigidbody of the first car that enters.
-            if (this.r == null)
-                this.r = c.gameObject.GetComponentInParent<Rigidbody>();
+            if (r == null)
+                r = c.gameObject.GetComponentInParent<Rigidbody>();
 
             // checks is shared by the sibling triggers under one MainParker; each exit decrements
             // it.
-            this.mp.checks++;
+            mp.checks++;
             // All four triggers touched means fully parked; in checkpoint mode, a single trigger
             // is enough.
-            if (this.mp.checks == 4 && !this.mp._checkpoint)
+            if (mp.checks == 4 && !mp._checkpoint)
             {
-                this.StartCoroutine(this.mp.fullParked());
-                this.StopCoroutine("CheckVelo");
-                this.StartCoroutine(this.CheckVelo(this.r));
+                StartCoroutine(mp.fullParked());
+                StopCoroutine("CheckVelo");
+                StartCoroutine(CheckVelo(r));
             }
             else
             {
-                if (this.mp.checks == 1 && this.mp._checkpoint)
-                    this.StartCoroutine(this.mp.fullParked());
+                if (mp.checks == 1 && mp._checkpoint)
+                    StartCoroutine(mp.fullParked());
             }
         }
         else
         {
              if (c.gameObject.tag == "Obstacles" && checkForAi)
             {
-                ParkCheck.count++;
-                UnityEngine.Debug.Log((object)("entered AI:" + ParkCheck.count));
+                count++;
+                Debug.Log("entered AI:" + count);
                 // Because count is shared, only the first AI entry after Start schedules the AI
                 // win.
-                if (ParkCheck.count != 1)
+                if (count != 1)
                     return;
-                this.StartCoroutine(this._AIWon());
+                StartCoroutine(_AIWon());
             }
         }
     }
@@ -62,9 +62,9 @@ public class ParkCheck : MonoBehaviour
     private void OnTriggerStay(Collider obj)
     {
         // Runs every physics step while a car stays inside, except in checkpoint mode.
-        if (!(obj.gameObject.tag == "Car") || this.mp._checkpoint)
+        if (obj.gameObject.tag != "Car" || mp._checkpoint)
             return;
-        this.mp.SingleColliderPark();
+        mp.SingleColliderPark();
     }
 
     /// <summary>
@@ -73,25 +73,25 @@ public class ParkCheck : MonoBehaviour
     /// </summary>
     private IEnumerator CheckVelo(Rigidbody r)
     {
-        if (this.mp.checks == 4)
+        if (mp.checks == 4)
         {
-            if ((double) r.velocity.magnitude < 0.400000005960464)
-                this.mp.noVelo = true;
-            yield return (object)new WaitForSeconds(0.1f);
-            this.StartCoroutine(this.CheckVelo(r));
+            if (r.velocity.magnitude < 0.400000005960464)
+                mp.noVelo = true;
+            yield return new WaitForSeconds(0.1f);
+            StartCoroutine(CheckVelo(r));
         }
     }
 
     private void OnTriggerExit(Collider c)
     {
-        if (!(c.gameObject.tag == "Car"))
+        if (c.gameObject.tag != "Car")
             return;
-        this.mp.checks--;
+        mp.checks--;
     }
 
     private IEnumerator _AIWon()
     {
-        yield return (object)new WaitForSeconds(1.8f);
-        this.mp.AIwin();
+        yield return new WaitForSeconds(1.8f);
+        mp.AIwin();
     }
 }
