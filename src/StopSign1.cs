@@ -40,7 +40,7 @@ public class StopSign1 : MonoBehaviour
 
         // A detector takes its first child as the stopper; it must have at least one child.
         if (isStopper == false)
-            myChild = base.transform.GetChild(0);
+            myChild = transform.GetChild(0);
 
     }
 
@@ -104,7 +104,7 @@ public class StopSign1 : MonoBehaviour
             // disableAfterStop removes the stopper after its first penalty.
             if (disableAfterStop)
             {
-                base.gameObject.SetActive(false);
+                gameObject.SetActive(false);
             }
         }
     }
