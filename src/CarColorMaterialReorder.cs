@@ -29,8 +29,8 @@ public class CarColorMaterialReorder : MonoBehaviour
 	void GetDefaultColorOrderJson ()
 	{
 
-		TextAsset java = (TextAsset)Resources.Load("Android/car_data_dpt_android_1_1",typeof(TextAsset));
-		string jsonstring = java.text;
+		TextAsset carDataAsset = (TextAsset)Resources.Load("Android/car_data_dpt_android_1_1",typeof(TextAsset));
+		string jsonstring = carDataAsset.text;
 		JSONNode node = JSON.Parse(jsonstring);
 
 
