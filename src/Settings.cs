@@ -265,13 +265,13 @@ public class Settings : MonoBehaviour
 			RALVENIXGameConstants.isSettingsFromPause=false;
 			if (GameManager.gameManager != null) {
 				if (GameManager.gameManager.currentGameState != AllGameStates.OTHER) { 
-					UnityEngine.SceneManagement.SceneManager.LoadScene ("Pause", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+					SceneManager.LoadScene ("Pause", LoadSceneMode.Additive);
 					Time.timeScale = 0;
 				}
 			}
 		}
 
-		UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync ("Settings");
+		SceneManager.UnloadSceneAsync ("Settings");
 	}
 	public void ShowControlsPanel()
 	{
