@@ -105,7 +105,7 @@ public class Cars : MonoBehaviour
 
 	private void Start()
 	{
-		myCar = base.GetComponent<VehicleControl>();
+		myCar = GetComponent<VehicleControl>();
 		// Outside the Garage, every vehicle start saves the chosen view and forces the chase view
 		// (0).
 		if (SceneManager.GetActiveScene().name != "Garage")
@@ -127,7 +127,7 @@ public class Cars : MonoBehaviour
 		color.r = PlayerPrefs.GetFloat("ColorCodeOf5thMat_red_" + carName);
 		color.g = PlayerPrefs.GetFloat("ColorCodeOf5thMat_green_" + carName);
 		color.b = PlayerPrefs.GetFloat("ColorCodeOf5thMat_blue_" + carName);
-		if ((bool)CarDynamicData.carDynamicData && RALVENIXGameConstants.Last_Current_Index < CarDynamicData.carDynamicData.SortedDynamicCars.Count && CarDynamicData.carDynamicData.SortedDynamicCars.Find((_DynamicCarProperties x) => x._CarName == carName)._ColorOption != VehicleColorTypes.NO_COLOR && myMaterials.Length > 4)
+		if (CarDynamicData.carDynamicData && RALVENIXGameConstants.Last_Current_Index < CarDynamicData.carDynamicData.SortedDynamicCars.Count && CarDynamicData.carDynamicData.SortedDynamicCars.Find(x => x._CarName == carName)._ColorOption != VehicleColorTypes.NO_COLOR && myMaterials.Length > 4)
 		{
 			myMaterials[4].color = color;
 		}
@@ -141,14 +141,14 @@ public class Cars : MonoBehaviour
 		}
 		MainCam = Camera.main;
 		cam = MainCam.GetComponent<CarCameras>();
-		tempSteering = UnityEngine.Object.FindObjectOfType<Steering>();
+		tempSteering = FindObjectOfType<Steering>();
 		originalFov = MainCam.fieldOfView;
-		if ((bool)GameManager.gameManager)
+		if (GameManager.gameManager)
 		{
-			honk = base.gameObject.AddComponent<AudioSource>();
+			honk = gameObject.AddComponent<AudioSource>();
 			honk.playOnAwake = false;
 			honk.clip = AudioManager.aud.honkAudioCar;
-			blinkerAudio = base.gameObject.AddComponent<AudioSource>();
+			blinkerAudio = gameObject.AddComponent<AudioSource>();
 		}
 		// ChangeCamera runs whenever CarCameras invokes OnCamPosSet.
 		OnCamPosSet.AddListener(ChangeCamera);
@@ -161,7 +161,7 @@ public class Cars : MonoBehaviour
 
 	public void UpdateGuages()
 	{
-		if ((bool)UIManager.ui && (bool)speedometer && (bool)tacometer)
+		if (UIManager.ui && speedometer && tacometer)
 		{
 			// Speed 0 to 80 maps to 0 to -220 degrees. For example, 40 gives -110, and anything
 			// above 80 stays at -220.
@@ -185,7 +185,7 @@ public class Cars : MonoBehaviour
 	public void ChangeCamera()
 	{
 		RALVENIXGameConstants.Log("Changing Camera pos: " + GameConstants.camPosition);
-		if (!(GameManager.gameManager != null) || !myCar.enabled || GameManager.gameManager.myCar != myCar)
+		if (GameManager.gameManager == null || !myCar.enabled || GameManager.gameManager.myCar != myCar)
 		{
 			return;
 		}
@@ -229,7 +229,7 @@ public class Cars : MonoBehaviour
 		{
 			// Returning to chase reparents the camera to the car's parent so it no longer moves
 			// with a view point.
-			MainCam.transform.parent = base.transform.parent;
+			MainCam.transform.parent = transform.parent;
 			ToggleCarParts(true);
 			if (interior != null)
 			{
@@ -300,36 +300,36 @@ public class Cars : MonoBehaviour
 	}
 
 	/// <summary>
-	/// num indexes myMaterials and myDecalMaterials alike, so both arrays need at least num+1
+	/// colorIndex indexes myMaterials and myDecalMaterials alike, so both arrays need at least colorIndex+1
 	/// entries. Only indices below 4 are persisted as the saved colour.
 	/// </summary>
-	public void SwitchColor(int num)
+	public void SwitchColor(int colorIndex)
 	{
-		Material[] sharedMaterials = body.GetComponent<Renderer>().materials;
-		if (myMaterialNumInOrder < sharedMaterials.Length)
+		Material[] bodyMaterials = body.GetComponent<Renderer>().materials;
+		if (myMaterialNumInOrder < bodyMaterials.Length)
 		{
-			sharedMaterials[myMaterialNumInOrder] = myMaterials[num];
+			bodyMaterials[myMaterialNumInOrder] = myMaterials[colorIndex];
 		}
 		if (myDecalMaterials.Length > 0)
 		{
-			sharedMaterials[myDecalMaterialNum] = myDecalMaterials[num];
+			bodyMaterials[myDecalMaterialNum] = myDecalMaterials[colorIndex];
 		}
-		body.GetComponent<Renderer>().materials = sharedMaterials;
-		if (num < 4)
+		body.GetComponent<Renderer>().materials = bodyMaterials;
+		if (colorIndex < 4)
 		{
-			currentColor = num;
+			currentColor = colorIndex;
 		}
 		if (leftDoor != null)
 		{
-			Material[] materials = leftDoor.GetComponent<Renderer>().materials;
-			materials[leftDoorMaterilNum] = myMaterials[num];
-			leftDoor.GetComponent<Renderer>().materials = materials;
+			Material[] leftDoorMaterials = leftDoor.GetComponent<Renderer>().materials;
+			leftDoorMaterials[leftDoorMaterilNum] = myMaterials[colorIndex];
+			leftDoor.GetComponent<Renderer>().materials = leftDoorMaterials;
 		}
 		if (rightDoor != null)
 		{
-			Material[] materials2 = rightDoor.GetComponent<Renderer>().materials;
-			materials2[rightDoorMaterialNum] = myMaterials[num];
-			rightDoor.GetComponent<Renderer>().materials = materials2;
+			Material[] rightDoorMaterials = rightDoor.GetComponent<Renderer>().materials;
+			rightDoorMaterials[rightDoorMaterialNum] = myMaterials[colorIndex];
+			rightDoor.GetComponent<Renderer>().materials = rightDoorMaterials;
 		}
 	}
 
