@@ -21,29 +21,29 @@ public class AiColorSwitch : MonoBehaviour
             SwitchColor(Random.Range(0, myMaterials.Length));
     }
 
-    public void SwitchColor(int num)
+    public void SwitchColor(int colorIndex)
     {
         // Renderer.materials returns a copy, so the edited array must be assigned back for the
         // change to show.
         Material[] mats = body.GetComponent<Renderer>().materials;
-        mats[myMaterialNumInOrder] = myMaterials[num];
+        mats[myMaterialNumInOrder] = myMaterials[colorIndex];
 		// When decals are present, the same index is used, so myDecalMaterials must be at least as
 		// long as myMaterials.
 		if (myDecalMaterials.Length>0){
-			mats[myDecalMaterialNum] = myDecalMaterials[num];
+			mats[myDecalMaterialNum] = myDecalMaterials[colorIndex];
 		}
         body.GetComponent<Renderer>().materials = mats;
         if (leftDoor != null)
         {
             Material[] mats1 = leftDoor.GetComponent<Renderer>().materials;
-            mats1[leftDoorMaterilNum] = myMaterials[num];
+            mats1[leftDoorMaterilNum] = myMaterials[colorIndex];
             leftDoor.GetComponent<Renderer>().materials = mats1;
 
         }
         if (rightDoor != null)
         {
             Material[] mats2 = rightDoor.GetComponent<Renderer>().materials;
-            mats2[rightDoorMaterialNum] = myMaterials[num];
+            mats2[rightDoorMaterialNum] = myMaterials[colorIndex];
             rightDoor.GetComponent<Renderer>().materials = mats2;
 
         }
