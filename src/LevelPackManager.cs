@@ -113,16 +113,16 @@ public class LevelPackManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1);
         RALVENIXGameConstants.Log("FLOWS: LoadManifestToPersistentDataPath");
-        AssetBundle acr = null;
+        AssetBundle manifestBundle = null;
         String pathToManifest = Application.persistentDataPath + Path.DirectorySeparatorChar + Utility.GetPlatformName() + ".bytes";
         isCarManifestLoaded = false;
         if (File.Exists(pathToManifest))
         {
-            acr = AssetBundleRefManager.getAssetBundle(pathToManifest, 1);
+            manifestBundle = AssetBundleRefManager.getAssetBundle(pathToManifest, 1);
 
-            if (acr != null)
+            if (manifestBundle != null)
             {
-                m_AssetBundleManifest = acr.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+                m_AssetBundleManifest = manifestBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
                 isCarManifestLoaded = true;
             }
         }
@@ -141,12 +141,12 @@ public class LevelPackManager : MonoBehaviour
             else
             {
                 File.WriteAllBytes(pathToManifest, wwwManifest.bytes);
-                if (acr)
+                if (manifestBundle)
                     AssetBundleManagerNew.Unload(pathToManifest, 1, true);
-                acr = AssetBundleRefManager.getAssetBundle(pathToManifest, 1);
-                if (acr != null)
+                manifestBundle = AssetBundleRefManager.getAssetBundle(pathToManifest, 1);
+                if (manifestBundle != null)
                 {
-                    m_AssetBundleManifest = acr.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+                    m_AssetBundleManifest = manifestBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
                     isCarManifestLoaded = true;
                 }
             }
@@ -303,23 +303,23 @@ public class LevelPackManager : MonoBehaviour
                         AssetBundle ab = AssetBundleRefManager.getAssetBundle(Path.Combine(Application.persistentDataPath, dependency), 1);
                     }
                     bool AB_cached = false;
-                    AssetBundle AB_bundle_1 = AssetBundleRefManager.getAssetBundle(persistentPath_toLoad, 1);
+                    AssetBundle carBundle = AssetBundleRefManager.getAssetBundle(persistentPath_toLoad, 1);
                     RALVENIXGameConstants.Log("ABRef Car Added" + persistentPath_toLoad);
-                    if (AB_bundle_1 != null)
+                    if (carBundle != null)
                     {
 
-                        GameObject ab_req = AB_bundle_1.LoadAsset<GameObject>(packNames[packIndex]);
-                        if (ab_req != null)
+                        GameObject carPrefab = carBundle.LoadAsset<GameObject>(packNames[packIndex]);
+                        if (carPrefab != null)
                         {
                             SetPackStatus(packIndex, IS_LOADED_IN_MEMORY);
                             AB_cached = true;
                             if (RALVENIXGameConstants.isCacheingFromGarage)
                             {
-                                BaseGarage._inst.InstantiateAssetBundleCar(ab_req);
+                                BaseGarage._inst.InstantiateAssetBundleCar(carPrefab);
                             }
                             else
                             {
-                                GameManager.gameManager.InstantiateAssetBundleCar(ab_req);
+                                GameManager.gameManager.InstantiateAssetBundleCar(carPrefab);
                             }
                         }
 
@@ -334,7 +334,7 @@ public class LevelPackManager : MonoBehaviour
                     {
                         File.Delete(persistentPath_toLoad);
                         SetPackStatus(packIndex, NOT_DOWNLOADED);
-                        if (AB_bundle_1 != null)
+                        if (carBundle != null)
                             AssetBundleRefManager.Unload(persistentPath_toLoad, 1, true);
                         if (BaseGarage._inst != null)
                             BaseGarage._inst.ShowRedownloadCarPopup();
@@ -375,24 +375,24 @@ public class LevelPackManager : MonoBehaviour
                         RALVENIXGameConstants.Log("LBFPDPNEEDDOWNLOAD persistentDataPath " + Application.persistentDataPath);
                         File.WriteAllBytes(persistentPath_toLoad, wwwPack[packIndex].bytes);
                         RALVENIXGameConstants.Log("LBFPDPNEEDDOWNLOAD Saved");
-                        AssetBundle AB_bundle_1 = AssetBundle.LoadFromFile(persistentPath_toLoad);
-                        yield return AB_bundle_1;
+                        AssetBundle carBundle = AssetBundle.LoadFromFile(persistentPath_toLoad);
+                        yield return carBundle;
                         RALVENIXGameConstants.Log("LBFPDPNEEDDOWNLOAD LoadAssetBundle");
-                        AssetBundleRequest AB_levelPacks_1 = AB_bundle_1.LoadAssetAsync(packNames[packIndex], typeof(GameObject));
-                        yield return AB_levelPacks_1;
+                        AssetBundleRequest carRequest = carBundle.LoadAssetAsync(packNames[packIndex], typeof(GameObject));
+                        yield return carRequest;
                         RALVENIXGameConstants.Log("LBFPDPNEEDDOWNLOAD Load Asset");
-                        AB_bundle_1.Unload(false);
+                        carBundle.Unload(false);
                         wwwPack[packIndex].Dispose();
                         SetPackStatus(packIndex, IS_LOADED_IN_MEMORY);
                         RALVENIXGameConstants.Log("LBFPDPNEEDDOWNLOAD SetPackStatus");
 
                         if (RALVENIXGameConstants.isCacheingFromGarage)
                         {
-                            BaseGarage._inst.InstantiateAssetBundleCarDependency(AB_levelPacks_1);
+                            BaseGarage._inst.InstantiateAssetBundleCarDependency(carRequest);
                         }
                         else
                         {
-                            GameManager.gameManager.InstantiateAssetBundleCarDependency(AB_levelPacks_1);
+                            GameManager.gameManager.InstantiateAssetBundleCarDependency(carRequest);
                         }
                     }
                 }
@@ -548,14 +548,14 @@ public class LevelPackManager : MonoBehaviour
             RALVENIXGameConstants.Log("ABRef Car Removed " + persistentPath);
             if (AssetBundleRefManager.hasAssetBundle(persistentPath, 1))
             {
-                AssetBundle AB_bundle_1 = AssetBundleRefManager.getAssetBundle(persistentPath, 1);
-                string[] dependencies = m_AssetBundleManifest.GetAllDependencies(AB_bundle_1.name);
+                AssetBundle carBundle = AssetBundleRefManager.getAssetBundle(persistentPath, 1);
+                string[] dependencies = m_AssetBundleManifest.GetAllDependencies(carBundle.name);
                 for (int i = 0; i < dependencies.Length; i++)
                 {
-                    String persistentPath_2 = Application.persistentDataPath + Path.DirectorySeparatorChar + dependencies[i];
-                    if (AssetBundleRefManager.hasAssetBundle(persistentPath_2, 1))
+                    String dependencyPath = Application.persistentDataPath + Path.DirectorySeparatorChar + dependencies[i];
+                    if (AssetBundleRefManager.hasAssetBundle(dependencyPath, 1))
                     {
-                        AssetBundleRefManager.Unload(persistentPath_2, 1, true);
+                        AssetBundleRefManager.Unload(dependencyPath, 1, true);
                     }
                 }
 
@@ -614,7 +614,7 @@ public class LevelPackManager : MonoBehaviour
     private void Response(int responseCode, int packIndex)
     {
         RALVENIXGameConstants.Log("FLOWS: Response");
-        if (responseCode == 1 || responseCode == 2)
+        if (responseCode == FAIL_CDN || responseCode == FAIL_OTHER)
         {
             String message = "FAILED DOWNLOADING PACKINDEX " + packIndex;
             if (responseCode == FAIL_CDN)
@@ -628,7 +628,7 @@ public class LevelPackManager : MonoBehaviour
             RALVENIXGameConstants.Log(message);
 
         }
-        else if (responseCode == 0)
+        else if (responseCode == SUCCESS)
         {
             RALVENIXGameConstants.Log("SUCCESS DOWNLOADING PACKINDEX " + packIndex);
         }
