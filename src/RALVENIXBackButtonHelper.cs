@@ -7,11 +7,11 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
     {
         if (instance)
         {
-            Destroy(this.gameObject);
+            Destroy(gameObject);
             return;
         }
         instance = this;
-        DontDestroyOnLoad(this.gameObject);
+        DontDestroyOnLoad(gameObject);
     }
     // Update is called once per frame
     void Update()

@@ -10,14 +10,14 @@ public class RALVENIXDynamic : MonoBehaviour
 
         if (instance == null)
         {
-            DontDestroyOnLoad(this.gameObject);
+            DontDestroyOnLoad(gameObject);
             instance = this;
         }
         else if (instance != this)
         {
 
 
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         }
     }
 
