@@ -49,11 +49,11 @@ public class StarSpawner : MonoBehaviour {
 		int index = Random.Range (0, stars.Count);
 		if (stars.Count > 0) {
 			if (spawnedStars [0] == null)
-				spawnedStars [0] = (GameObject)Instantiate (starToSpawn, new Vector3 (stars [index].transform.position.x, stars [index].transform.position.y, stars [index].transform.position.z), Quaternion.identity);
+				spawnedStars [0] = Instantiate (starToSpawn, new Vector3 (stars [index].transform.position.x, stars [index].transform.position.y, stars [index].transform.position.z), Quaternion.identity);
 			else if (spawnedStars [1] == null)
-				spawnedStars [1] = (GameObject)Instantiate (starToSpawn, new Vector3 (stars [index].transform.position.x, stars [index].transform.position.y, stars [index].transform.position.z), Quaternion.identity);
+				spawnedStars [1] = Instantiate (starToSpawn, new Vector3 (stars [index].transform.position.x, stars [index].transform.position.y, stars [index].transform.position.z), Quaternion.identity);
 			else if (spawnedStars [2] == null)
-				spawnedStars [2] = (GameObject)Instantiate (starToSpawn, new Vector3 (stars [index].transform.position.x, stars [index].transform.position.y, stars [index].transform.position.z), Quaternion.identity);
+				spawnedStars [2] = Instantiate (starToSpawn, new Vector3 (stars [index].transform.position.x, stars [index].transform.position.y, stars [index].transform.position.z), Quaternion.identity);
 		}
 
 	}
