@@ -79,7 +79,7 @@ public class CycleEnabler : MonoBehaviour
 		// The index is stored per object name and wrapped to the current list size, since the list
 		// can shrink after purchases.
 		int i = PlayerPrefs.GetInt(this.name + "_cycleenableindex",0);
-		i = (int)Mathf.Repeat(i,(float)_listOfChildObjects.Count);
+		i = (int)Mathf.Repeat(i,_listOfChildObjects.Count);
 
 		for(int j = 0; j < _listOfChildObjects.Count; j++)
 		{
@@ -95,7 +95,7 @@ public class CycleEnabler : MonoBehaviour
 				}
 
 				// Stores the next index. For example, with 3 buttons showing index 2 stores 0.
-				PlayerPrefs.SetInt(this.name + "_cycleenableindex", (int)Mathf.Repeat((j+1),(float)_listOfChildObjects.Count));
+				PlayerPrefs.SetInt(this.name + "_cycleenableindex", (int)Mathf.Repeat(j+1,_listOfChildObjects.Count));
 			}
 			else
 			{

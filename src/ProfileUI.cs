@@ -22,7 +22,7 @@ public class ProfileUI : MonoBehaviour {
         int SpecialChallenges = 0;
         // Both counts are zero here, so the bar is empty and the text reads 0%. Milestone is read
         // as a percentage out of 100.
-        int milestone = (int)(((float)SpecialChallenges + (float)challengesCompleted));
+        int milestone = SpecialChallenges + challengesCompleted;
         GameProgress.fillAmount = (((float)milestone)/100);
         GameProgressPercentage.text = milestone.ToString() + "%";
         // Stored distance shown with "miles" appended and no space.
