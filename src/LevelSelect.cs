@@ -165,9 +165,7 @@ public class LevelSelect : MonoBehaviour
         string levelScene = string.Empty;
         bool isITS = false;
 
-        ChapterConfig[] ChapterConfigData = Resources.LoadAll<ChapterConfig>(string.Empty);
-
-        foreach (ChapterConfig chapterConfig in ChapterConfigData)
+        foreach (ChapterConfig chapterConfig in Resources.LoadAll<ChapterConfig>(string.Empty))
         {
             if (chapterConfig.name == RALVENIXGameConstants.gameMode.ToString())
             {
