@@ -75,7 +75,7 @@ public class ParkCheck : MonoBehaviour
     {
         if (mp.checks == 4)
         {
-            if (r.velocity.magnitude < 0.400000005960464)
+            if (r.velocity.magnitude < 0.4f)
                 mp.noVelo = true;
             yield return new WaitForSeconds(0.1f);
             StartCoroutine(CheckVelo(r));
